@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class TriangleItem : SceneItemBase
+{
+    void Start()
+    {
+     
+    }
+    
+    
+    void Update()
+    {
+    
+	}
+}

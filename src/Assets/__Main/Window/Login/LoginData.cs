@@ -1,0 +1,17 @@
+using LitJson;
+
+
+#region 请求
+public class UserLogin
+{
+    public string username;
+    public string password;
+
+
+    public UserLogin(string username, string password)
+    {
+        this.username = username;
+        this.password = password;
+    }
+}
+#endregion

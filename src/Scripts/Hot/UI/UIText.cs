@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UIText : Text
+{
+    public string textID;
+
+    protected override void Start()
+    {
+        base.Start();
+        UpdateContent();
+    }
+
+    public void UpdateContent()
+    {
+        if (!string.IsNullOrEmpty(textID))
+        {
+            text = ChartManager.Instance.GetTextInfoByID(textID).content;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UIChallengeItem : MonoBehaviour
+{
+    public GameObject isPassObj;
+    public RawImage preview;
+    public Text textLevelName;
+    public Text textAuthorNane;
+    public Image imgAvatar;
+    string[] avatars = new string[] { "ui_avatar1", "ui_avatar2", "ui_avatar3", "ui_avatar4", "ui_avatar5", "ui_avatar6" };
+    public void SetItemInfo(int isPass, string levelName, string authorName, string avatar)
+    {
+        isPassObj.SetActive(isPass == 1);
+        textLevelName.text = levelName;
+        textAuthorNane.text = authorName;
+        imgAvatar.sprite = AssetManager.Instance.LoadSprite(avatars[int.Parse(avatar)], "Texture/2019/UI/" + avatars[int.Parse(avatar)]);
+    }
+    public void SetTexture(Texture texture)
+    {
+        preview.texture = texture;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Networking;
+
+
+
+public class UIPanelChangeUserIamge : UIPanel
+{
+}

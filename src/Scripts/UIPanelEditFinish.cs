@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UIPanelEditFinish : UIPanel
+{
+
+    public Button btn_back;
+
+    public Button btn_backmain;
+
+    public Button btn_upload;
+
+    protected override void OnCreate() {
+        base.OnCreate();
+
+    }
+
+    protected override void OnDisplay() {
+        base.OnDisplay();
+    }
+}

@@ -1,0 +1,251 @@
+using HeavenLibrary;
+using HeavenLibrary.AssetManager;
+using HeavenLibrary.Audio;
+using HeavenLibrary.EventSystems;
+using UnityEngine;
+
+public class CharacterBox : CharacterBase
+{
+    private Rigidbody2D child;
+
+    public GameObject m_ArrawSprite;
+
+    private GameObject m_arraw;
+
+    public float m_ArrawOffset;
+
+    private Vector2 direc = Vector2.one;
+
+    private void Start()
+    {
+        if (m_arraw == null)
+        {
+            m_arraw = Instantiate(m_ArrawSprite);
+        }
+    }
+
+    private void Update()
+    {
+        UpdateArraw();
+    }
+
+    public void UpdateArraw()
+    {
+        if (skillStatus == SkillStatus.SwitchOFF && !HasFrontTarget() || skillStatus == SkillStatus.SwitchON && !HasFrontBackTarget())
+        {
+            m_arraw.SetActive(false);
+            return;
+        }
+        m_arraw.SetActive(true);
+        if (direc != mHContoller.direction)
+        {
+            direc = mHContoller.direction;
+            if (direc == Vector2.left)
+            {
+                m_arraw.transform.rotation = Quaternion.AngleAxis(180f, Vector3.forward);
+            }
+            else
+            {
+                m_arraw.transform.rotation = Quaternion.AngleAxis(0f, Vector3.forward);
+            }
+        }
+        m_arraw.transform.position = base.transform.position + new Vector3(mHContoller.direction.x, mHContoller.direction.y) * m_ArrawOffset;
+    }
+
+    private bool HasFrontTarget()
+    {
+        bool result = false;
+        if (child == null && mHContoller.Velocity == Vector2.zero)
+        {
+            float num = (Quaternion.Angle(base.transform.rotation, Quaternion.identity) + 0.35f) % 90f;
+            if (num <= 0.65f)
+            {
+                Collider2D[] array = Physics2D.OverlapBoxAll(new Vector2(base.transform.position.x, base.transform.position.y) + mHContoller.direction * 1.1f, new Vector2(0.2f, 0.6f), 0f);
+                Collider2D[] array2 = array;
+                foreach (Collider2D collider2D in array2)
+                {
+                    SceneItemBase component = collider2D.transform.GetComponent<SceneItemBase>();
+                    CharacterBase component2 = collider2D.transform.GetComponent<CharacterBase>();
+                    if ((bool)component && component.ID == "1013")
+                    {
+                        result = true;
+                    }
+                    else if ((bool)component2 && component2.UID != UID && component2.mHContoller.Velocity == Vector2.zero)
+                    {
+                        result = true;
+                    }
+                }
+            }
+        }
+        return result;
+    }
+
+    private bool HasFrontBackTarget()
+    {
+        bool result = false;
+        if (child != null && mHContoller.Velocity == Vector2.zero)
+        {
+            float num = (Quaternion.Angle(base.transform.rotation, Quaternion.identity) + 0.35f) % 90f;
+            if (num <= 0.65f)
+            {
+                Collider2D[] array = Physics2D.OverlapBoxAll(new Vector2(base.transform.position.x, base.transform.position.y) + mHContoller.direction * 1.1f, new Vector2(0.2f, 0.6f), 0f);
+                Collider2D[] array2 = Physics2D.OverlapBoxAll(new Vector2(base.transform.position.x, base.transform.position.y) - mHContoller.direction * 1.1f, new Vector2(0.2f, 0.6f), 0f);
+                if (array2.Length < 1 || array.Length < 1)
+                {
+                    result = true;
+                }
+            }
+        }
+        return result;
+    }
+
+    protected override bool ExecuteSkill()
+    {
+        base.ExecuteSkill();
+        float num = (Quaternion.Angle(base.transform.rotation, Quaternion.identity) + 0.35f) % 90f;
+        if (child != null && mHContoller.Velocity != Vector2.zero && num > 0.65f)
+        {
+            return false;
+        }
+        Collider2D[] array = Physics2D.OverlapBoxAll(new Vector2(base.transform.position.x, base.transform.position.y) + mHContoller.direction * 1.1f, new Vector2(0.2f, 0.6f), 0f);
+        Collider2D[] array2 = array;
+        foreach (Collider2D collider2D in array2)
+        {
+            SceneItemBase component = collider2D.transform.GetComponent<SceneItemBase>();
+            CharacterBase component2 = collider2D.transform.GetComponent<CharacterBase>();
+            if ((bool)component && component.ID == "1013")
+            {
+                child = collider2D.transform.GetComponent<Rigidbody2D>();
+            }
+            else if ((bool)component2 && component2.UID != UID && component2.mHContoller.Velocity == Vector2.zero)
+            {
+                child = collider2D.transform.GetComponent<Rigidbody2D>();
+            }
+        }
+        if ((bool)child)
+        {
+            mHContoller.isCrtl = false;
+            TriggerChildCollider(child.GetComponents<Collider2D>());
+            child.bodyType = RigidbodyType2D.Kinematic;
+            mHContoller.SetNullState(isMove: true);
+            mHContoller.PlayAnimation("jineng", 1, 0u);
+            StartCoroutine(HTimer.Timing(0.33f, delegate
+            {
+                child.transform.gameObject.SetActive(value: false);
+            }));
+            StartCoroutine(HTimer.Timing(0.96f, delegate
+            {
+                mHContoller.isCrtl = true;
+                mHContoller.SetNullState(isMove: false);
+            }));
+            CharacterBase component3 = child.GetComponent<CharacterBase>();
+            if ((bool)component3)
+            {
+                int num2 = CharacterManager.Instance.GetPlayerIndex(component3);
+                HUIToggle hUIToggle = (HWindowManager.Instance.GetWindow("Canvas_GameController") as UIControlWindow).toggles_Content.m_Toggles[num2];
+                hUIToggle.GetComponent<UISelectPlayerItem>().LockColor();
+            }
+            AudioManager.Instance.PlayAudioClip(AssetManager.Instance.LoadAudioClip(ChartManager.Instance.FindAudioInfoByID(25).Audiopath, string.Empty));
+            return true;
+        }
+        (HWindowManager.Instance.GetWindow("Canvas_GameController") as UIControlWindow).SetTextTips("技能释放失败！当前位置没有目标。。");
+        return false;
+    }
+
+    private void TriggerChildCollider(Collider2D[] cols)
+    {
+        for (int i = 0; i < cols.Length; i++)
+        {
+            cols[i].isTrigger = true;
+        }
+    }
+
+    private void RecoverChildCollider(Collider2D[] cols)
+    {
+        for (int i = 0; i < cols.Length; i++)
+        {
+            cols[i].isTrigger = false;
+        }
+    }
+
+    protected override bool ExecuteSkillEnd()
+    {
+        Debug.Log("接触技能" + skillStatus);
+        base.ExecuteSkillEnd();
+        float num = (Quaternion.Angle(base.transform.rotation, Quaternion.identity) + 0.35f) % 90f;
+        if (child == null || mHContoller.Velocity != Vector2.zero || num > 0.65f)
+        {
+            return false;
+        }
+        Collider2D[] array = Physics2D.OverlapBoxAll(new Vector2(base.transform.position.x, base.transform.position.y) + mHContoller.direction * 1.1f, new Vector2(0.2f, 0.6f), 0f);
+        Collider2D[] array2 = Physics2D.OverlapBoxAll(new Vector2(base.transform.position.x, base.transform.position.y) - mHContoller.direction * 1.1f, new Vector2(0.2f, 0.6f), 0f);
+        if (array.Length < 1)
+        {
+            mHContoller.isCrtl = false;
+            mHContoller.SetNullState(isMove: true);
+            mHContoller.PlayAnimation("jineng", 1, 0u);
+            StartCoroutine(HTimer.Timing(0.33f, delegate
+            {
+                child.gameObject.SetActive(value: true);
+                child.transform.position = base.transform.position + new Vector3(mHContoller.direction.x, mHContoller.direction.y, 0f) * 1f;
+            }));
+            StartCoroutine(HTimer.Timing(0.96f, delegate
+            {
+                mHContoller.isCrtl = true;
+                child.bodyType = RigidbodyType2D.Dynamic;
+                RecoverChildCollider(child.GetComponents<Collider2D>());
+                CharacterBase component = child.GetComponent<CharacterBase>();
+                if ((bool)component)
+                {
+                    int num2 = CharacterManager.Instance.GetPlayerIndex(component);
+                    HUIToggle hUIToggle = (HWindowManager.Instance.GetWindow("Canvas_GameController") as UIControlWindow).toggles_Content.m_Toggles[num2];
+                    hUIToggle.GetComponent<UISelectPlayerItem>().UnLockColor();
+                }
+                child = null;
+                mHContoller.SetNullState(isMove: false);
+            }));
+            AudioManager.Instance.PlayAudioClip(AssetManager.Instance.LoadAudioClip(ChartManager.Instance.FindAudioInfoByID(25).Audiopath, string.Empty));
+            return true;
+        }
+        (HWindowManager.Instance.GetWindow("Canvas_GameController") as UIControlWindow).SetTextTips("当前位置无法释放技能");
+        return false;
+    }
+
+    protected override void OnCharacterDead()
+    {
+        base.OnCharacterDead();
+        m_arraw.gameObject.SetActive(value: false);
+        if (!(child == null))
+        {
+            mHContoller.isCrtl = true;
+            child.bodyType = RigidbodyType2D.Dynamic;
+            RecoverChildCollider(child.GetComponents<Collider2D>());
+            child.transform.parent = null;
+            CharacterManager.Instance.PlayerDead(child.GetComponent<CharacterBase>(), true);
+            child = null;
+        }
+    }
+
+    protected override void OnCharacterReset()
+    {
+        base.OnCharacterReset();
+        if (m_arraw != null)
+        {
+            m_arraw.gameObject.SetActive(value: false);
+        }
+    }
+
+    public override void OnPlayerWin(EndPointItem item)
+    {
+        if (!(child != null))
+        {
+            return;
+        }
+        CharacterBase component = child.GetComponent<CharacterBase>();
+        if ((bool)component)
+        {
+            CharacterManager.Instance.PlayerDead(component, isGray: false);
+            item.Check();
+        }
+    }
+}

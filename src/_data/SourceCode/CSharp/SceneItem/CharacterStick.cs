@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class CharacterStick : CharacterBase
+{
+    private void Start()
+    {
+    }
+
+    private void Update()
+    {
+    }
+}
