@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
-namespace BerryServer
-{
     public class MessageData
     {
         int size = 0;
@@ -608,4 +606,3 @@ namespace BerryServer
 
         #endregion
     }
-}

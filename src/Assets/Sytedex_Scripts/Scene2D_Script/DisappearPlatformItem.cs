@@ -26,11 +26,11 @@ public class DisappearPlatformItem : SceneItemBase
     {
         if (player.CompareTag("Player"))
         {
-            StartCoroutine(HTween.HTimer.Timing(disapearTime, ()=> {
+            StartCoroutine(HTimer.Timing(disapearTime, ()=> {
 
                 if (spacetime != -1f)
                 {
-                    StartCoroutine(HTween.HTimer.Timing(spacetime, () => {
+                    StartCoroutine(HTimer.Timing(spacetime, () => {
                         Display();
                     }));
                 }

@@ -67,7 +67,7 @@ public class EndPointItem : SceneItemBase
             }
             effect.transform.position = transform.position + Vector3.up * 0.3f+Vector3.left*0.5f;
             role.gameObject.SetActive(false);
-            StartCoroutine(HTween.HTimer.Timing(0.8f, () => {
+            StartCoroutine(HTimer.Timing(0.8f, () => {
                 effectPool.RecycleObject(effect);
                 role.OnPlayerWin(this);
                 CharacterManager.Instance.PlayerDead(role, false);
@@ -118,7 +118,7 @@ public class EndPointItem : SceneItemBase
     void Finish(bool isfinish = true)
     {
         Debug.Log("完成！！condition1:" + condition1 +"--count:"+count);
-        StartCoroutine(HTween.HTimer.Timing(0.8f, ()=> {
+        StartCoroutine(HTimer.Timing(0.8f, ()=> {
             HWindowManager.Instance.GetWindow("Canvas_LevelFinish").Display(isfinish);
             AudioManager.Instance.PlayAudioClip(AssetManager.Instance.LoadAudioClip(ChartManager.Instance.FindAudioInfoByID(28).Audiopath));
         }));

@@ -139,7 +139,7 @@ public class CharacterManager : MonoBehaviour
         }
         if (isGray)
         {
-            AudioManager.Instance.PlayAudioClip(HeavenLibrary.AssetManager.AssetManager.Instance.LoadAudioClip(ChartManager.Instance.FindAudioInfoByID(23).Audiopath, string.Empty));
+            AudioManager.Instance.PlayAudioClip(AssetManager.Instance.LoadAudioClip(ChartManager.Instance.FindAudioInfoByID(23).Audiopath, string.Empty));
             deadPlayers.Add(role.UID);
         }
         int freeToggleIndex = (HWindowManager.Instance.GetWindow("Canvas_GameController") as UIControlWindow).toggles_Content.GetFreeToggleIndex();
@@ -151,7 +151,7 @@ public class CharacterManager : MonoBehaviour
         else if (isGray)
         {
             HWindowManager.Instance.GetWindow("Canvas_LevelFinish").Display(false);
-            AudioManager.Instance.PlayAudioClip(HeavenLibrary.AssetManager.AssetManager.Instance.LoadAudioClip(ChartManager.Instance.FindAudioInfoByID(29).Audiopath, string.Empty));
+            AudioManager.Instance.PlayAudioClip(AssetManager.Instance.LoadAudioClip(ChartManager.Instance.FindAudioInfoByID(29).Audiopath, string.Empty));
         }
         role.gameObject.SetActive(value: false);
     }
