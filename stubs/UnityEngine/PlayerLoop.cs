@@ -31,6 +31,7 @@ namespace UnityEngine
         internal static string activeScene = "";
         static AsyncOperation pendingLoad;
         static string pendingScene;
+        internal static event Action FixedStepEnded;
         internal static event Action FrameEnded;
 
         /// <summary>Clears the world and loads the first scene.</summary>
@@ -84,6 +85,7 @@ namespace UnityEngine
             if (Time.timeScale > 0)
             {
                 Broadcast("FixedUpdate");
+                FixedStepEnded?.Invoke();
                 Resume(Coroutine.Wait.Fixed);
             }
             RunStarts();

@@ -79,8 +79,10 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal string sceneName;
-        public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
+        bool done;
+        float loaded;
+        public virtual bool isDone { get { return done; } internal set { done = value; } }
+        public virtual float progress { get { return loaded; } internal set { loaded = value; } }
         public bool allowSceneActivation { get; set; } = true;
         public int priority { get; set; }
     }
