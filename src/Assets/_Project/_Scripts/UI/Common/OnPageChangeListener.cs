@@ -1,0 +1,6 @@
+/// <summary>
+/// 翻页事件
+/// </summary>
+public interface OnPageChangeListener
+{
+}
