@@ -1,7 +1,13 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 /// <summary>Starts the game at its first scene and runs the typed commands that stand for a player's touches and keys.</summary>
-public partial class Host
+public class Host
 {
     public const string FirstScene = "Login";
 
@@ -16,6 +22,100 @@ public partial class Host
     /// <summary>Runs one command line; gives what it prints, or null for quit.</summary>
     public string Execute(string line)
     {
-        return line.Trim() == "quit" ? null : "";
+        string[] w = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0) return "";
+        try
+        {
+            string reply = Run(w);
+            if (w[0] != "quit" && w[0] != "wait" && w[0] != "show" && w[0] != "tree" && w[0] != "scene") PlayerLoop.Step();
+            return reply;
+        }
+        catch (Exception e)
+        {
+            return "error: " + e.Message;
+        }
+    }
+
+    string Run(string[] w)
+    {
+        switch (w[0])
+        {
+            case "quit": return null;
+            case "scene": return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+            case "wait": PlayerLoop.RunFor(float.Parse(w[1])); return "";
+            case "tree": return w.Length > 1 ? Tree(Find(w[1]).transform, 0) : string.Concat(PlayerLoop.Roots().Select(r => Tree(r.transform, 0)));
+            case "show": return Show(Find(w[1]));
+            case "click": return Click(Find(w[1]));
+            case "type":
+                InputField input = Find(w[1]).GetComponent<InputField>();
+                input.text = w.Length > 2 ? w[2] : "";
+                input.onEndEdit.Invoke(input.text);
+                return "";
+            case "invoke": return Invoke(Find(w[1]), w[2].Split(new[] { ' ' }, 2));
+            case "key": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), w[2] == "down"); return "";
+            case "mouse": Input.SendMouse(Find(w[1]), w[2]); return "";
+            case "touch": Physics2D.Touch(Find(w[1]), Find(w[2])); return "";
+            case "leave": Physics2D.Leave(Find(w[1]), Find(w[2])); return "";
+            default: return "unknown command: " + w[0];
+        }
+    }
+
+    static GameObject Find(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        if (go == null) throw new ArgumentException("no active object at " + path);
+        return go;
+    }
+
+    static string Click(GameObject go)
+    {
+        Button button = go.GetComponent<Button>();
+        if (button != null && button.interactable) button.onClick.Invoke();
+        Toggle toggle = go.GetComponent<Toggle>();
+        if (toggle != null && toggle.interactable) toggle.isOn = !toggle.isOn;
+        var data = new PointerEventData(EventSystem.current);
+        foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+        foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+        return "";
+    }
+
+    static string Invoke(GameObject go, string[] call)
+    {
+        foreach (Component c in go.GetComponents<Component>())
+        {
+            MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == call[0] && x.GetParameters().Length == call.Length - 1);
+            if (m == null) continue;
+            object[] args = m.GetParameters().Select(p => p.ParameterType.IsEnum
+                ? Enum.Parse(p.ParameterType, call[1]) : Convert.ChangeType(call[1], p.ParameterType)).ToArray();
+            object result = m.Invoke(c, args);
+            return result == null ? "" : result.ToString();
+        }
+        return "no public method " + call[0] + " on " + go.name;
+    }
+
+    static string Tree(Transform t, int depth)
+    {
+        var sb = new StringBuilder();
+        sb.Append(' ', depth * 2).Append(t.name).Append(t.gameObject.activeSelf ? "" : " (inactive)").Append(" [")
+            .Append(string.Join(", ", t.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name)))
+            .Append("]\n");
+        foreach (Transform child in t) sb.Append(Tree(child, depth + 1));
+        return depth == 0 ? sb.ToString().TrimEnd('\n') + "\n" : sb.ToString();
+    }
+
+    static string Show(GameObject go)
+    {
+        var sb = new StringBuilder();
+        sb.Append(go.name).Append(go.activeInHierarchy ? " active" : " inactive").Append(" [")
+            .Append(string.Join(", ", go.GetComponents<Component>().Select(c => c.GetType().Name))).Append("]\n");
+        foreach (Component c in go.GetComponentsInChildren<Component>())
+        {
+            string path = c.transform == go.transform ? "." : c.transform.name;
+            if (c is Text text) sb.Append("  ").Append(path).Append(" text: ").Append(text.text).Append('\n');
+            else if (c is InputField input) sb.Append("  ").Append(path).Append(" input: ").Append(input.text).Append('\n');
+            else if (c is Toggle toggle) sb.Append("  ").Append(path).Append(" toggle: ").Append(toggle.isOn ? "on" : "off").Append('\n');
+            else if (c is Slider slider) sb.Append("  ").Append(path).Append(" slider: ").Append(slider.value).Append('\n');
+        }
+        return sb.ToString().TrimEnd('\n');
     }
 }

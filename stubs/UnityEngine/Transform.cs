@@ -117,7 +117,7 @@ namespace UnityEngine
 
         public Vector3 localPosition { get { return local; } set { local = value; } }
 
-        public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
+        public Quaternion localRotation { get { return localRot; } set { localRot = value.normalized; } }
 
         public Vector3 localScale { get { return localScl; } set { localScl = value; } }
 
@@ -142,7 +142,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get { return parentTransform == null ? localRot : parentTransform.rotation * localRot; }
-            set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+            set { localRot = (parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value).normalized; }
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
@@ -180,7 +180,7 @@ namespace UnityEngine
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
             Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRot = localRot * q;
+            if (relativeTo == Space.Self) localRotation = localRot * q;
             else rotation = q * rotation;
         }
 
@@ -191,7 +191,7 @@ namespace UnityEngine
         public void Rotate(Vector3 axis, float angle, Space relativeTo)
         {
             Quaternion q = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self) localRot = localRot * q;
+            if (relativeTo == Space.Self) localRotation = localRot * q;
             else rotation = q * rotation;
         }
     }
