@@ -53,7 +53,7 @@ public class Host
                 return "";
             case "invoke": return Invoke(Find(w[1]), w[2].Split(new[] { ' ' }, 2));
             case "key": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), w[2] == "down"); return "";
-            case "mouse": Input.SendMouse(Find(w[1]), w[2]); return "";
+            case "mouse": Input.Mouse(Find(w[1]), w[2]); return "";
             case "touch": Physics2D.Touch(Find(w[1]), Find(w[2])); return "";
             case "leave": Physics2D.Leave(Find(w[1]), Find(w[2])); return "";
             default: return "unknown command: " + w[0];
