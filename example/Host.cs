@@ -47,9 +47,7 @@ public class Host
             case "show": return Show(Find(w[1]));
             case "click": return Click(Find(w[1]));
             case "type":
-                InputField input = Find(w[1]).GetComponent<InputField>();
-                input.text = w.Length > 2 ? w[2] : "";
-                input.onEndEdit.Invoke(input.text);
+                Find(w[1]).GetComponent<InputField>().text = w.Length > 2 ? w[2] : "";
                 return "";
             case "invoke": return Invoke(Find(w[1]), w[2].Split(new[] { ' ' }, 2));
             case "key": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), w[2] == "down"); return "";
