@@ -95,7 +95,9 @@ namespace BerryServer
             while (isRecive)
             {
                 byte[] datas = new byte[1024];
-                int len = client.clientSocket.Receive(datas);
+                int len;
+                try { len = client.clientSocket.Receive(datas); }
+                catch (Exception) { break; }//套接字已关闭
                 byte[] data = BerryUtils.CopyBytes(datas, 0, len);
                 MessageData rsp = new MessageData(data);
                 //UDP心跳包 

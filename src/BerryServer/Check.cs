@@ -79,6 +79,7 @@ namespace BerryServer
             if (bundle.msgdata.IsEnsureMessage())//发送消息需要确认的消息
             {
                 int id = bundle.msgdata.GetInt();
+                bundle.msgdata.InitCursor();
                 checkMap.Add(id, bundle);
                 new MessageResendThread(bundle).Start();
             }
