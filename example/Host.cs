@@ -43,9 +43,9 @@ public class Host
             case "quit": return null;
             case "scene": return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
             case "wait": PlayerLoop.RunFor(float.Parse(w[1])); return "";
-            case "tree": return w.Length > 1 ? Tree(Find(w[1]).transform, 0) : string.Concat(PlayerLoop.Roots().Select(r => Tree(r.transform, 0)));
-            case "show": return Show(Find(w[1]));
-            case "click": return Click(Find(w[1]));
+            case "tree": return (w.Length > 1 ? Tree(Find(Rest(w)).transform, 0) : string.Concat(PlayerLoop.Roots().Select(r => Tree(r.transform, 0)))).TrimEnd();
+            case "show": return Show(Find(Rest(w)));
+            case "click": return Click(Find(Rest(w)));
             case "type":
                 Find(w[1]).GetComponent<InputField>().text = w.Length > 2 ? w[2] : "";
                 return "";
@@ -57,6 +57,8 @@ public class Host
             default: return "unknown command: " + w[0];
         }
     }
+
+    static string Rest(string[] w) { return string.Join(" ", w.Skip(1)); }
 
     static GameObject Find(string path)
     {
