@@ -106,7 +106,9 @@ public class Host
     static string Show(GameObject go)
     {
         var sb = new StringBuilder();
-        sb.Append(go.name).Append(go.activeInHierarchy ? " active" : " inactive").Append(" [")
+        HWindowBase window = go.GetComponent<HWindowBase>();
+        sb.Append(go.name).Append(go.activeInHierarchy ? " active" : " inactive")
+            .Append(window == null ? "" : " window " + window.windowStatus).Append(" [")
             .Append(string.Join(", ", go.GetComponents<Component>().Select(c => c.GetType().Name))).Append("]\n");
         foreach (Component c in go.GetComponentsInChildren<Component>())
         {
