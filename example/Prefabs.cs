@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>The prefabs that code loads by name, where the type it asks for is a base class or a part it fills in.</summary>
-public static class Prefabs
+public static partial class Prefabs
 {
     static readonly Dictionary<string, Func<GameObject>> table = new Dictionary<string, Func<GameObject>>
     {

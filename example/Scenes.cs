@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>Each scene's root objects, as the game's code looks them up.</summary>
-public static class Scenes
+public static partial class Scenes
 {
     static readonly Dictionary<string, Action> table = new Dictionary<string, Action>
     {
