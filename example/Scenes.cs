@@ -9,7 +9,8 @@ public static partial class Scenes
 {
     static readonly Dictionary<string, Action> table = new Dictionary<string, Action>
     {
-        { "Login", () => { } },
+        { "Login", Login },
+        { "Loading", Loading },
     };
 
     public static void Build(string scene)

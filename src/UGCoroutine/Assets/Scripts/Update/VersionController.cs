@@ -113,7 +113,7 @@ public class VersionController : MonoBehaviour, IDownLoading
             else
             {
                 UITipsWindow.Instance.Shut();
-                HWindowManager.Instance.GetWindow("Canvas_Login").Display();
+                StartCoroutine(CheckVersion());
             }
         }, (string e) => 
         {
@@ -147,6 +147,7 @@ public class VersionController : MonoBehaviour, IDownLoading
 
         slider.gameObject.SetActive(false);
         isUpdateSucess = true;
+        AutoLogin();
     }
 
     /// <summary>
@@ -248,13 +249,13 @@ public class VersionController : MonoBehaviour, IDownLoading
             else
             {
                 tips = string.Empty;
-                HWindowManager.Instance.GetWindow("Canvas_Login").Display();
+                AutoLogin();
             }
         }
         else if (md5www.error.Contains("404"))
         {
             tips = string.Empty;
-            HWindowManager.Instance.GetWindow("Canvas_Login").Display();
+            AutoLogin();
         }
         else
         {
