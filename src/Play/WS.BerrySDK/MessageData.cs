@@ -73,6 +73,7 @@ using UnityEngine;
         }
         void AddByte(byte b)
         {
+            if (index >= data.Length) Array.Resize(ref data, data.Length * 2);
             data[index] = b;
             index++;
         }
@@ -285,6 +286,9 @@ using UnityEngine;
                     field.SetValue(bean, temBy);
                     continue;
                 }
+                object fieldObj = Activator.CreateInstance(ft);
+                Pakcet2Object(fieldObj);
+                field.SetValue(bean, fieldObj);
 
             }
         }
@@ -323,6 +327,7 @@ using UnityEngine;
                     AddByte((byte)value);
                     continue;
                 }
+                AddObject(value);
             }
         }
 
