@@ -55,8 +55,8 @@ public class BerryPeerTests : IDisposable
         MessageData msg = PeerCommand.Message(new SecureMessage(), "over tcp");
         byte[] bytes = msg.ToDataBytes();
         peer.GetClient().SendMessage(msg);
-        var checkMap = (Dictionary<int, MessageBundle>)typeof(CheckServer).GetField("checkMap", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(CheckServer.Instance);
-        MessageBundle bundle = checkMap[IdOf(bytes)];
+        var checkMap = (Dictionary<int, BerryServer.MessageBundle>)typeof(CheckServer).GetField("checkMap", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(CheckServer.Instance);
+        BerryServer.MessageBundle bundle = checkMap[IdOf(bytes)];
         Assert.NotEqual(CheckStatus.Reached, bundle.checkStatus);
 
         Assert.True(RunUntil(() => bundle.checkStatus == CheckStatus.Reached, 3000));

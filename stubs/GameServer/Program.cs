@@ -9,7 +9,8 @@ namespace GameServer
         public static void Main(string[] args)
         {
             int port = args.Length > 0 ? int.Parse(args[0]) : 8000;
-            // HTTP on 127.0.0.1:port goes here (the URLs the client calls).
+            HttpServer http = new HttpServer(port);
+            Console.WriteLine("http server on " + http.Url);
             PeerServer peer = new PeerServer(port + 1);
             Console.WriteLine("peer server on 127.0.0.1:" + peer.Port + " (TCP and UDP)");
             Thread.Sleep(Timeout.Infinite);
