@@ -33,6 +33,18 @@ public class GameCenter : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// 场景里的GameCenter成为单例
+    /// </summary>
+    void Awake()
+    {
+        if (instance == null)
+        {
+            instance = this;
+            DontDestroyOnLoad(gameObject);
+        }
+    }
+
     public GameStatus GameStatus { get; set; }
 
     /// <summary>

@@ -11,6 +11,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using SharpCompress.Compressors.LZMA;
 
 namespace GameServer
 {
@@ -53,7 +54,7 @@ namespace GameServer
         public string MainVersion = "1.0";
         /// <summary>Resource versions (asset/versions: the client's VersionInfo beans, in order) and their packages by
         /// file name (asset/NAME+CODE.zupk).</summary>
-        public readonly List<object> Versions = new List<object>();
+        public readonly List<VersionInfo> Versions = new List<VersionInfo>();
         public readonly Dictionary<string, byte[]> Packages = new Dictionary<string, byte[]>();
         public readonly List<Account> Accounts = new List<Account>();
         public readonly Dictionary<int, Level> Levels = new Dictionary<int, Level>();
@@ -84,6 +85,33 @@ namespace GameServer
         }
 
         public string Url { get { return "http://127.0.0.1:" + Port + "/"; } }
+
+        /// <summary>Publishes resource version "asset"+code: a UPK (int count; per file string path, int length, bytes)
+        /// of a few files, LZMA-compressed (5 property bytes, 8-byte length, data), listed in asset/versions.</summary>
+        public void PublishResource(string code)
+        {
+            Dictionary<string, string> files = new Dictionary<string, string>
+            {
+                { "notice.txt", "资源版本 " + code },
+                { "Config/version.txt", code },
+            };
+            MemoryStream upk = new MemoryStream();
+            BinaryWriter writer = new BinaryWriter(upk);
+            writer.Write(files.Count);
+            foreach (KeyValuePair<string, string> f in files)
+            {
+                byte[] bytes = Encoding.UTF8.GetBytes(f.Value);
+                writer.Write(f.Key);
+                writer.Write(bytes.Length);
+                writer.Write(bytes);
+            }
+            MemoryStream packed = new MemoryStream();
+            LzmaStream lzma = new LzmaStream(new LzmaEncoderProperties(), false, packed);
+            lzma.Write(upk.ToArray(), 0, (int)upk.Length);
+            lzma.Dispose();
+            Packages["asset" + code + ".zupk"] = lzma.Properties.Concat(BitConverter.GetBytes(upk.Length)).Concat(packed.ToArray()).ToArray();
+            Versions.Add(new VersionInfo { versionUUID = Guid.NewGuid().ToString("N"), versionCode = code, versionName = "asset", versionDesc = "资源更新 " + code });
+        }
 
         public void Stop()
         {
@@ -252,6 +280,12 @@ namespace GameServer
                     {
                         string device = req.GetString();
                         a = Accounts.Find(v => v.device == device);
+                        if (a == null && device != string.Empty)
+                        {
+                            // 游客：第一次登录的设备得到一个游客账号
+                            a = new Account { device = device, info = new UserInfo { id = nextUser, username = "游客" + nextUser++, gold = 1000, diamond = 10 } };
+                            Accounts.Add(a);
+                        }
                         return a == null ? new byte[] { 0 } : Reply(a.info);
                     }
                 case "regist":
