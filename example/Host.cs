@@ -54,6 +54,9 @@ public class Host
             case "mouse": Input.Mouse(Find(w[1]), w[2]); return "";
             case "touch": Physics2D.Touch(Find(w[1]), Find(w[2])); return "";
             case "leave": Physics2D.Leave(Find(w[1]), Find(w[2])); return "";
+            case "peer":
+                var server = new Uri(HttpUrls.GetURL(""));
+                return PeerCommand.Run(w[1], server.Host, server.Port + 1);
             default: return "unknown command: " + w[0];
         }
     }
