@@ -72,10 +72,10 @@ public class Host
 
     static string Click(GameObject go)
     {
-        Button button = go.GetComponent<Button>();
-        if (button != null && button.interactable) button.onClick.Invoke();
-        Toggle toggle = go.GetComponent<Toggle>();
-        if (toggle != null && toggle.interactable) toggle.isOn = !toggle.isOn;
+        foreach (Button button in go.GetComponents<Button>())
+            if (button.interactable) button.onClick.Invoke();
+        foreach (Toggle toggle in go.GetComponents<Toggle>())
+            if (toggle.interactable) toggle.isOn = !toggle.isOn;
         var data = new PointerEventData(EventSystem.current);
         foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
         foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
