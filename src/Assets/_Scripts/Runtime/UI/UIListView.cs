@@ -102,6 +102,7 @@ public class UIListView : MonoBehaviour, IDragHandler,IEndDragHandler,IBeginDrag
     {
        
         objectPool = BerryObjectPool.CreateObjectPool<GameObject>(this.gameObject.name);
+        objectPool.ClearPool();//池按名字保存，清掉上一个场景已销毁的列表项
         objectPool.SetOnRecycleEvent(OnObjectPoolRecycle);
         objectPool.SetOnGetEvent(OnOjectPoolGet);
     }
