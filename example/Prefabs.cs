@@ -10,6 +10,16 @@ public static partial class Prefabs
     {
         { "UI/Button/Button_Okey", () => Button("Button_Okey", "确定") },
         { "UI/Button/Button_Cancel", () => Button("Button_Cancel", "取消") },
+        { "UI/Rank_TextItem", RankTextItem },
+        { "UI/rewardItem", RewardItem },
+        { "UI/Item/PlayerLevelItem", PlayerLevelItem },
+        { "UI/Item/UIRankingItem", RankingItem },
+        { "UI/Item/UIMainRankItem", () => UiItem("UIMainRankItem", typeof(Button), typeof(UIMainRankItem)) },
+        { "UI/Item/UIMainAchevementItem", () => UiItem("UIMainAchevementItem", typeof(Image), typeof(UIMainAchevementItem)) },
+        { "UI/Item/UIMineUploadItem", () => UiItem("UIMineUploadItem", typeof(UIMineUploadItem)) },
+        { "UI/Item/UIUpLoadItem", () => UiItem("UIUpLoadItem", typeof(UIUpLoadItem)) },
+        { "UI/Item/UIMainCollectItem", () => UiItem("UIMainCollectItem", typeof(Button), typeof(UIMainCollectItem)) },
+        { "UI/Item/UIMailItem", () => UiItem("UIMailItem", typeof(UIMailItem)) },
     };
 
     public static GameObject Build(string path)

@@ -10,6 +10,8 @@ public static partial class Scenes
     static readonly Dictionary<string, Action> table = new Dictionary<string, Action>
     {
         { "Login", () => { } },
+        { "Main", () => { new GameObject("Canvas_newMain", typeof(HWindowBase)); MainWindows(); } },
+        { "CombineMeshTest", CombineMeshScene },
     };
 
     public static void Build(string scene)
