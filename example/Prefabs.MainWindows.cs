@@ -34,6 +34,17 @@ public static partial class Prefabs
         return go;
     }
 
+    /// <summary>An achievement row, its claimed mark hidden until claimed.</summary>
+    static GameObject AchevementItem()
+    {
+        GameObject go = UiItem("UIMainAchevementItem", typeof(Image), typeof(UIMainAchevementItem));
+        GameObject gou = new GameObject("btn_gou");
+        gou.transform.SetParent(go.transform, false);
+        gou.SetActive(false);
+        go.GetComponent<UIMainAchevementItem>().btn_gou = gou;
+        return go;
+    }
+
     /// <summary>A row of a ranked player's levels: name, likes, dislikes and a play button.</summary>
     static GameObject PlayerLevelItem()
     {

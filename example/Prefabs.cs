@@ -15,7 +15,7 @@ public static partial class Prefabs
         { "UI/Item/PlayerLevelItem", PlayerLevelItem },
         { "UI/Item/UIRankingItem", RankingItem },
         { "UI/Item/UIMainRankItem", () => UiItem("UIMainRankItem", typeof(Button), typeof(UIMainRankItem)) },
-        { "UI/Item/UIMainAchevementItem", () => UiItem("UIMainAchevementItem", typeof(Image), typeof(UIMainAchevementItem)) },
+        { "UI/Item/UIMainAchevementItem", AchevementItem },
         { "UI/Item/UIMineUploadItem", () => UiItem("UIMineUploadItem", typeof(UIMineUploadItem)) },
         { "UI/Item/UIUpLoadItem", () => UiItem("UIUpLoadItem", typeof(UIUpLoadItem)) },
         { "UI/Item/UIMainCollectItem", () => UiItem("UIMainCollectItem", typeof(Button), typeof(UIMainCollectItem)) },

@@ -44,6 +44,7 @@ public static partial class Scenes
 
         var edit = Panel<UIPanelEdit>(GameObject.Find("Canvas_newMain").transform, "Panel_Edit");
         edit.toggleGroup = Tabs(edit, "toggleGroup", 2);
+        edit.unLoadList = List(edit, "unLoadList", "UI/Item/UIUpLoadItem");
 
         var roles = Part<Game2.UIMainCharacterWindow>(null, "Canvas_Character");
         roles.infos = new[] { "Ball:小球，会滚会跳", "Ball2:弹力球，跳得更高", "Box:方块，稳稳当当", "Girl:女孩，身手灵活", "Triangle:三角，棱角分明", "Stick:木棍，又细又长" }

@@ -101,7 +101,7 @@ public class UIListView : MonoBehaviour, IDragHandler,IEndDragHandler,IBeginDrag
     void Awake()
     {
        
-        objectPool = BerryObjectPool.CreateObjectPool<GameObject>(this.gameObject.name);
+        objectPool = BerryObjectPool.CreateObjectPool<GameObject>(this.gameObject.name + GetInstanceID());
         objectPool.SetOnRecycleEvent(OnObjectPoolRecycle);
         objectPool.SetOnGetEvent(OnOjectPoolGet);
     }
