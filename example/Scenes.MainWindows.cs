@@ -22,15 +22,16 @@ public static partial class Scenes
         rank.toggle_history_designer = Switch(history, "toggle_history_designer");
         rank.toggle_history_level = Switch(history, "toggle_history_level");
         rank.listView = List(rank, "listView", "UI/Item/UIMainRankItem");
-        var playerLevels = Panel<UIPanelRankLevels>(rank, "Panel_playerLevels");
+        var playerLevels = ShutPanel<UIPanelRankLevels>(rank, "Panel_playerLevels");
         rank.playlevelListView = List(playerLevels, "playlevelListView", "UI/Item/PlayerLevelItem");
 
-        var ranking = Panel<UIPanelRanking>(Part<HWindowBase>(null, "Canvas_Ranking"), "Panel_Ranking");
+        var ranking = ShutPanel<UIPanelRanking>(Part<HWindowBase>(null, "Canvas_Ranking"), "Panel_Ranking");
         ranking.uIListView = List(ranking, "uIListView", "UI/Item/UIRankingItem");
         ranking.toggleRoot = Tabs(ranking, "toggleRoot", 3);
 
         var achievement = Part<UIMainAchevementWindow>(null, "Canvas_Achievement");
         achievement.listView = List(achievement, "listView", "UI/Item/UIMainAchevementItem");
+        achievement.descPanel = Hidden(achievement, "descPanel");
 
         var all = Part<UIMainAllLevelWindow>(null, "Canvas_AllLevel");
         all.uilist = List(all, "uilist", "UI/Item/UIMineUploadItem");
@@ -40,9 +41,9 @@ public static partial class Scenes
         var mine = Part<UIMineLevelWindow>(null, "Canvas_MineUpLoad");
         mine.toogleRoot = Tabs(mine, "toogleRoot", 3);
         mine.rewardButtons = new[] { 5, 10, 20 }.Select(n => Part<Button>(mine, "btn_reward" + n)).ToArray();
-        foreach (string panel in new[] { "Panel_Hot", "Panel_challenge", "Panel_hasdata" }) Panel<UIPanel>(mine, panel);
+        foreach (string panel in new[] { "Panel_Hot", "Panel_challenge", "Panel_hasdata" }) ShutPanel<UIPanel>(mine, panel);
 
-        var edit = Panel<UIPanelEdit>(GameObject.Find("Canvas_newMain").transform, "Panel_Edit");
+        var edit = ShutPanel<UIPanelEdit>(GameObject.Find("Canvas_newMain").transform, "Panel_Edit");
         edit.toggleGroup = Tabs(edit, "toggleGroup", 2);
         edit.unLoadList = List(edit, "unLoadList", "UI/Item/UIUpLoadItem");
 
@@ -60,7 +61,9 @@ public static partial class Scenes
         Part<Game2.UIMainCollectWindow>(null, "Canvas_Collect");
         Part<UIMainSetWindow>(null, "Canvas_Set");
         Part<UISelectWindow>(null, "Canvas_Select");
-        Part<UIGainItemWindow>(null, "Canvas_GainItem");
+        var gain = Part<UIGainItemWindow>(null, "Canvas_GainItem");
+        gain.backpanel = Hidden(gain, "backpanel");
+        gain.infopanel = Hidden(gain, "infopanel");
     }
 
     /// <summary>The scene that TextButton.Load and CombineMeshTest.Load open: an object that spins.</summary>
@@ -75,8 +78,17 @@ public static partial class Scenes
         return (parent == null ? new GameObject(name) : Child(parent.transform, name)).AddComponent<T>();
     }
 
+    /// <summary>A part shown only while the code shows it.</summary>
+    static GameObject Hidden(Component parent, string name)
+    {
+        GameObject go = Child(parent.transform, name);
+        go.AddComponent<RectTransform>();
+        go.SetActive(false);
+        return go;
+    }
+
     /// <summary>A panel of its window, shut until opened.</summary>
-    static T Panel<T>(Component window, string name) where T : Component
+    static T ShutPanel<T>(Component window, string name) where T : Component
     {
         T panel = Part<T>(window, name);
         panel.GetComponent<UIPanel>().displayType = PanelDisplayType.DefaultShut;
