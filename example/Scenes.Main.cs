@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
     /// <summary>The Main scene: the main window Canvas_newMain with its bar and the panels of adventure, challenge, name and
-    /// head, guest binding and settings; Canvas_MineUpLoad, which the hidden button opens; the AudioManager.</summary>
+    /// head, guest binding and settings; the AudioManager.</summary>
     static void MainScene()
     {
         var main = new GameObject("Canvas_newMain").AddComponent<UIMainSceneWindow>();
@@ -41,7 +41,6 @@ public static partial class Scenes
         Panel(main, "Panel_wsxy", PanelDisplayType.DefaultShut);
         Panel(main, "Panel_Setting", PanelDisplayType.DefaultShut).gameObject.AddComponent<UIPanelSetting>();
 
-        new GameObject("Canvas_MineUpLoad").AddComponent<HWindowBase>();
         new GameObject("AudioManager", typeof(AudioSource)).AddComponent<AudioManager>();
     }
 

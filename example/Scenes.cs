@@ -10,7 +10,8 @@ public static partial class Scenes
     static readonly Dictionary<string, Action> table = new Dictionary<string, Action>
     {
         { "Login", () => { } },
-        { "Main", MainScene },
+        { "Main", () => { MainScene(); MainWindows(); } },
+        { "CombineMeshTest", CombineMeshScene },
     };
 
     public static void Build(string scene)

@@ -101,8 +101,7 @@ public class UIListView : MonoBehaviour, IDragHandler,IEndDragHandler,IBeginDrag
     void Awake()
     {
        
-        objectPool = BerryObjectPool.CreateObjectPool<GameObject>(this.gameObject.name);
-        objectPool.ClearPool();//池按名字保存，清掉上一个场景已销毁的列表项
+        objectPool = BerryObjectPool.CreateObjectPool<GameObject>(this.gameObject.name + GetInstanceID());
         objectPool.SetOnRecycleEvent(OnObjectPoolRecycle);
         objectPool.SetOnGetEvent(OnOjectPoolGet);
     }
