@@ -10,6 +10,7 @@ public static partial class Scenes
     static readonly Dictionary<string, Action> table = new Dictionary<string, Action>
     {
         { "Login", () => { } },
+        { "EditScene", EditScene },
     };
 
     public static void Build(string scene)

@@ -245,9 +245,8 @@ namespace UnityEngine
 
         internal static void ComponentAdded(Component c)
         {
-            if (c.gameObject.isAsset) return;
             if (deferDepth > 0) deferred.Add(c);
-            else if (c.gameObject.activeInHierarchy) Wake(c);
+            else if (!c.gameObject.isAsset && c.gameObject.activeInHierarchy) Wake(c);
         }
 
         static bool IsEnabled(Component c) { return !(c is Behaviour b) || b.enabled; }

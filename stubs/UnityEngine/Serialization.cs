@@ -145,6 +145,7 @@ namespace UnityEngine
                     if (IsSerializableClass(t) && depth < MaxDepth) FillObject(v, owner, depth + 1);
                     continue;
                 }
+                if (owner.noneFields != null && owner.noneFields.Contains(f.Name)) continue;
                 object value = Default(t, f.Name, owner, depth);
                 if (value != null) f.SetValue(target, value);
             }

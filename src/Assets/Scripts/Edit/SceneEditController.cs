@@ -195,14 +195,14 @@ public class SceneEditController : MonoBehaviour, IMeshItemListener, IEditButton
         this.currentMeshItem = item;
 
         mCameraPos = Input.mousePosition;
-        if ((currentSceneItem == null) || editMesh.GetMeshItemInPos(item.index).Status == MeshItemStatus.Free) return;
+        if ((currentSceneItem == null) || editMesh.GetMeshItemInPos(item.index).Status == MeshItemStatus.Occupy) return;
         if (currentSceneItem.demandSpace.Length > 0)
         {
 
             for (int i = 0; i < currentSceneItem.demandSpace.Length; i++)
             {
                 MeshItem childItem = editMesh.GetMeshItemInPos(currentSceneItem.demandSpace[i] + item.index);
-                if ((childItem == null) || childItem.Status == MeshItemStatus.Free)
+                if ((childItem == null) || childItem.Status == MeshItemStatus.Occupy)
                 {
                     return;
                 }
@@ -213,7 +213,7 @@ public class SceneEditController : MonoBehaviour, IMeshItemListener, IEditButton
             for (int i = 0; i < currentSceneItem.mChildBlockPos.Length; i++)
             {
                 MeshItem childItem = editMesh.GetMeshItemInPos(currentSceneItem.mChildBlockPos[i] + item.index);
-                if ((childItem == null) || childItem.Status == MeshItemStatus.Free)
+                if ((childItem == null) || childItem.Status == MeshItemStatus.Occupy)
                 {
                     return;
                 }
