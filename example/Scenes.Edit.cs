@@ -56,6 +56,7 @@ public static partial class Scenes
         set.btn_exit = Child(set.transform, "btn_exit").AddComponent<Button>();
         Child(set.btn_exit.transform, "Text").AddComponent<Text>();
 
+        var edit = new GameObject("SceneEditController").AddComponent<SceneEditController>();
         var mesh = new GameObject("EditMesh").AddComponent<EditMesh>();
         mesh.x = 16;
         mesh.y = 9;
@@ -63,7 +64,6 @@ public static partial class Scenes
         mesh.meshBase = Resources.Load<GameObject>("meshBase");
         mesh.meshRoot = new GameObject("meshRoot");
         new GameObject("UIEditController").AddComponent<UIEditController>().editMesh = mesh;
-        var edit = new GameObject("SceneEditController").AddComponent<SceneEditController>();
         edit.editMesh = mesh;
         edit.uiEditBar = bar;
         edit.SetNone("currentSceneItem");

@@ -82,11 +82,11 @@ public class SceneEditController : MonoBehaviour, IMeshItemListener, IEditButton
     public void OnMouseEnter(MeshItem item)
     {
         currentMeshItem = item;
-        if (currentSceneItem != null && (item.status == MeshItemStatus.Free)) return;
+        if (currentSceneItem != null && (item.status == MeshItemStatus.Occupy)) return;
         if (currentSceneItem != null)
         {
             MeshItem curMeshItem = editMesh.GetMeshItemInPos(item.index + (currentSceneItem.mScenePos - lastItemPos));
-            if ((currentSceneItem.mChildBlockPos.Length > 0 && curMeshItem == null) || (curMeshItem != null && curMeshItem.status == MeshItemStatus.Free))
+            if ((currentSceneItem.mChildBlockPos.Length > 0 && curMeshItem == null) || (curMeshItem != null && curMeshItem.status == MeshItemStatus.Occupy))
             {
                 Debug.Log((currentSceneItem == null) + "current");
                 return;
@@ -95,7 +95,7 @@ public class SceneEditController : MonoBehaviour, IMeshItemListener, IEditButton
             for (int i = 0; i < currentSceneItem.mChildBlockPos.Length; i++)
             {
                 MeshItem cMeshItem = editMesh.GetMeshItemInPos(item.index + currentSceneItem.mChildBlockPos[i] + (currentSceneItem.mScenePos - lastItemPos));
-                if (cMeshItem == null || (cMeshItem != null && cMeshItem.status == MeshItemStatus.Free))
+                if (cMeshItem == null || (cMeshItem != null && cMeshItem.status == MeshItemStatus.Occupy))
                 {
                     return;
                 }

@@ -101,6 +101,7 @@ public class UIListView : MonoBehaviour, IDragHandler,IEndDragHandler,IBeginDrag
     void Awake()
     {
        
+        BerryObjectPool.DestroyObjectPool(this.gameObject.name);
         objectPool = BerryObjectPool.CreateObjectPool<GameObject>(this.gameObject.name);
         objectPool.SetOnRecycleEvent(OnObjectPoolRecycle);
         objectPool.SetOnGetEvent(OnOjectPoolGet);
