@@ -25,11 +25,12 @@ public class EditorTests : IDisposable
     }
 
     /// <summary>Opens EditScene through the host's tables as the game does: status and chosen map on GameCenter, then the scene.</summary>
-    static void OpenEditor(GameStatus status = GameStatus.Edit, string map = "", Action roots = null)
+    static void OpenEditor(GameStatus status = GameStatus.Edit, string map = "", Action setup = null)
     {
-        PlayerLoop.SceneBuilder = s => { Scenes.Build(s); roots?.Invoke(); };
+        PlayerLoop.SceneBuilder = Scenes.Build;
         PlayerLoop.PrefabBuilder = Prefabs.Build;
         PlayerLoop.Start("Boot");
+        setup?.Invoke();
         GameCenter.Instance.GameStatus = status;
         ChartManager.selectEditMap = map;
         GameCenter.Instance.LoadScene("EditScene");
@@ -76,9 +77,20 @@ public class EditorTests : IDisposable
         Run("click Canvas_SelectItemBar/buttonRoot/" + button + "(Clone)");
     }
 
+    static void Click(Button button)
+    {
+        button.onClick.Invoke();
+        PlayerLoop.Step();
+    }
+
     static string Ok() { return Run("click Canvas_Tip/panelRoot/content/Button_Okey(Clone)"); }
 
-    static string Tip() { return UITipsWindow.Instance.text_content_notwindow.text + UITipsWindow.Instance.text_content.text; }
+    /// <summary>The tips window's shown text: the dialog's, or the toast's.</summary>
+    static string Tip()
+    {
+        UITipsWindow tip = UITipsWindow.Instance;
+        return tip.panelRoot.activeSelf ? tip.text_content.text : tip.text_content_notwindow.text;
+    }
 
     [Fact]
     public void NewLevelHasItsGridWallsAndDefaultSettings()
@@ -195,5 +207,189 @@ public class EditorTests : IDisposable
         Assert.Equal("toggle_windsize=10 slider_distance=4", string.Join(" ", fan.sceneItemInfos.metas.Select(m => m.tag + "=" + m.value)));
         Assert.Equal((4f, 10f), (fan.windZoneCollider.size.x, fan.windZoneEffector.forceMagnitude));
         Assert.Equal(WindowState.Close, HWindowManager.Instance.GetWindow("Canvas_EditItem").windowStatus);
+    }
+
+    /// <summary>Presses the enlarge arrow that leads to the chunk at (x, y) and confirms.</summary>
+    static void Enlarge(int x, int y)
+    {
+        Mouse(Mesh.allSpriteButtons[string.Empty + x + y], "down");
+        Ok();
+    }
+
+    [Fact]
+    public void EnlargingAddsAChunkAndStopsAtTheLimit()
+    {
+        OpenEditor();
+        Enlarge(16, 0);
+        Assert.True(Cell(16, 0) != null && Cell(31, 8) != null && Cell(32, 0) == null);
+        Assert.DoesNotContain(Mesh.borderWallMap, w => w.mScenePos == new Vector2(16, 0));
+        Assert.True(Mesh.allSpriteButtons["-160"].gameObject.activeSelf);
+
+        Enlarge(32, 0);
+        Assert.NotNull(Cell(47, 8));
+        Assert.False(Mesh.allSpriteButtons.ContainsKey("480"));
+        Assert.False(Mesh.allSpriteButtons["-160"].gameObject.activeSelf);
+        Assert.True(Mesh.allSpriteButtons["09"].gameObject.activeSelf);
+    }
+
+    static string Describe(EditMesh mesh)
+    {
+        return string.Join("; ", mesh.GetAllSceneItem().Select(i => i.GetSceneItemInfo()).OrderBy(v => v.pos.x * 100 + v.pos.y)
+            .Select(v => v.id + "@" + v.pos.x + "," + v.pos.y + " r" + v.rotate + string.Concat(v.metas.Select(m => " " + m.tag + "=" + m.value))));
+    }
+
+    [Fact]
+    public void SavedLevelReloadsWithTheSameItemsPositionsRotationsAndMetas()
+    {
+        OpenEditor();
+        Pick("1016");
+        Put(5, 2);
+        Pick("1007");
+        Put(10, 4);
+        Tool(10, 4, "Button_Rotate");
+        Pick("1003");
+        Put(3, 6);
+        Tool(3, 6, "Button_Edit");
+        Run("invoke Canvas_EditItem/root/DynamicSlider(Clone) SetValue 3");
+        Run("click Canvas_EditItem/root/Button_OK(Clone)/Button");
+        Enlarge(16, 0);
+        Mesh.ChangeLevelName("第一关");
+        Mesh.m_setInfo.Find(v => v.tag == "set_zhuti").value = "2";
+        string uuid = Mesh.MapUUID, before = Describe(Mesh);
+        Assert.True(Mesh.IsNeedTOSave);
+
+        Run("invoke EditMesh SaveMap");
+        PlayerLoop.Step(3);
+        Assert.False(Mesh.IsNeedTOSave);
+        SceneMapList draft = Assert.Single(ChartManager.Instance.ReadMapList());
+        Assert.Equal((uuid, "第一关"), (draft.mapID, draft.mapName));
+        Assert.NotEmpty(ChartManager.Instance.ReadScene(uuid).GetMetaValue("capture"));
+
+        OpenEditor(GameStatus.Edit, uuid);
+        Assert.Equal(before, Describe(Mesh));
+        Assert.Equal("1003@3,6 r0 toggle_windsize=10 slider_distance=3; 1017@4,2 r0; 1016@5,2 r0 Rkey=4-2; 1007@10,4 r270", before);
+        Assert.Same(At(4, 2), ((TwinItem)At(5, 2)).otherTwinItem);
+        Assert.Equal(new[] { -1f, 1f }, At(10, 4).mChildBlockPos.Select(p => p.y).OrderBy(v => v));
+        Assert.Equal("10-4", Cell(10, 5).sceneItemKey);
+        Assert.NotNull(Cell(20, 0));
+        Assert.Equal(new[] { false, false, true }, Enumerable.Range(0, 3).Select(i => GameObject.Find("BackGround").transform.Find("background" + i).gameObject.activeSelf));
+    }
+
+    /// <summary>A server stand-in with one player (1000 gold), who is the client's user.</summary>
+    static HttpServer Server()
+    {
+        HttpServer server = new HttpServer(0);
+        HttpUrls.serverUrl = server.Url;
+        server.Accounts.Add(new HttpServer.Account { info = new UserInfo { id = 7, username = "builder", heard = "2", gold = 1000 } });
+        UserInfoManager.userinfo = new UserInfo { id = 7, username = "builder", heard = "2", gold = 1000 };
+        return server;
+    }
+
+    static EditSceneInfo Level(string name, string jackpot)
+    {
+        EditSceneInfo map = new EditSceneInfo();
+        map.PutMetaValue("set_jiangchi", jackpot);
+        map.PutMetaValue("set_LevelName", name);
+        map.meshInfo.Add(new Position2(0, 0));
+        map.SceneInfo.Add(new SceneItemInfo { id = "1013", pos = new Position2(1, 1) });
+        return map;
+    }
+
+    /// <summary>The drafts tab of the main window's edit panel (UIPanelEdit), as the Main scene holds it.</summary>
+    static void Drafts()
+    {
+        var main = new GameObject("Canvas_newMain").AddComponent<HWindowBase>();
+        main.displayType = DisplayMode.Base;
+        var panel = new GameObject("Panel_Edit").AddComponent<UIPanelEdit>();
+        panel.transform.SetParent(main.transform, false);
+        panel.GetComponent<UIPanel>().displayType = PanelDisplayType.DefaultDisplay;
+        panel.toggleGroup = new GameObject("toggleGroup").AddComponent<UIToggleRoot>();
+        panel.toggleGroup.transform.SetParent(panel.transform, false);
+        for (int i = 0; i < 2; i++) new GameObject("t" + i, typeof(HUIToggle)).transform.SetParent(panel.toggleGroup.transform, false);
+    }
+
+    [Fact]
+    public void UploadingADraftNeedsItsJackpotInGoldAndTakesItOffTheDrafts()
+    {
+        HttpServer server = Server();
+        try
+        {
+            ChartManager.Instance.SaveScene("draft-1", Level("草稿", "1"), true);
+            PlayerLoop.SceneBuilder = s => { Scenes.Build(s); Drafts(); };
+            PlayerLoop.PrefabBuilder = Prefabs.Build;
+            PlayerLoop.Start("Main");
+            PlayerLoop.Step(2);
+            UIUnLoadItem draft = GameObject.Find("Canvas_newMain").GetComponentInChildren<UIUnLoadItem>();
+            Assert.Equal("草稿", draft.levelNameText.text);
+
+            UserInfoManager.userinfo.gold = 150;
+            Click(draft.buttonUpLoad);
+            Assert.Equal("花费200金币上传关卡?", Tip());
+            Ok();
+            Assert.Equal("金币不足！", Tip());
+            Assert.Empty(server.Levels);
+
+            UserInfoManager.userinfo.gold = 1000;
+            Click(draft.buttonUpLoad);
+            Ok();
+            Assert.True(PlayerLoop.RunUntil(() => Tip() == "关卡上传成功", 5));
+            Assert.Empty(ChartManager.Instance.ReadMapList());
+            PlayerLoop.Step();
+            Assert.Null(GameObject.Find("Canvas_newMain").GetComponentInChildren<UIUnLoadItem>());
+            HttpServer.Level level = Assert.Single(server.Levels.Values);
+            Assert.Equal(("draft-1", "草稿", 200, 800), (level.uuid, level.name, level.jackpot, server.Accounts[0].info.gold));
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
+    /// <summary>Posts as the client does and waits for the reply.</summary>
+    static byte[] Post(string url, Func<object> body)
+    {
+        byte[] reply = null;
+        BerryNetObj.Instance.HttpPostBytes(url, b => reply = b, e => Assert.Fail(e), body);
+        Assert.True(PlayerLoop.RunUntil(() => reply != null, 5));
+        return reply;
+    }
+
+    [Fact]
+    public void SavingAnOnlineLevelSendsItToTheServer()
+    {
+        HttpServer server = Server();
+        try
+        {
+            MessageData level = new MessageData();
+            level.AddObject(Level("网上关卡", "0"));
+            server.Levels[1] = new HttpServer.Level { id = 1, owner = 7, uuid = "net-1", name = "网上关卡", bytes = level.ToDataBytes() };
+            OpenEditor(GameStatus.EditNet, "", () =>
+            {
+                List<UserLevelVo> mine = new List<UserLevelVo>();
+                MessageData.CreateMessage(Post(HttpUrls.GetURL("player_uploadchallenge_levellist"), () => 7)).Pakcet2Object(mine);
+                byte[] bytes = null;
+                BerryNetObj.Instance.HttpGetBytes(mine[0].levelurl, b => bytes = b, e => Assert.Fail(e));
+                Assert.True(PlayerLoop.RunUntil(() => bytes != null, 5));
+                new MessageData(bytes).Pakcet2Object(GameCenter.Instance.mEditSceneInfo);
+                GameCenter.Instance.currentNetlevelItem = mine[0];
+            });
+            Assert.Equal("1013", At(1, 1).ID);
+            Pick("1005");
+            Put(4, 4);
+            Run("invoke EditMesh SaveMap");
+            PlayerLoop.Step(2);
+            Assert.Equal("保存会替换您之前的网络存档，您确定要保存吗？", Tip());
+            Ok();
+            Assert.True(PlayerLoop.RunUntil(() => Tip() == "保存成功！", 5));
+
+            EditSceneInfo saved = new EditSceneInfo();
+            MessageData.CreateMessage(server.Levels[1].bytes).Pakcet2Object(saved);
+            Assert.Equal("1013@1,1 1005@4,4", string.Join(" ", saved.SceneInfo.Select(v => v.id + "@" + v.pos.x + "," + v.pos.y)));
+            Assert.NotEmpty(saved.GetMetaValue("capture"));
+        }
+        finally
+        {
+            server.Stop();
+        }
     }
 }

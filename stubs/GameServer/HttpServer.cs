@@ -410,7 +410,7 @@ namespace GameServer
                     }
                 case "player_uploadchallenge_levellist":
                     a = User(req.GetInt());
-                    return Reply(LevelsOf(a.info.id).Select(v => Vo(v, a.info.heard, v.state)).ToList());
+                    return Reply(LevelsOf(a.info.id).Select(v => Vo(v, v.uuid, v.state)).ToList());
                 case "upload_level":
                     {
                         UpLoadLevle up = new UpLoadLevle();

@@ -161,7 +161,8 @@ namespace UnityEngine
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
                 if (depth >= MaxDepth) return null;
-                var child = new GameObject(fieldName) { isPlaceholder = true };
+                var child = owner.gameObject.isAsset ? PlayerLoop.BuildAsset(() => new GameObject(fieldName)) : new GameObject(fieldName);
+                child.isPlaceholder = true;
                 child.transform.SetParentQuiet(owner.transform);
                 if (t == typeof(GameObject)) return child;
                 Component comp = child.AddComponent(t);
