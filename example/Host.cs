@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -63,11 +64,23 @@ public class Host
 
     static string Rest(string[] w) { return string.Join(" ", w.Skip(1)); }
 
+    /// <summary>The active object at a path; "PATH#N" is the Nth (from 0) of the active objects sharing that path.</summary>
     static GameObject Find(string path)
     {
-        GameObject go = GameObject.Find(path);
+        int hash = path.LastIndexOf('#'), n;
+        GameObject go = hash > 0 && int.TryParse(path.Substring(hash + 1), out n)
+            ? Matches(path.Substring(0, hash)).ElementAtOrDefault(n)?.gameObject : GameObject.Find(path);
         if (go == null) throw new ArgumentException("no active object at " + path);
         return go;
+    }
+
+    static IEnumerable<Transform> Matches(string path)
+    {
+        string[] parts = path.Split('/');
+        IEnumerable<Transform> found = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == parts[0] && (parts.Length == 1 || t.parent == null));
+        foreach (string part in parts.Skip(1))
+            found = found.SelectMany(t => t.Cast<Transform>().Where(c => c.name == part && c.gameObject.activeInHierarchy));
+        return found;
     }
 
     static string Click(GameObject go)
@@ -109,7 +122,7 @@ public class Host
     static string Show(GameObject go)
     {
         var sb = new StringBuilder();
-        HWindowBase window = go.GetComponent<HWindowBase>();
+        HWindowBase window = go.GetComponents<HWindowBase>().FirstOrDefault();
         sb.Append(go.name).Append(go.activeInHierarchy ? " active" : " inactive")
             .Append(window == null ? "" : " window " + window.windowStatus).Append(" [")
             .Append(string.Join(", ", go.GetComponents<Component>().Select(c => c.GetType().Name))).Append("]\n");

@@ -12,6 +12,7 @@ public static partial class Scenes
         { "Login", () => { } },
         { "Main", () => { MainScene(); MainWindows(); } },
         { "CombineMeshTest", CombineMeshScene },
+        { "EditScene", EditScene },
     };
 
     public static void Build(string scene)
