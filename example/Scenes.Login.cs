@@ -33,32 +33,17 @@ public static partial class Scenes
 
         var version = new GameObject("VersionController").AddComponent<VersionController>();
         version.LoginCanvas = login.gameObject;
-        version.TipPanel = Child(version.transform, "TipPanel");
+        version.TipPanel = Hidden(version, "TipPanel");
         version.tipPanelText = Part<Text>(version.TipPanel.transform, "tipPanelText");
         version.btn = Part<Button>(version.TipPanel.transform, "btn");
-        version.TipPanel.SetActive(false);
-        version.readyPanel = Child(version.transform, "readyPanel");
+        version.readyPanel = Hidden(version, "readyPanel");
         version.currentAccount = Part<Text>(version.readyPanel.transform, "currentAccount");
-        version.readyPanel.SetActive(false);
-        version.slider = Part<Slider>(version.transform, "slider");
-        version.slider.gameObject.SetActive(false);
+        version.slider = Hidden(version, "slider").AddComponent<Slider>();
     }
 
     /// <summary>The loading scene that GameCenter.LoadSceneAsync passes through.</summary>
     static void Loading()
     {
         new GameObject("Canvas_Loading").AddComponent<UILoaingScene>();
-    }
-
-    static UIPanel Panel(HWindowBase window, string name, PanelDisplayType display)
-    {
-        var panel = Child(window.transform, name).AddComponent<UIPanel>();
-        panel.displayType = display;
-        return panel;
-    }
-
-    static T Part<T>(Transform parent, string name) where T : Component
-    {
-        return Child(parent, name).AddComponent<T>();
     }
 }

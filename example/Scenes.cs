@@ -11,6 +11,9 @@ public static partial class Scenes
     {
         { "Login", Login },
         { "Loading", Loading },
+        { "Main", () => { MainScene(); MainWindows(); } },
+        { "CombineMeshTest", CombineMeshScene },
+        { "EditScene", EditScene },
     };
 
     public static void Build(string scene)

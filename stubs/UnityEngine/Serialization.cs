@@ -145,6 +145,7 @@ namespace UnityEngine
                     if (IsSerializableClass(t) && depth < MaxDepth) FillObject(v, owner, depth + 1);
                     continue;
                 }
+                if (owner.noneFields != null && owner.noneFields.Contains(f.Name)) continue;
                 object value = Default(t, f.Name, owner, depth);
                 if (value != null) f.SetValue(target, value);
             }
@@ -160,7 +161,8 @@ namespace UnityEngine
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
                 if (depth >= MaxDepth) return null;
-                var child = new GameObject(fieldName) { isPlaceholder = true };
+                var child = owner.gameObject.isAsset ? PlayerLoop.BuildAsset(() => new GameObject(fieldName)) : new GameObject(fieldName);
+                child.isPlaceholder = true;
                 child.transform.SetParentQuiet(owner.transform);
                 if (t == typeof(GameObject)) return child;
                 Component comp = child.AddComponent(t);
