@@ -78,6 +78,12 @@ public static partial class Prefabs
         { "UI/DynamicText", () => new GameObject("DynamicText", typeof(RectTransform), typeof(Text)) },
         { "UI/DynamicInput", DynamicInput },
         { "UI/Item/UIEditItem", DraftItem },
+        { "Character/CharacterBall", CharacterBall },
+        { "Character/CharacterBall2", CharacterBall2 },
+        { "Character/CharacterBox", CharacterBox },
+        { "Character/CharacterGirl", () => Character<CharacterGirl>("10004").gameObject },
+        { "Character/CharacterTriangle", CharacterTriangle },
+        { "Character/CharacterStick", () => Character<CharacterStick>("10006").gameObject },
     };
 
     public static GameObject Build(string path)

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,7 +13,9 @@ public static partial class Scenes
         new GameObject("AudioManager", typeof(AudioSource)).AddComponent<AudioManager>();
         new GameObject("InputController").AddComponent<InputController>();
         new GameObject("InitGame").AddComponent<InitGame>();
-        new GameObject("CharacterManager").AddComponent<CharacterManager>().SetNone("currentPlayer");
+        var characters = new GameObject("CharacterManager").AddComponent<CharacterManager>();
+        characters.SetNone("currentPlayer");
+        characters.palyerPres = Prefabs.CharacterNames.Select(n => Resources.Load<GameObject>("Character/" + n).GetComponent<CharacterBase>()).ToList();
         GameObject.Find("Main Camera").AddComponent<CameraController>().SetNone("character", "target");
         var back = new GameObject("BackGround").AddComponent<BackGroundEffect>();
         back.backgrounds = new GameObject[3];

@@ -12,7 +12,7 @@ public static partial class Scenes
         { "Login", () => { } },
         { "Main", () => { MainScene(); MainWindows(); } },
         { "CombineMeshTest", CombineMeshScene },
-        { "EditScene", EditScene },
+        { "EditScene", () => { EditScene(); Play(); } },
     };
 
     public static void Build(string scene)

@@ -25,7 +25,7 @@ public class EditorTests : IDisposable
     }
 
     /// <summary>Opens EditScene through the host's tables as the game does: status and chosen map on GameCenter, then the scene.</summary>
-    static void OpenEditor(GameStatus status = GameStatus.Edit, string map = "", Action setup = null)
+    internal static void OpenEditor(GameStatus status = GameStatus.Edit, string map = "", Action setup = null)
     {
         PlayerLoop.SceneBuilder = Scenes.Build;
         PlayerLoop.PrefabBuilder = Prefabs.Build;
@@ -37,13 +37,13 @@ public class EditorTests : IDisposable
         PlayerLoop.Step(3);
     }
 
-    static EditMesh Mesh { get { return EditMesh.Instance; } }
+    internal static EditMesh Mesh { get { return EditMesh.Instance; } }
 
     static MeshItem Cell(int x, int y) { return Mesh.FindMeshItem(new Vector2(x, y)); }
 
-    static SceneItemBase At(int x, int y) { return Mesh.GetSceneItemOne(x + "-" + y); }
+    internal static SceneItemBase At(int x, int y) { return Mesh.GetSceneItemOne(x + "-" + y); }
 
-    static string Run(string command) { return new Host().Execute(command); }
+    internal static string Run(string command) { return new Host().Execute(command); }
 
     static void Mouse(Component target, params string[] actions)
     {
@@ -55,7 +55,7 @@ public class EditorTests : IDisposable
     }
 
     /// <summary>Picks a palette item as a player does: its tab, then its button.</summary>
-    static void Pick(string id)
+    internal static void Pick(string id)
     {
         int tab = ChartManager.Instance.FindSceneItemChart(id).type;
         Run("click Canvas_EditMain/TypeBar/toggleRoot/type" + tab);
@@ -65,7 +65,7 @@ public class EditorTests : IDisposable
     }
 
     /// <summary>Clicks a cell: places the picked item there, or selects the item that is there.</summary>
-    static void Put(int x, int y)
+    internal static void Put(int x, int y)
     {
         Mouse(Cell(x, y), "enter", "down", "up", "exit");
     }
@@ -83,10 +83,10 @@ public class EditorTests : IDisposable
         PlayerLoop.Step();
     }
 
-    static string Ok() { return Run("click Canvas_Tip/panelRoot/content/Button_Okey(Clone)"); }
+    internal static string Ok() { return Run("click Canvas_Tip/panelRoot/content/Button_Okey(Clone)"); }
 
     /// <summary>The tips window's shown text: the dialog's, or the toast's.</summary>
-    static string Tip()
+    internal static string Tip()
     {
         UITipsWindow tip = UITipsWindow.Instance;
         return tip.panelRoot.activeSelf ? tip.text_content.text : tip.text_content_notwindow.text;
@@ -276,7 +276,7 @@ public class EditorTests : IDisposable
     }
 
     /// <summary>A server stand-in with one player (1000 gold), who is the client's user.</summary>
-    static HttpServer Server()
+    internal static HttpServer Server()
     {
         HttpServer server = new HttpServer(0);
         HttpUrls.serverUrl = server.Url;

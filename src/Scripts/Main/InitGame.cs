@@ -23,6 +23,7 @@ public class InitGame : MonoBehaviour
     public event Action onGameOver;
 
     private float playTime;
+    private bool isPlaying;
     private bool isTiming;
 
     void Awake()
@@ -59,6 +60,7 @@ public class InitGame : MonoBehaviour
         playTime = 0;
         gameTime = 0;
         gameTimeOffset = 0;
+        isPlaying = true;
         EditMesh.Instance.StartUpPhysics();
         StartTime();
         if (onGameRestart != null)
@@ -69,6 +71,7 @@ public class InitGame : MonoBehaviour
 
     public void GameOver()
     {
+        isPlaying = false;
         PauseTime();
         if (onGameOver != null)
         {
@@ -76,9 +79,12 @@ public class InitGame : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// 继续计时（仅在游戏进行中）
+    /// </summary>
     public void StartTime()
     {
-        isTiming = true;
+        isTiming = isPlaying;
     }
 
     public void PauseTime()

@@ -27,13 +27,13 @@ public class UIEditSetWindow : HWindowBase
     protected override void OnWindowDisable()
     {
         base.OnWindowDisable();
-        InitGame.Instance.PauseTime();
+        InitGame.Instance.StartTime();
         Time.timeScale = 1;
     }
     protected override void OnWindowEnable()
     {
         base.OnWindowEnable();
-        InitGame.Instance.StartTime();
+        InitGame.Instance.PauseTime();
         StartCoroutine(HTimer.Timing(0.3f, () =>
         {
             Time.timeScale = 0;

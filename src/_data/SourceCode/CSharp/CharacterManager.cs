@@ -55,8 +55,8 @@ public class CharacterManager : MonoBehaviour
     {
         if (characters.Count >= 2)
         {
-            characters[count % characters.Count].mHContoller.isHold = true;
-            count++;
+            currentPlayer.mHContoller.isHold = true;
+            count = characters.IndexOf(currentPlayer) + 1;
             CharacterBase characterBase = characters[count % characters.Count];
             characterBase.mHContoller.isHold = false;
             CameraController.Instacne.character = characterBase.gameObject;
@@ -117,6 +117,7 @@ public class CharacterManager : MonoBehaviour
         {
             Object.Destroy(characters[i].gameObject);
         }
+        (HWindowManager.Instance.GetWindow("Canvas_GameController") as UIControlWindow).ClearToggleItems();
         ClearPlayer();
     }
 
@@ -142,6 +143,7 @@ public class CharacterManager : MonoBehaviour
             AudioManager.Instance.PlayAudioClip(AssetManager.Instance.LoadAudioClip(ChartManager.Instance.FindAudioInfoByID(23).Audiopath, string.Empty));
             deadPlayers.Add(role.UID);
         }
+        (HWindowManager.Instance.GetWindow("Canvas_GameController") as UIControlWindow).toggles_Content.m_Toggles[playerIndex].interactable = false;
         int freeToggleIndex = (HWindowManager.Instance.GetWindow("Canvas_GameController") as UIControlWindow).toggles_Content.GetFreeToggleIndex();
         if (freeToggleIndex != -1)
         {

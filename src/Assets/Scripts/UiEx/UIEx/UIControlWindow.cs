@@ -79,6 +79,7 @@ public class UIControlWindow : HWindowBase
         button_right.AddOnUpListener(OnButtonRightUp);
         button_jump.AddOnUpListener(OnButtonJumpUp);
         button_skill.AddOnUpListener(OnButtonSkillUp);
+        toggles_Content.SetToggleSelect(OnToggleSelect);
         Refresh_text_skillCount();
 
     }
@@ -194,12 +195,15 @@ public class UIControlWindow : HWindowBase
         GameObject go = GameObject.Instantiate(toggleItem);
         UISelectPlayerItem item = go.GetComponent<UISelectPlayerItem>();
         go.GetComponent<UISelectPlayerItem>().SetImage(info);
+        toggles_Content.AddToggleItem(go.GetComponent<HUIToggle>());
 
         Refresh_text_skillCount();
 
     }
     public void ClearToggleItems()
     {
+        toggles_Content.m_Toggles.ForEach(v1 => Destroy(v1.gameObject));
+        toggles_Content.m_Toggles.Clear();
     }
 
     void OnButtonLeftUp()
