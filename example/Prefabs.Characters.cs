@@ -13,6 +13,7 @@ public static partial class Prefabs
         go.AddComponent<PlayerHaveItem>().SetNone("haveItem");
         T character = go.AddComponent<T>();
         character.UID = uid;
+        character.mHContoller = go.GetComponent<HCharacterController>();
         character.moveSpeed = 3;
         return character;
     }

@@ -233,6 +233,7 @@ public static partial class Prefabs
     static GameObject Socket()
     {
         var item = Item<SceneItemSwitchSocket>("1203");
+        item.groupMetaKeys = new[] { "Rkey1204", "Rkey1205", "Rkey1206" };
         item.itemCollider = Relay<SceneItemCollider>(item, "itemCollider");
         item.socketSprites = new Sprite[2];
         return item.gameObject;
@@ -241,6 +242,8 @@ public static partial class Prefabs
     static GameObject Ball()
     {
         var item = Item<SceneItemSwitchBall>("1204");
+        item.tag = "ball";
+        item.metaKey = "Rkey1204";
         item.rigidbodyball = item.gameObject.AddComponent<Rigidbody2D>();
         item.ballSprires = new Sprite[2];
         return item.gameObject;
@@ -249,7 +252,24 @@ public static partial class Prefabs
     static GameObject IronSwitch()
     {
         var item = Item<SceneItemIronDoorSwitch>("1209");
+        item.groupMetaKeys = new[] { "Rkey1207", "Rkey1208" };
         item.sceneItemCollider = Relay<SceneItemCollider>(item, "sceneItemCollider");
+        return item.gameObject;
+    }
+
+    /// <summary>A twin of a group (socket, iron switch): its own key in the group's metas.</summary>
+    static GameObject Keyed<T>(string id) where T : TwinItem
+    {
+        var item = Item<T>(id);
+        item.metaKey = "Rkey" + id;
+        return item.gameObject;
+    }
+
+    /// <summary>1201, broken stone: what a bomb breaks.</summary>
+    static GameObject BrokenStone()
+    {
+        var item = Item<SceneItemBrokenStone>("1201");
+        item.tag = "brokenblock";
         return item.gameObject;
     }
 

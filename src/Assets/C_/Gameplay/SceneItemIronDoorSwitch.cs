@@ -105,7 +105,7 @@ public class SceneItemIronDoorSwitch  : GroupSceneItem
                 tItem.SceneItemInfo = ChartManager.Instance.FindSceneItemChart(tItem.ID);
                 UIEditController.Instance.editMesh.PutSceneItem(tItem);
                 groupOtherTwinItems.Add(tItem);
-                this.PutItemMeta(tItem.metaKey, string.Empty + tpos1_1.x + "-" + tpos1_1.y);
+                this.PutItemMeta(tItem.metaKey, string.Empty + tpos1.x + "-" + tpos1.y);
                 //铁门2
                 GameObject gobar2 = Resources.Load("1208") as GameObject;
                 TwinItem tItem2 = GameObject.Instantiate(gobar2).GetComponent<TwinItem>();
@@ -116,7 +116,7 @@ public class SceneItemIronDoorSwitch  : GroupSceneItem
                 tItem2.SceneItemInfo = ChartManager.Instance.FindSceneItemChart(tItem2.ID);
                 UIEditController.Instance.editMesh.PutSceneItem(tItem2);
                 this.groupOtherTwinItems.Add(tItem2);
-                this.PutItemMeta(tItem2.metaKey, string.Empty + tpos2_1.x + "-" + tpos2_1.y);
+                this.PutItemMeta(tItem2.metaKey, string.Empty + tpos2.x + "-" + tpos2.y);
             }
             else
             {

@@ -83,7 +83,7 @@ public class SceneItemSwitchSocket : GroupSceneItem
                 tItem.SceneItemInfo = ChartManager.Instance.FindSceneItemChart(tItem.ID);
                 UIEditController.Instance.editMesh.PutSceneItem(tItem);
                 groupOtherTwinItems.Add(tItem);
-                this.PutItemMeta(this.metaKey, string.Empty + tpos1.x + "-" + tpos1.y);
+                this.PutItemMeta(tItem.metaKey, string.Empty + tpos1.x + "-" + tpos1.y);
 
                 //按钮2
                 GameObject gobar2 = Resources.Load("1205") as GameObject;
@@ -95,7 +95,7 @@ public class SceneItemSwitchSocket : GroupSceneItem
                 tItem2.SceneItemInfo = ChartManager.Instance.FindSceneItemChart(tItem2.ID);
                 this.groupOtherTwinItems.Add(tItem2);
                 UIEditController.Instance.editMesh.PutSceneItem(tItem2);
-                this.PutItemMeta(this.metaKey, string.Empty + tpos2_2.x + "-" + tpos2_2.y);
+                this.PutItemMeta(tItem2.metaKey, string.Empty + tpos2_2.x + "-" + tpos2_2.y);
 
                 //按钮3
                 GameObject gobar3 = Resources.Load("1206") as GameObject;
@@ -107,7 +107,7 @@ public class SceneItemSwitchSocket : GroupSceneItem
                 tItem3.SceneItemInfo = ChartManager.Instance.FindSceneItemChart(tItem3.ID);
                 UIEditController.Instance.editMesh.PutSceneItem(tItem3);
                 this.groupOtherTwinItems.Add(tItem3);
-                this.PutItemMeta(this.metaKey, string.Empty + tpos3_3.x + "-" + tpos3_3.y);
+                this.PutItemMeta(tItem3.metaKey, string.Empty + tpos3_3.x + "-" + tpos3_3.y);
 
             }
             else
