@@ -314,4 +314,40 @@ public class PlayTests : IDisposable
             server.Stop();
         }
     }
+
+    [Fact]
+    public void SwitchingCharacterByKeyEOrToggleMovesControlAndCamera()
+    {
+        Play(GameStatus.Gaming, "1029 1 0", "1030 3 0", "1028 8 0");
+        CharacterBase box = Player;
+        Run("key E down");
+        Assert.Equal(("10001", false, true), (Player.UID, Player.mHContoller.isHold, box.mHContoller.isHold));
+        Assert.Same(Player.gameObject, CameraController.Instacne.character);
+        Run("click Canvas_GameController/toggles_Content/toggleItem(Clone)#1");
+        Assert.Same(box, Player);
+        Assert.True(!box.mHContoller.isHold && CharacterManager.Instance.palyerPres.Count == 6);
+    }
+
+    [Fact]
+    public void TheCameraFollowsThePlayerWithinTheMapAndTheBackgroundFollowsTheCamera()
+    {
+        Play(GameStatus.Gaming, "1029 1 0", "1028 8 0");
+        Player.transform.position = new Vector3(9, 4);
+        PlayerLoop.Step();
+        Assert.Equal(new Vector3(9, 4), Camera.main.transform.position);
+        Assert.Equal(4.5f, GameObject.Find("BackGround").transform.position.x);
+        Player.transform.position = new Vector3(40, -20);
+        PlayerLoop.Step();
+        Assert.Equal(new Vector3(16 - 16 / 3, -3 + 9 / 4.5f), Camera.main.transform.position);
+    }
+
+    [Fact]
+    public void TheGirlsSkillBlockedInFrontShowsATip()
+    {
+        Play(GameStatus.Gaming, "1032 1 0", "1201 2 1", "1028 8 0");
+        Press(Controls.button_skill);
+        Assert.Equal((SkillStatus.SwitchOFF, "当前位置无法释放技能"), (Player.skillStatus, UserGuide.instance.text.text));
+        PlayerLoop.RunFor(2.1f);
+        Assert.Equal("", UserGuide.instance.text.text);
+    }
 }
