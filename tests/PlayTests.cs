@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using GameServer;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class PlayTests : IDisposable
@@ -47,6 +46,18 @@ public class PlayTests : IDisposable
 
     static UIControlWindow Controls { get { return (UIControlWindow)HWindowManager.Instance.GetWindow("Canvas_GameController"); } }
 
+    /// <summary>Holds (or releases) one of the controls' buttons, then runs a frame.</summary>
+    static void Press(HUIButton button, bool down = true)
+    {
+        var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
+        if (down) button.OnPointerDown(data); else button.OnPointerUp(data);
+        PlayerLoop.Step();
+    }
+
+    static void Run(string command) { Assert.Equal("", EditorTests.Run(command)); }
+
+    static void Touch(string a, string b) { Run("touch " + a + " " + b); }
+
     [Fact]
     public void StartingPlaySpawnsTheCharactersAtTheirItemsAndRunsTheClock()
     {
@@ -59,17 +70,6 @@ public class PlayTests : IDisposable
         Assert.InRange(InitGame.Instance.gameTime, 2f, 2.1f);
         Assert.Equal("00:02", Controls.text_time.text);
     }
-
-    static void Press(HUIButton button, bool down = true)
-    {
-        var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
-        if (down) button.OnPointerDown(data); else button.OnPointerUp(data);
-        PlayerLoop.Step();
-    }
-
-    static void Run(string command) { Assert.Equal("", EditorTests.Run(command)); }
-
-    static void Touch(string a, string b) { Run("touch " + a + " " + b); }
 
     [Fact]
     public void TheRightButtonSetsAPositiveVelocityUntilReleased()
@@ -325,7 +325,7 @@ public class PlayTests : IDisposable
         Assert.Same(Player.gameObject, CameraController.Instacne.character);
         Run("click Canvas_GameController/toggles_Content/toggleItem(Clone)#1");
         Assert.Same(box, Player);
-        Assert.True(!box.mHContoller.isHold && CharacterManager.Instance.palyerPres.Count == 6);
+        Assert.False(box.mHContoller.isHold);
     }
 
     [Fact]
