@@ -39,6 +39,7 @@ public class Host
 
     string Run(string[] w)
     {
+        string action;
         switch (w[0])
         {
             case "quit": return null;
@@ -52,7 +53,8 @@ public class Host
                 return "";
             case "invoke": return Invoke(Find(w[1]), w[2].Split(new[] { ' ' }, 2));
             case "key": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), w[2] == "down"); return "";
-            case "mouse": Input.Mouse(Find(w[1]), w[2]); return "";
+            case "mouse": Input.Mouse(Find(Last(w, out action)), action); return "";
+            case "press": return Press(Find(Last(w, out action)), action == "down");
             case "touch": Physics2D.Touch(Find(w[1]), Find(w[2])); return "";
             case "leave": Physics2D.Leave(Find(w[1]), Find(w[2])); return "";
             case "peer":
@@ -63,6 +65,15 @@ public class Host
     }
 
     static string Rest(string[] w) { return string.Join(" ", w.Skip(1)); }
+
+    /// <summary>The path before the last word, which is the action.</summary>
+    static string Last(string[] w, out string action)
+    {
+        string rest = Rest(w);
+        int space = rest.LastIndexOf(' ');
+        action = rest.Substring(space + 1);
+        return rest.Substring(0, space);
+    }
 
     /// <summary>The active object at a path; "PATH#N" is the Nth (from 0) of the active objects sharing that path.</summary>
     static GameObject Find(string path)
@@ -89,9 +100,16 @@ public class Host
             if (button.interactable) button.onClick.Invoke();
         foreach (Toggle toggle in go.GetComponents<Toggle>())
             if (toggle.interactable) toggle.isOn = !toggle.isOn;
+        Press(go, true);
+        return Press(go, false);
+    }
+
+    /// <summary>Holds a pointer down on the object (down) or lets it go (up): a held button.</summary>
+    static string Press(GameObject go, bool down)
+    {
         var data = new PointerEventData(EventSystem.current);
-        foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
-        foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+        if (down) foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+        else foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
         return "";
     }
 

@@ -13,7 +13,7 @@ public static partial class Scenes
         { "Loading", Loading },
         { "Main", () => { MainScene(); MainWindows(); } },
         { "CombineMeshTest", CombineMeshScene },
-        { "EditScene", EditScene },
+        { "EditScene", () => { EditScene(); Play(); } },
     };
 
     public static void Build(string scene)
