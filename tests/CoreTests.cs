@@ -6,21 +6,8 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-public class CoreTests : IDisposable
+public class CoreTests : GameTest
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "core-tests-" + Guid.NewGuid().ToString("N"));
-
-    public CoreTests()
-    {
-        Application.persistentDataPath = folder;
-        Directory.CreateDirectory(folder);
-    }
-
-    public void Dispose()
-    {
-        Directory.Delete(folder, true);
-    }
-
     /// <summary>A level with settings, two mesh blocks and items with metas; the capture makes it pass 1024 bytes.</summary>
     static EditSceneInfo Level()
     {

@@ -7,23 +7,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class EditorTests : IDisposable
+public class EditorTests : GameTest
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "editor-tests-" + Guid.NewGuid().ToString("N"));
-
-    public EditorTests()
-    {
-        Application.persistentDataPath = Application.streamingAssetsPath = folder;
-        Directory.CreateDirectory(folder);
-        UserInfoManager.userinfo = new UserInfo();
-    }
-
-    public void Dispose()
-    {
-        HttpUrls.serverUrl = null;
-        Directory.Delete(folder, true);
-    }
-
     /// <summary>Opens EditScene through the host's tables as the game does: status and chosen map on GameCenter, then the scene.</summary>
     internal static void OpenEditor(GameStatus status = GameStatus.Edit, string map = "", Action setup = null)
     {

@@ -6,27 +6,22 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class MainMenuTests : IDisposable
+public class MainMenuTests : GameTest
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "menu-tests-" + Guid.NewGuid().ToString("N"));
     readonly HttpServer server = new HttpServer(0);
     readonly HttpServer.Account account = new HttpServer.Account { device = "device-1", info = new UserInfo { id = 10000, username = "player1", heard = "1", gold = 1000, diamond = 10 } };
     readonly Host host = new Host();
 
     public MainMenuTests()
     {
-        Application.persistentDataPath = folder;
-        Directory.CreateDirectory(folder);
         HttpUrls.serverUrl = server.Url;
         server.Accounts.Add(account);
     }
 
-    public void Dispose()
+    public override void Dispose()
     {
-        Time.timeScale = 1;
         server.Stop();
-        HttpUrls.serverUrl = null;
-        Directory.Delete(folder, true);
+        base.Dispose();
     }
 
     /// <summary>Logs in as CanvasLogin does (the login reply fills UserInfoManager.userinfo), then loads the Main scene of the host's table.</summary>

@@ -10,16 +10,12 @@ using Xunit;
 
 /// <summary>The main menu's rankings, achievements, all levels, my uploads, daily progress, characters, store and rewards,
 /// in the Main scene against the server stand-in, whose data comes through its own URLs.</summary>
-public class MainMenuWindowsTests : IDisposable
+public class MainMenuWindowsTests : GameTest
 {
     readonly HttpServer server = new HttpServer(0);
-    readonly string folder = Path.Combine(Path.GetTempPath(), "menu-tests-" + Guid.NewGuid().ToString("N"));
-
     public MainMenuWindowsTests()
     {
         HttpUrls.serverUrl = server.Url;
-        Application.persistentDataPath = folder;
-        Directory.CreateDirectory(folder);
         UserInfoManager.currentCacheRankList = null;
         PlayerLoop.SceneBuilder = Scenes.Build;
         PlayerLoop.PrefabBuilder = Prefabs.Build;
@@ -27,11 +23,10 @@ public class MainMenuWindowsTests : IDisposable
         PlayerLoop.Step(2);
     }
 
-    public void Dispose()
+    public override void Dispose()
     {
         server.Stop();
-        HttpUrls.serverUrl = null;
-        Directory.Delete(folder, true);
+        base.Dispose();
     }
 
     static MessageData Post(string url, params object[] values)

@@ -5,23 +5,8 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-public class PlayTests : IDisposable
+public class PlayTests : GameTest
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "play-tests-" + Guid.NewGuid().ToString("N"));
-
-    public PlayTests()
-    {
-        Application.persistentDataPath = Application.streamingAssetsPath = folder;
-        Directory.CreateDirectory(folder);
-        UserInfoManager.userinfo = new UserInfo();
-    }
-
-    public void Dispose()
-    {
-        HttpUrls.serverUrl = null;
-        Directory.Delete(folder, true);
-    }
-
     /// <summary>Loads a level into EditScene as the menus do (level on GameCenter, then the scene) and waits out the curtain;
     /// items are "id x y" with optional "meta=value" after them.</summary>
     static void Play(GameStatus status, params string[] items) { Play(status, true, items); }

@@ -10,25 +10,21 @@ using Xunit;
 
 /// <summary>The start of the game from the host's first scene against the server stand-in: version check, resource
 /// update, saved account, guest and account login, registration, password recovery.</summary>
-public class StartTests : IDisposable
+public class StartTests : GameTest
 {
-    readonly string folder = Path.Combine(Path.GetTempPath(), "start-tests-" + Guid.NewGuid().ToString("N"));
     readonly HttpServer server = new HttpServer(0);
     readonly Host host = new Host();
 
     public StartTests()
     {
-        Application.persistentDataPath = folder;
-        Directory.CreateDirectory(folder);
         HttpUrls.serverUrl = server.Url;
         typeof(VersionFileManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
-    public void Dispose()
+    public override void Dispose()
     {
         server.Stop();
-        HttpUrls.serverUrl = null;
-        Directory.Delete(folder, true);
+        base.Dispose();
     }
 
     /// <summary>Runs frames until the condition holds; the download, decompression and extraction run on threads in real time.</summary>
