@@ -122,15 +122,21 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void AccountLoginWithAThreeLetterNameShowsText100404AndSendsNothing()
+    public void AccountLoginFromAnotherDeviceChecksThePasswordAndOpensMainAsThatUser()
     {
+        HttpServer.Account a = Account("mira88");
+        a.device = "another-device";
         host.Start();
         Assert.True(Until(LoginShown));
-        Run("type Canvas_Login/panel_login/input_loginUsername abc", "type Canvas_Login/panel_login/input_loginPassword secret",
-            "click Canvas_Login/panel_login/btn_login", "wait 0.5");
-        Assert.Equal(Content("100404"), Text("Canvas_Tip/panelRoot/text_content"));
-        Assert.Empty(server.Accounts);
+        Run("type Canvas_Login/panel_login/input_loginUsername mira88", "type Canvas_Login/panel_login/input_loginPassword wrong12",
+            "click Canvas_Login/panel_login/btn_login");
+        Assert.True(Until(() => Text("Canvas_Tip/panelRoot/text_content") == "用户名或密码错误\n"));
         Assert.Equal("Login", host.Execute("scene"));
+
+        Run("type Canvas_Login/panel_login/input_loginPassword secret1", "click Canvas_Login/panel_login/btn_login");
+        Assert.True(Until(() => host.Execute("scene") == "Main"));
+        Assert.Equal(("mira88", 20001), (UserInfoManager.userinfo.username, UserInfoManager.userinfo.id));
+        Assert.Equal((SystemInfo.deviceUniqueIdentifier, 1), (a.device, server.Accounts.Count));
     }
 
     [Fact]

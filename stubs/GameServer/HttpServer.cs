@@ -278,7 +278,16 @@ namespace GameServer
                     return req.GetString() == MainVersion ? Reply(string.Empty, string.Empty) : Reply(Url + "download/" + MainVersion, "发现新版本 " + MainVersion + "，请下载安装");
                 case "login":
                     {
-                        string device = req.GetString();
+                        string device = req.GetString(), name = null, password = null;
+                        try { name = req.GetString(); password = req.GetString(); } catch (IndexOutOfRangeException) { }
+                        if (name != null)
+                        {
+                            // 账号登录：按用户名找账号、核对密码，设备转到这个账号
+                            a = Accounts.Find(v => v.info.username == name && v.password == password) ?? throw new Refusal(400, "用户名或密码错误");
+                            Accounts.ForEach(v => { if (v.device == device) v.device = string.Empty; });
+                            a.device = device;
+                            return Reply(a.info);
+                        }
                         a = Accounts.Find(v => v.device == device);
                         if (a == null && device != string.Empty)
                         {

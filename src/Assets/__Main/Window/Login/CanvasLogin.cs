@@ -170,6 +170,8 @@ public class CanvasLogin : HWindowBase
                 {
                     MessageData msg = new MessageData();
                     msg.AddString(SystemInfo.deviceUniqueIdentifier);
+                    msg.AddString(userlogin.username);
+                    msg.AddString(userlogin.password);
                     return msg; 
                 });
         }
