@@ -10,7 +10,11 @@ public static partial class Scenes
     {
         var main = new GameObject("Canvas_newMain").AddComponent<UIMainSceneWindow>();
         main.displayType = DisplayMode.Base;
-        Panel(main, "UIPanelBaseBar", PanelDisplayType.DefaultDisplay).panelType = PanelType.Fixed;
+        var bar = Panel(main, "UIPanelBaseBar", PanelDisplayType.DefaultDisplay);
+        bar.panelType = PanelType.Fixed;
+        bar.gameObject.AddComponent<UIPanelBaseBar>();
+        Child(bar.transform, "gold").AddComponent<UIGoldDiamItem>();
+        Child(bar.transform, "diamond").AddComponent<UIGoldDiamItem>().isGold = false;
 
         var adventure = Panel(main, "Panel_Adventure", PanelDisplayType.DefaultShut).gameObject.AddComponent<UIPanelAdventure>();
         var list = Child(adventure.transform, "AdventureList").AddComponent<UIListView>();

@@ -130,7 +130,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void ChangeInfoRefusesAOneCharacterOrBannedNameAndSavesAGoodOne()
+    public void ChangeInfoRefusesAOneCharacterOrBannedNameAndSavesAGoodOneThatMainShows()
     {
         LoadMain();
         Do("invoke Canvas_newMain OpenChildPanel Panel_ChangeInfo");
@@ -147,6 +147,8 @@ public class MainMenuTests : GameTest
         Assert.True(Until(() => Tip() == "修改成功！"));
         Assert.Equal(("新名字", "3"), (UserInfoManager.userinfo.username, UserInfoManager.userinfo.heard));
         Assert.Equal(("新名字", "3"), (account.info.username, account.info.heard));
+        Assert.Equal("新名字", Find<Text>("Canvas_newMain/text_nickname").text);
+        Assert.Equal(("1000", "10"), (Find<Text>("Canvas_newMain/UIPanelBaseBar/gold/text").text, Find<Text>("Canvas_newMain/UIPanelBaseBar/diamond/text").text));
     }
 
     [Fact]

@@ -29,6 +29,11 @@ public class UIMainSceneWindow : HWindowBase {
         });
 
 
+        OnRefresh();
+    }
+
+    public override void OnRefresh() {
+        base.OnRefresh();
         text_nickname.text = UserInfoManager.userinfo.username;
         user_head.sprite = AssetManager.Instance.LoadMultiplySprite("ui_rank_items_" + UserInfoManager.userinfo.heard, string.Empty);
 
