@@ -75,12 +75,13 @@ public class Host
         return rest.Substring(0, space);
     }
 
-    /// <summary>The active object at a path; "PATH#N" is the Nth (from 0) of the active objects sharing that path.</summary>
+    /// <summary>The active object at a path (the first, where an inactive one of that name comes before it); "PATH#N" is the Nth
+    /// (from 0) of the active objects sharing that path.</summary>
     static GameObject Find(string path)
     {
         int hash = path.LastIndexOf('#'), n;
         GameObject go = hash > 0 && int.TryParse(path.Substring(hash + 1), out n)
-            ? Matches(path.Substring(0, hash)).ElementAtOrDefault(n)?.gameObject : GameObject.Find(path);
+            ? Matches(path.Substring(0, hash)).ElementAtOrDefault(n)?.gameObject : GameObject.Find(path) ?? Matches(path).FirstOrDefault()?.gameObject;
         if (go == null) throw new ArgumentException("no active object at " + path);
         return go;
     }

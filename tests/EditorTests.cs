@@ -280,16 +280,48 @@ public class EditorTests : GameTest
         return map;
     }
 
+    /// <summary>Test-plays the level from the editor until it is won or lost, then goes back to editing; the result windows
+    /// leave no loading dialog up.</summary>
+    static void TestPlay(bool win)
+    {
+        Run("invoke SceneEditController HideEditWindow");
+        Run("invoke InitGame InitUI");
+        Run("invoke InitGame StartGame");
+        PlayerLoop.RunFor(1f);
+        Run(win ? "touch CharacterBall(Clone) 1028/itemCollider" : "touch CharacterBall(Clone) DeadDot/ItemCollider");
+        PlayerLoop.RunFor(2f);
+        UIPanel shown = HWindowManager.Instance.GetWindow("Canvas_LevelFinish").GetChildPanel(win ? "Panel_LevelFinish" : "Panel_LevelFailed");
+        Assert.Equal((PanelStatus.Show, WindowState.Close), (shown.panelStatus, UITipsWindow.Instance.windowStatus));
+        Run("invoke Canvas_EditSet Display");
+        PlayerLoop.RunFor(0.5f);
+        Run("click Canvas_EditSet/btn_exit");
+        Run("invoke Canvas_EditMain Display");
+    }
+
     [Fact]
-    public void UploadingADraftNeedsItsJackpotInGoldAndTakesItOffTheDrafts()
+    public void ADraftWonInTestPlayUploadsForItsJackpotInGoldAndLeavesTheDrafts()
     {
         HttpServer server = Server();
         try
         {
-            ChartManager.Instance.SaveScene("draft-1", Level("草稿", "1"), true);
-            PlayerLoop.SceneBuilder = Scenes.Build;
-            PlayerLoop.PrefabBuilder = Prefabs.Build;
-            PlayerLoop.Start("Main");
+            OpenEditor();
+            foreach (var (id, x) in new[] { ("1027", 0), ("1029", 1), ("1028", 8) })
+            {
+                Pick(id);
+                Put(x, 1);
+            }
+            Mesh.ChangeLevelName("草稿");
+            Mesh.m_setInfo.Find(v => v.tag == "set_jiangchi").value = "1";
+            TestPlay(false);
+            Run("invoke EditMesh SaveMap");
+            PlayerLoop.Step(3);
+            Assert.False(Assert.Single(ChartManager.Instance.ReadMapList()).isUpLoad);
+            TestPlay(true);
+            Run("invoke EditMesh SaveMap");
+            PlayerLoop.Step(3);
+            Assert.True(Assert.Single(ChartManager.Instance.ReadMapList()).isUpLoad);
+
+            GameCenter.Instance.LoadScene("Main");
             PlayerLoop.Step(2);
             GameObject.Find("Canvas_newMain").GetComponent<HWindowBase>().OpenChildPanel("Panel_Edit");
             PlayerLoop.Step();
@@ -311,7 +343,7 @@ public class EditorTests : GameTest
             PlayerLoop.Step();
             Assert.Null(GameObject.Find("Canvas_newMain").GetComponentInChildren<UIUnLoadItem>());
             HttpServer.Level level = Assert.Single(server.Levels.Values);
-            Assert.Equal(("draft-1", "草稿", 200, 800), (level.uuid, level.name, level.jackpot, server.Accounts[0].info.gold));
+            Assert.Equal(("草稿", 200, 800), (level.name, level.jackpot, server.Accounts[0].info.gold));
         }
         finally
         {

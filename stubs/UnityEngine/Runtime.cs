@@ -137,7 +137,12 @@ namespace UnityEngine
         /// <summary>src/Assets/StreamingAssets unless setting UNITY_STREAMING_ASSETS_PATH or a test moves it.</summary>
         public static string streamingAssetsPath
         {
-            get { return streaming ?? (streaming = Environment.GetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH") ?? Path.Combine(dataPath, "StreamingAssets")); }
+            get
+            {
+                if (streaming == null) streaming = Environment.GetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH") ?? Path.Combine(dataPath, "StreamingAssets");
+                Directory.CreateDirectory(streaming);
+                return streaming;
+            }
             set { streaming = value; }
         }
 

@@ -39,7 +39,7 @@ public class UIPanelLevelFailed : UIPanelExtension
     public override void OnPanelDisplay()
     {
         base.OnPanelDisplay();
-        if (GameCenter.Instance.GameStatus == GameStatus.Test)
+        if (GameCenter.Instance.GameStatus == GameStatus.Test || GameCenter.Instance.GameStatus == GameStatus.Edit)
         {
             return;
         }

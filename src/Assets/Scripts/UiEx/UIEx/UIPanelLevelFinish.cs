@@ -39,7 +39,11 @@ public class UIPanelLevelFinish : UIPanelExtension
 
         InitGame.Instance.GameOver();
 
-        if (GameCenter.Instance.GameStatus == GameStatus.Test)
+        if (GameCenter.Instance.GameStatus == GameStatus.Edit)
+        {
+            EditMesh.Instance.CurrentEditLevelPass();
+        }
+        if (GameCenter.Instance.GameStatus == GameStatus.Test || GameCenter.Instance.GameStatus == GameStatus.Edit)
         {
             return;
         }
