@@ -142,6 +142,7 @@ public class MainMenuWindowsTests : GameTest
         Click("HiddentButton"); Click("HiddentButton"); Click("HiddentButton");
         UIMainAllLevelWindow window = (UIMainAllLevelWindow)HWindowManager.Instance.GetWindow("Canvas_AllLevel");
         Assert.Equal(WindowState.Active, window.windowStatus);
+        Assert.True(Until(() => window.uilist.Tolist().Count == 1));
 
         Click("Canvas_AllLevel/toggleRoot/t1");
         Assert.True(Until(() => window.uilist.Tolist().Count == 1));
