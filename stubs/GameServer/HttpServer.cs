@@ -194,6 +194,13 @@ namespace GameServer
             return Accounts.Find(v => v.info.id == uid) ?? throw new Refusal(404, "用户不存在");
         }
 
+        /// <summary>The device logs in to this account from now on: no other account keeps it.</summary>
+        void MoveDevice(Account a, string device)
+        {
+            Accounts.ForEach(v => { if (v.device == device) v.device = string.Empty; });
+            a.device = device;
+        }
+
         Account UserByName(string name)
         {
             return Accounts.Find(v => v.info.username == name && name != string.Empty) ?? throw new Refusal(404, "用户不存在");
@@ -284,8 +291,7 @@ namespace GameServer
                         {
                             // 账号登录：按用户名找账号、核对密码，设备转到这个账号
                             a = Accounts.Find(v => v.info.username == name && v.password == password) ?? throw new Refusal(400, "用户名或密码错误");
-                            Accounts.ForEach(v => { if (v.device == device) v.device = string.Empty; });
-                            a.device = device;
+                            MoveDevice(a, device);
                             return Reply(a.info);
                         }
                         a = Accounts.Find(v => v.device == device);
@@ -301,8 +307,8 @@ namespace GameServer
                     {
                         string name = req.GetString(), password = req.GetString(), device = req.GetString();
                         if (Accounts.Exists(v => v.info.username == name)) throw new Refusal(400, "用户名已存在");
-                        Accounts.ForEach(v => { if (v.device == device) v.device = string.Empty; });
-                        a = new Account { password = password, device = device };
+                        a = new Account { password = password };
+                        MoveDevice(a, device);
                         a.info = new UserInfo { id = nextUser++, username = name, gold = 1000, diamond = 10 };
                         Accounts.Add(a);
                         return Reply(a.info);
