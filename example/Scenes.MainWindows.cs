@@ -40,6 +40,7 @@ public static partial class Scenes
 
         var mine = Part<UIMineLevelWindow>(null, "Canvas_MineUpLoad");
         mine.toogleRoot = Tabs(mine, "toogleRoot", 3);
+        mine.unLoadList = List(mine, "unLoadList", "UI/Item/UIEditItem");
         mine.rewardButtons = new[] { 5, 10, 20 }.Select(n => Part<Button>(mine, "btn_reward" + n)).ToArray();
         foreach (string panel in new[] { "Panel_Hot", "Panel_challenge", "Panel_hasdata" }) ShutPanel<UIPanel>(mine, panel);
 

@@ -114,6 +114,24 @@ public class MainMenuWindowsTests : GameTest
     }
 
     [Fact]
+    public void RankingsFailedOnTheFirstOpeningAreFetchedOnTheNext()
+    {
+        UserInfo a = Regist("设计师甲");
+        Upload(a, "甲一");
+        UserInfoManager.userinfo = a;
+        HttpServer down = new HttpServer(0);
+        down.Stop();
+        HttpUrls.serverUrl = down.Url;
+        UIMainRankWindow rank = Show<UIMainRankWindow>("Canvas_Rank");
+        Assert.True(Until(() => UITipsWindow.Instance.windowStatus == WindowState.Active && !UITipsWindow.Instance.loadingBG.activeSelf));
+        rank.Shut();
+        HttpUrls.serverUrl = server.Url;
+        Show<UIMainRankWindow>("Canvas_Rank");
+        Assert.True(Until(() => rank.listView.Tolist().Count == 1));
+        Assert.Equal("设计师甲", Rows<UIMainRankItem>(rank.listView)[0].playerName.text);
+    }
+
+    [Fact]
     public void ClaimingAnAchievementMovesItToClaimed()
     {
         UserInfo a = Regist("玩家甲");
@@ -134,7 +152,7 @@ public class MainMenuWindowsTests : GameTest
     }
 
     [Fact]
-    public void AllLevelsPagingStopsAtAnEmptyPageWithTheDialog()
+    public void AllLevelsOpenedAgainTurnOnePageAClickAndStopAtAnEmptyPageWithTheDialog()
     {
         UserInfo a = Regist("玩家甲");
         Upload(a, "甲一");
@@ -143,6 +161,9 @@ public class MainMenuWindowsTests : GameTest
         UIMainAllLevelWindow window = (UIMainAllLevelWindow)HWindowManager.Instance.GetWindow("Canvas_AllLevel");
         Assert.Equal(WindowState.Active, window.windowStatus);
         Assert.True(Until(() => window.uilist.Tolist().Count == 1));
+        window.Shut();
+        window.Display();
+        Assert.True(Until(() => window.uilist.Tolist().Count == 1));
 
         Click("Canvas_AllLevel/toggleRoot/t1");
         Assert.True(Until(() => window.uilist.Tolist().Count == 1));
@@ -150,7 +171,9 @@ public class MainMenuWindowsTests : GameTest
         Assert.True(Until(() => Tip() == "没有下一页数据"));
         Assert.Empty(window.uilist.Tolist());
         Click("Canvas_AllLevel/front");
-        Assert.True(Until(() => window.uilist.Tolist().Count == 1));
+        Assert.True(Until(() => window.uilist.Tolist().Count > 0));
+        PlayerLoop.RunFor(0.5f);
+        Assert.Single(window.uilist.Tolist());
         Assert.Equal("甲一", Rows<UIMineUploadItem>(window.uilist)[0].text_name.text);
     }
 
@@ -206,6 +229,16 @@ public class MainMenuWindowsTests : GameTest
         Assert.Equal(0.25f, window.rewardProgress.value);
         Assert.Equal(new[] { true, false, false }, window.rewardButtons.Select(v => v.interactable));
         Assert.All(window.rewardButtons, v => Assert.True(v.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void MyLevelsWindowListsTheLocalDrafts()
+    {
+        EditSceneInfo map = new EditSceneInfo();
+        map.PutMetaValue("set_LevelName", "草稿");
+        ChartManager.Instance.SaveScene("draft-1", map, false);
+        UIMineLevelWindow window = Show<UIMineLevelWindow>("Canvas_MineUpLoad");
+        Assert.Equal(new[] { "草稿" }, Rows<UIUnLoadItem>(window.unLoadList).Select(r => r.levelNameText.text));
     }
 
     [Fact]

@@ -67,6 +67,29 @@ public class PlayTests : GameTest
     }
 
     [Fact]
+    public void TheJumpButtonStillJumpsAfterARestartWithinItsHalfSecond()
+    {
+        Play(GameStatus.Gaming, "1029 1 0", "1028 8 0");
+        Press(Controls.button_jump);
+        Press(Controls.button_jump, false);
+        Run("invoke Canvas_GameController RestartGame");
+        PlayerLoop.RunFor(1f);
+        Press(Controls.button_jump);
+        Assert.True(Player.mHContoller.Velocity.y > 0);
+    }
+
+    [Fact]
+    public void TheLevelIntroShowsTheLevelNameAndItsAuthor()
+    {
+        Play(GameStatus.Gaming, "1029 1 0", "1028 8 0");
+        GameCenter.Instance.mEditSceneInfo.PutMetaValue("set_Condition1", "0");
+        GameCenter.Instance.mEditSceneInfo.PutMetaValue("set_Condition2", "0");
+        UIPanelLevelIntro intro = Controls.panel_levelIntro;
+        intro.SetIntro("测试关", "builder");
+        Assert.Equal(("测试关", "builder"), (intro.txt_levelName.text, intro.txt_levelauthor.text));
+    }
+
+    [Fact]
     public void ASpringLaunchesWhatTouchesIt()
     {
         Play(GameStatus.Gaming, "1029 1 0", "1014 2 0", "1028 8 0");

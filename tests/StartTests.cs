@@ -158,7 +158,7 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void PasswordIsChangedWithTheVerifyCode()
+    public void PasswordIsChangedWithTheVerifyCodeAndAMatchingConfirmationThenLogsIn()
     {
         HttpServer.Account a = Account("berry");
         host.Start();
@@ -169,9 +169,18 @@ public class StartTests : GameTest
         Assert.False(Find("Canvas_Login/panel_lastpassword/btn_getVerify").GetComponent<Button>().interactable);
         Run("type Canvas_Login/panel_lastpassword/input_verifyCode " + a.verifyCode, "click Canvas_Login/panel_lastpassword/btn_lastbtn");
         Assert.True(Until(() => Find("Canvas_Login/panel_changepassword") != null));
-        Run("type Canvas_Login/panel_changepassword/input_newPassword newpass1", "type Canvas_Login/panel_changepassword/input_newPasswrod2 newpass1",
+        Run("type Canvas_Login/panel_changepassword/input_newPassword newpassword12", "type Canvas_Login/panel_changepassword/input_newPasswrod2 newpassword13",
             "click Canvas_Login/panel_changepassword/btn_changePassword");
+        Assert.Equal(Content("100504"), Text("Canvas_Tip/text_parent/text_content_notwindow"));
+        PlayerLoop.Step(10);
+        Assert.Equal("secret1", a.password);
+
+        Run("type Canvas_Login/panel_changepassword/input_newPasswrod2 newpassword12", "click Canvas_Login/panel_changepassword/btn_changePassword");
         Assert.True(Until(() => Text("Canvas_Tip/text_parent/text_content_notwindow") == Content("100510")));
-        Assert.Equal("newpass1", a.password);
+        Assert.Equal("newpassword12", a.password);
+        Run("click Canvas_Login/btn_toggle_login", "type Canvas_Login/panel_login/input_loginUsername berry",
+            "type Canvas_Login/panel_login/input_loginPassword newpassword12", "click Canvas_Login/panel_login/btn_login");
+        Assert.True(Until(() => host.Execute("scene") == "Main"));
+        Assert.Equal(("berry", 20001), (UserInfoManager.userinfo.username, UserInfoManager.userinfo.id));
     }
 }

@@ -216,7 +216,7 @@ public class UIFrameworkTests
     }
 
     [Fact]
-    public void TipToastClosesItselfAfterTwoSeconds()
+    public void TipToastClosesItselfAfterTwoSecondsButNotALaterLastingMessage()
     {
         Load("Toast", null);
         UITipsWindow.Instance.ShowDialog("已保存");
@@ -228,6 +228,13 @@ public class UIFrameworkTests
         PlayerLoop.RunFor(0.15f);
         Assert.False(Shown("Canvas_Tip"));
         Assert.Equal("", UITipsWindow.Instance.text_content_notwindow.text);
+
+        UITipsWindow.Instance.ShowDialog("已保存");
+        PlayerLoop.RunFor(1f);
+        UITipsWindow.Instance.ShowDialog("请稍候", false);
+        PlayerLoop.RunFor(1.5f);
+        Assert.True(Shown("Canvas_Tip"));
+        Assert.Equal("请稍候", UITipsWindow.Instance.text_content_notwindow.text);
     }
 
     [Fact]

@@ -161,7 +161,7 @@ public class UIPanelAdventure : UIPanelExtension {
         if (chap == 1) {
             listView.MoveTo(GetPageIndex(UserInfoManager.userinfo.officialNum));
         } else {
-            listView.MoveTo(GetPageIndex(UserInfoManager.userinfo.officialNum / (6 * chap)));
+            listView.MoveTo(GetPageIndex(UserInfoManager.userinfo.officialNum - 6 * (chap - 1)));
         }
     }
 
@@ -196,11 +196,11 @@ public class UIPanelAdventure : UIPanelExtension {
         btn.onClick.RemoveAllListeners();
 
         btn.onClick.AddListener(() => {
-            currentLevelData = levelData;
 
 
             BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("get_advance_level"), (b) => {
 
+                currentLevelData = levelData;
                 preparePane.SetActive(true);
                 textLeveName.text = levelData.LevelName;
                 userLevelVo = new UserLevelVo();
@@ -216,6 +216,7 @@ public class UIPanelAdventure : UIPanelExtension {
                 }
 
             }, (e) => {
+                UITipsWindow.Instance.ShowDialog(e, true);
             }, () => {
                 MessageData data = new MessageData();
                 data.AddInt(UserInfoManager.userinfo.id);

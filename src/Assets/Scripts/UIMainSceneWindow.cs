@@ -26,6 +26,7 @@ public class UIMainSceneWindow : HWindowBase {
             messageData.Pakcet2Object(UserInfoManager.mDataList);
             Debug.Log("-0-----");
         },(e)=> {
+            UITipsWindow.Instance.ShowDialog(e, true);
         });
 
 
@@ -51,6 +52,7 @@ public class UIMainSceneWindow : HWindowBase {
             GameCenter.Instance.LoadSceneAsync("EditScene");
 
         },(e)=> {
+            UITipsWindow.Instance.ShowDialog(e, true);
         });
     }
 

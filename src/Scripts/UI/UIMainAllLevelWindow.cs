@@ -30,6 +30,8 @@ public class UIMainAllLevelWindow : HWindowBase
                 next.gameObject.SetActive(false);
             }
         });
+        front.onClick.RemoveAllListeners();
+        next.onClick.RemoveAllListeners();
         front.onClick.AddListener(() => {
             LoadLevelInfo(selectIndex, Mathf.Clamp(currentPage -= 1, 1, 10000));
         });

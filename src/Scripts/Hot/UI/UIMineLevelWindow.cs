@@ -71,6 +71,10 @@ public class UIMineLevelWindow : HWindowBase
     {
         unLoadList.ClearItems();
         List<SceneMapList> map = ChartManager.Instance.ReadMapList();
+        for (int i = 0; i < map.Count; i++)
+        {
+            unLoadList.AddItem<UIUnLoadItem>().SetInfo(map[i]);
+        }
 
         m_uploadlist.ClearItems();
 

@@ -29,8 +29,8 @@ public class UIPanelLevelIntro : MonoBehaviour
         gameObject.SetActive(true);
         string conditon1 = GameCenter.Instance.mEditSceneInfo.setInfo.Find(v1 => v1.tag == "set_Condition1").value;
         string conditon2 = GameCenter.Instance.mEditSceneInfo.setInfo.Find(v1 => v1.tag == "set_Condition2").value;
-        txt_levelName.text = author;
-        txt_levelauthor.text = levelName;
+        txt_levelName.text = levelName;
+        txt_levelauthor.text = author;
         txt_PassCondition.text = "  1."+ ChartManager.Condition1[conditon1] + "\n  2." + ChartManager.Condition2[conditon2];
     }
 }

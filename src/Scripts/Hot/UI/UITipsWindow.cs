@@ -50,11 +50,12 @@ public class UITipsWindow : HWindowBase
 
     public void ShowDialog(string msg,bool isHide = true)
     {
+        BreakDialogCoroutine();
         if(isHide)
         {
-            BreakDialogCoroutine();
             dialogCoroutine = this.StartCoroutine(HTimer.Timing(2f, () =>
             {
+                dialogCoroutine = null;
                 text_content_notwindow.text = string.Empty;
                 Shut();
             }));
@@ -179,6 +180,7 @@ public class UITipsWindow : HWindowBase
     {
         if (dialogCoroutine != null)
         {
+            dialogCoroutine = null;
             StopAllCoroutines();
             Shut();
         }

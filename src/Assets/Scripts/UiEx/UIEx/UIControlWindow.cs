@@ -249,6 +249,7 @@ public class UIControlWindow : HWindowBase
     {
         Curtain.SetActive(true);
         StopAllCoroutines();
+        isjumptrue = true;
         Transform cmask = Curtain.transform.Find("Mask");
         cmask.localScale = Vector3.zero;
       

@@ -36,6 +36,10 @@ public class UIPanelRanking : UIPanelExtension
 
         BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("advance_design_challenge_levelrank"), (byte[] b) =>
         {
+            if (type != selectIndex)
+            {
+                return;
+            }
             List<GameUserVo> ranking = new List<GameUserVo>();
             MessageData message = MessageData.CreateMessage(b);
             message.Pakcet2Object(ranking);

@@ -122,6 +122,11 @@ public class CanvasLogin : HWindowBase
 
     public void OnChangePasswordClick()
     {
+        if (input_newPassword.text != input_newPasswrod2.text)
+        {
+            UITipsWindow.Instance.ShowDialog(ChartManager.Instance.GetTextInfoByID("100504").content, true);
+            return;
+        }
         UITipsWindow.Instance.ShowDialogLoading(ChartManager.Instance.GetTextInfoByID("100508").content);
         BerryNetObj.Instance.HttpPostBytes(HttpUrls.ChangePassword, (b) => 
         {
@@ -130,6 +135,7 @@ public class CanvasLogin : HWindowBase
             if (result == "1")
             {
                 UITipsWindow.Instance.ShowDialog(ChartManager.Instance.GetTextInfoByID("100510").content,true);
+                panel_login.Display();
                 btn_toggle_login.GetComponent<Image>().color = Color.white;
                 btn_toggle_regist.GetComponent<Image>().color = Color.gray;
                 ClearInputText();
@@ -152,7 +158,7 @@ public class CanvasLogin : HWindowBase
         string username = input_loginUsername.text;
         string password = input_loginPassword.text;
 
-        if (username.Length >= 4 && username.Length <= 10 && password.Length >= 4 && password.Length <= 10)
+        if (username.Length >= 4 && username.Length <= 10 && password.Length >= 4 && password.Length <= 16)
         {
            
             UserLogin userlogin = new UserLogin(username, password);

@@ -120,6 +120,7 @@ namespace Game2
                     OnWeekToggleSelect(true);
                 }, delegate (string e)
                 {
+                    UserInfoManager.currentCacheRankList = null;
                     UITipsWindow.Instance.ShowDialog(e, true);
                 });
                 return;
@@ -367,6 +368,7 @@ namespace Game2
                 }, delegate (string e)
                 {
                     UITipsWindow.Instance.CloseDialogLoading();
+                    UITipsWindow.Instance.ShowDialog(e, true);
                 }, delegate ()
                 {
                     return level.userId;
@@ -393,6 +395,7 @@ namespace Game2
                 }, delegate (string e)
                 {
                     UITipsWindow.Instance.CloseDialogLoading();
+                    UITipsWindow.Instance.ShowDialog(e, true);
                 });
             });
         }

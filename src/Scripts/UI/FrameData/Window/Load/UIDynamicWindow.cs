@@ -59,7 +59,7 @@ public class UIDynamicWindow : HWindowBase
         GridLayoutGroup gridLayout = root.GetComponent<GridLayoutGroup>();
 
         Single height = gridLayout.cellSize.y;
-        int count = root.childCount;
+        int count = uidynamicBases.Count + 1;
         RectTransform rect = root.GetComponent<RectTransform>();
         rect.sizeDelta = new Vector2(rect.sizeDelta.x, height * count);
 

@@ -49,8 +49,11 @@ public class UIMineUploadItem : MonoBehaviour
                  {
                      BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("update_level_jackpot"), delegate (byte[] b)
                      {
+                         levelItem.jackpot = value;
+                         text_upDate.text = value + "";
                      }, delegate (string e)
                      {
+                         UITipsWindow.Instance.ShowDialog(e, true);
                      }, delegate ()
                      {
                          MessageData messageData = new MessageData();
