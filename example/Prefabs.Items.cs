@@ -116,6 +116,8 @@ public static partial class Prefabs
         item.gearGroup = Parts<Transform>(item, "gear", 3);
         item.balanceBoardLeft = Part<BalanceTray>(item, "balanceBoardLeft").gameObject;
         item.balanceBoardRight = Part<BalanceTray>(item, "balanceBoardRight").gameObject;
+        item.balanceBoardLeft.transform.localPosition = new Vector3(-1.5f, -0.9f);
+        item.balanceBoardRight.transform.localPosition = new Vector3(1.5f, -0.9f);
         Relay<SceneItemCollider>(item.balanceBoardLeft.transform, "collider", false);
         Relay<SceneItemCollider>(item.balanceBoardRight.transform, "collider", false);
         Part<BalanceWeight>(item, "weight");

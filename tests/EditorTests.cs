@@ -166,6 +166,18 @@ public class EditorTests : GameTest
     }
 
     [Fact]
+    public void ReopeningADraftTurnsTheChildBlocksAsTheirItemsAreTurned()
+    {
+        EditSceneInfo level = new EditSceneInfo();
+        level.meshInfo.Add(new Position2(0, 0));
+        level.SceneInfo.Add(new SceneItemInfo { id = "1001", pos = new Position2(3, 3), rotate = 270 });
+        level.SceneInfo.Add(new SceneItemInfo { id = "1001", pos = new Position2(8, 3), rotate = 180 });
+        OpenEditor(GameStatus.Edit, "turned", () => ChartManager.Instance.SaveScene("turned", level, false));
+        Assert.Equal((new Vector2(1, 0), new Vector2(0, -1)), (Assert.Single(At(3, 3).mChildBlockPos), Assert.Single(At(8, 3).mChildBlockPos)));
+        Assert.Equal(("3-3", "8-3", MeshItemStatus.Free), (Cell(4, 3).sceneItemKey, Cell(8, 2).sceneItemKey, Cell(3, 4).status));
+    }
+
+    [Fact]
     public void RemovingATwinRemovesBoth()
     {
         OpenEditor();

@@ -69,7 +69,9 @@ public class PlayTests : GameTest
     [Fact]
     public void ASpringLaunchesWhatTouchesIt()
     {
-        Play(GameStatus.Gaming, "1029 1 0", "1014 2 0", "1028 8 0");
+        Play(GameStatus.Gaming, "1029 1 0", "1014 2 0", "1004 5 0", "1028 8 0");
+        Touch("1004(Clone)", "1014(Clone)/mCollider");
+        PlayerLoop.RunFor(0.7f);
         Touch("CharacterBall(Clone)", "1014(Clone)/mCollider");
         Assert.True(Player.mHContoller.isHold);
         PlayerLoop.RunFor(0.35f);
@@ -109,6 +111,18 @@ public class PlayTests : GameTest
     }
 
     [Fact]
+    public void TwoCharactersEnteringAPortalInTurnLeaveNoEffectBehind()
+    {
+        Play(GameStatus.Gaming, "1029 1 0", "1030 3 0", "1015 5 0", "1015 6 0 Rkey=5-0", "1028 8 0");
+        GameObject portal = ((PortalItem)EditorTests.At(6, 0)).itemCollider.gameObject;
+        Physics2D.Touch(GameObject.Find("CharacterBall(Clone)"), portal);
+        PlayerLoop.RunFor(0.3f);
+        Physics2D.Touch(GameObject.Find("CharacterBox(Clone)"), portal);
+        PlayerLoop.RunFor(1.1f);
+        Assert.Null(GameObject.Find("CFXM2_PickupDiamond2(Clone)"));
+    }
+
+    [Fact]
     public void TheLaserKillsAPlayerInItsBeamAndTheNextCharacterTakesOver()
     {
         Play(GameStatus.Gaming, "1029 1 0", "1030 3 0", "1021 3 2", "1028 8 0");
@@ -118,6 +132,57 @@ public class PlayTests : GameTest
         Assert.Equal((1, "10001"), (CharacterManager.Instance.GetDeadPlayerCount(), Player.UID));
         Assert.False(Player.mHContoller.isHold);
         Assert.False(Controls.toggles_Content.m_Toggles[1].interactable);
+        Run("key E up");
+        Run("key E down");
+        Assert.Equal("10001", Player.UID);
+        Run("key E up");
+    }
+
+    [Fact]
+    public void ARestartTurnsABlinkingLaserOffUntilItsDelayIsOver()
+    {
+        Play(GameStatus.Gaming, "1029 1 0", "1021 12 2 slider_delayed=0.5 slider_interval=0.5 slider_trigger=0.5", "1028 8 0");
+        GameObject beam = ((LaserItem)EditorTests.At(12, 2)).lineCollier;
+        PlayerLoop.RunFor(0.6f);
+        Run("invoke Canvas_GameController RestartGame");
+        PlayerLoop.RunFor(0.5f);
+        Assert.False(beam.activeSelf);
+        PlayerLoop.RunFor(0.3f);
+        Assert.True(beam.activeSelf);
+        PlayerLoop.RunFor(0.6f);
+        Assert.False(beam.activeSelf);
+    }
+
+    [Fact]
+    public void ARestartPutsAMovingBalanceBeamBack()
+    {
+        Play(GameStatus.Gaming, "1029 1 0", "1011 10 2", "1028 8 0");
+        BalanceBeamItem beam = (BalanceBeamItem)EditorTests.At(10, 2);
+        Vector3 board = beam.balanceBoardHorizen.transform.localPosition;
+        Touch("CharacterBall(Clone)", "1011(Clone)/balanceBoardLeft/collider");
+        PlayerLoop.RunFor(0.3f);
+        Run("invoke Canvas_GameController RestartGame");
+        PlayerLoop.RunFor(1f);
+        Assert.Equal(new Vector3(-1.5f, -0.9f), beam.balanceBoardLeft.transform.localPosition);
+        Assert.True(Vector3.Distance(board, beam.balanceBoardHorizen.transform.localPosition) < 1e-4f);
+        Touch("CharacterBall(Clone)", "1011(Clone)/balanceBoardLeft/collider");
+        PlayerLoop.RunFor(0.3f);
+        Assert.True(beam.balanceBoardLeft.transform.localPosition.y < -1.1f);
+    }
+
+    [Fact]
+    public void AFansWindStopsAtTheNearestObstacleAcrossItsRays()
+    {
+        Play(GameStatus.Gaming, "1029 1 0", "1003 3 4 slider_distance=3", "1201 5 5", "1028 8 0");
+        FanItem fan = (FanItem)EditorTests.At(3, 4);
+        fan.raystartPoints = new[] { new Vector3(3.6f, 5), new Vector3(3.6f, 3) }.Select(p =>
+        {
+            Transform start = new GameObject("rayStart").transform;
+            start.position = p;
+            return start;
+        }).ToArray();
+        PlayerLoop.Step();
+        Assert.Equal(Mathf.Sqrt(5) - 0.5f, fan.windZoneCollider.size.x, 4);
     }
 
     [Fact]

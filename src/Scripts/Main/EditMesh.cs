@@ -304,6 +304,9 @@ public class EditMesh : MonoBehaviour
         if (currentMeshs.ContainsKey(key))
         {
             Destroy(currentMeshs[key][0][0].transform.parent.gameObject);
+            currentMeshs.Remove(key);
+            meshTags.RemoveAll(v1 => v1.x + string.Empty + v1.y == key);
+            buttonDirections.Remove(key);
         }
     }
 
@@ -567,6 +570,7 @@ public class EditMesh : MonoBehaviour
                     });
                     BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("edit_level"), (bytes) =>
                     {
+                        ChangeNeedSaveStatus(false);
                         UITipsWindow.Instance.ShowDialog("保存成功！", true);
                     }, (error) =>
                     {
@@ -950,7 +954,9 @@ public class EditMesh : MonoBehaviour
         meshTags.Add(startPos);
         List<List<MeshItem>> MeshItemList = new List<List<MeshItem>>();
 
-        var meshGo = Instantiate(new GameObject()) as GameObject;
+        var meshGoTemplate = new GameObject();
+        var meshGo = Instantiate(meshGoTemplate) as GameObject;
+        Destroy(meshGoTemplate);
 
         var meshGoTrans = meshGo.transform;
 

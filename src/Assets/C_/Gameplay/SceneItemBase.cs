@@ -39,6 +39,10 @@ public class SceneItemBase : MonoBehaviour
     public void InitSceneItemInfo(SceneItemInfo infos)
     {
         this.sceneItemInfos = infos;
+        if (sceneItemInfos.metas == null)
+        {
+            sceneItemInfos.metas = new List<MetaValue>();
+        }
         this.ID = infos.id;
         this.UpdateParameter(infos.metas);
         SetPos(new Vector2(infos.pos.x, infos.pos.y), false);

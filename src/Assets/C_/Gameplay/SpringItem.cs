@@ -106,7 +106,7 @@ public class SpringItem : SceneItemBase
                 }
                 AudioManager.Instance.PlayAudioClip(clip, mScenePos);
                 rigid.velocity = new Vector2(transform.up.normalized.x, transform.up.normalized.y) * Mathf.Sqrt(rigid.gravityScale * 2 * sss * 10.5f);
-        
+            }
                 StartCoroutine(HTimer.InTimingPa(sprintT, (t) =>
                 {
                     defaultScale.y = Mathf.Lerp(offsetScale, defaultScaleY, t * (1 / sprintT));
@@ -117,7 +117,6 @@ public class SpringItem : SceneItemBase
                 {
                     mCollider.isCast = true;
                 }));
-            }
         }));
 
     }

@@ -375,9 +375,9 @@ Debug.Log(currentSceneItem + "current");
             (HWindowManager.Instance.GetWindow("Canvas_EditMain") as UIEditMainWindow).AddCodeText(item as TwinItem);
         }
 
-        if (item.sceneItemInfos.rotate != 180f)
+        if (item.sceneItemInfos.rotate != 0f)
         {
-            for (int k = 0; k < item.sceneItemInfos.rotate / 90; k++)
+            for (int k = 0; k < (360 - item.sceneItemInfos.rotate) / 90; k++)
             {
                 RotateSceneItem(item, false);
             }

@@ -59,7 +59,7 @@ public class LaserItem : SceneItemBase {
       lineCollier.gameObject.SetActive(false);
       StartCoroutine(HTimer.Timing(intervalTime, () =>
  {
-     lineCollier.gameObject.SetActive(true);
+     lineCollier.gameObject.SetActive(isCast);
      isTrun = !status;
  }, () => !isCast));
   }, () => !isCast));

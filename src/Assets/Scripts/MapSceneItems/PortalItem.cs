@@ -71,8 +71,9 @@ public class PortalItem : TwinItem {
 			effect = Object.Instantiate(Resources.Load<GameObject>("Effect/CFXM2_PickupDiamond2"));
 		}
 		effect.transform.position = transform.position + Vector3.up * 0.3f;
+		GameObject played = effect;
 		StartCoroutine(HTimer.Timing(1f, () => {
-			pool.GetPool().RecycleObject(effect);
+			pool.GetPool().RecycleObject(played);
 		}));
 	}
 

@@ -113,6 +113,10 @@ using UnityEngine.UI;
         public override void HoldOn()
         {
             base.HoldOn();
+            StopAllCoroutines();
+            moveState = 0;
+            //横板随左板回位
+            balanceBoardHorizen.transform.Translate(Vector2.left * (balanceBoardLeft.transform.localPosition.y - leftPos.y));
 
             //左板zuobiao设置
             balanceBoardLeft.transform.localPosition = new Vector3(-1.5f, -0.9f, 0);

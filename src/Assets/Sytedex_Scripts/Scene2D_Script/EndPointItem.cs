@@ -67,8 +67,9 @@ public class EndPointItem : SceneItemBase
             }
             effect.transform.position = transform.position + Vector3.up * 0.3f+Vector3.left*0.5f;
             role.gameObject.SetActive(false);
+            GameObject played = effect;
             StartCoroutine(HTimer.Timing(0.8f, () => {
-                effectPool.RecycleObject(effect);
+                effectPool.RecycleObject(played);
                 role.OnPlayerWin(this);
                 CharacterManager.Instance.PlayerDead(role, false);
             }));

@@ -178,7 +178,9 @@ class GameUtils
 
         Texture2D texture = new Texture2D((int)rect.width, (int)rect.height, TextureFormat.RGBA32, false);
         texture.ReadPixels(rect, 0, 0);
+        Texture2D screenTexture = texture;
         texture=ScaleTexture(texture,75,50);
+        UnityEngine.Object.Destroy(screenTexture);
         texture.Apply();
         string info = Convert.ToBase64String(texture.EncodeToPNG());
         if (onSuccess != null)

@@ -23,7 +23,7 @@ public class TimeItem : SceneItemBase
         if (player.CompareTag("Player"))
         {
             gameObject.SetActive(false);
-            InitGame.Instance.gameTimeOffset = InitGame.Instance.gameTime - reduce < 0 ? -InitGame.Instance.gameTime : InitGame.Instance.gameTimeOffset - reduce;
+            InitGame.Instance.gameTimeOffset = InitGame.Instance.gameTime - reduce < 0 ? InitGame.Instance.gameTimeOffset - InitGame.Instance.gameTime : InitGame.Instance.gameTimeOffset - reduce;
             AudioManager.Instance.PlayAudioClip(audioClip);
             UIEffectManager.Instacne.MoveEffect((HWindowManager.Instance.GetWindow("Canvas_GameController") as UIControlWindow).button_skill.GetComponent<RectTransform>());
         }

@@ -55,10 +55,11 @@ public class CharacterBall : CharacterBase
         bodyCollider.sharedMaterial = ballmater[1];
         child.SetActive(false);
 
+        GameObject played = skillEffect;
         StartCoroutine(HTimer.Timing(0.5f, () =>
          {
              ballRigidbody.bodyType = RigidbodyType2D.Dynamic;
-             skilleffectPool.RecycleObject(skillEffect);
+             skilleffectPool.RecycleObject(played);
              spRender.enabled = true;
              ballRigidbody.constraints = ~RigidbodyConstraints2D.FreezeAll;
          }));
@@ -85,10 +86,11 @@ public class CharacterBall : CharacterBase
         footCollider.enabled = true;
         bodyCollider.sharedMaterial = ballmater[0];
         spRender.enabled = false;
+        GameObject played = skillEffect;
         StartCoroutine(HTimer.Timing(0.5f, () =>
         {
             ballRigidbody.bodyType = RigidbodyType2D.Dynamic;
-            skilleffectPool.RecycleObject(skillEffect);
+            skilleffectPool.RecycleObject(played);
             mHContoller.isCrtl = true;
             child.SetActive(true);
             ballRigidbody.constraints = RigidbodyConstraints2D.FreezeRotation;

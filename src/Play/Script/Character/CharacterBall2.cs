@@ -37,6 +37,7 @@ public class CharacterBall2 : CharacterBase
     {
         base.OnCharacterReset();
         isScale = false;
+        transform.localScale = defaultSize;
         mHContoller.jumpOffset = defaultjumpoffset;
     }
 

@@ -57,6 +57,10 @@ public class CharacterManager : MonoBehaviour
         {
             currentPlayer.mHContoller.isHold = true;
             count = characters.IndexOf(currentPlayer) + 1;
+            for (int i = 1; i < characters.Count && !characters[count % characters.Count].gameObject.activeSelf; i++)
+            {
+                count++;
+            }
             CharacterBase characterBase = characters[count % characters.Count];
             characterBase.mHContoller.isHold = false;
             CameraController.Instacne.character = characterBase.gameObject;

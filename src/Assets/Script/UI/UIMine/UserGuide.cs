@@ -130,7 +130,7 @@ public class UserGuide : MonoBehaviour
                     if (CharacterManager.Instance.currentPlayer.skillStatus == SkillStatus.SwitchOFF)
                     {
                         CharacterManager.Instance.currentPlayer.mHContoller.isCrtl = true;
-                        GuideLevel1Step = 3;
+                        GuideLevel1Step = 4;
                         text.text = "";
                     }
                 }

@@ -245,8 +245,8 @@ public class BrickItem : SceneItemBase
 
     public override void SetPos(Vector2 pos,bool isreset = false)
     {
-        base.SetPos(pos ,isreset);
         OnLeavelMesh(mScenePos);
+        base.SetPos(pos ,isreset);
 
         SceneItemBase upItem = EditMesh.Instance.GetSceneItemOne(pos + Vector2.up);
         SceneItemBase downItem = EditMesh.Instance.GetSceneItemOne(pos + Vector2.down);

@@ -44,6 +44,7 @@ public class FanItem : SceneItemBase
 
     public void DetectionRay()
     {
+        float size = windDistance;
         for (int i = 0; i < raystartPoints.Length; i++)
         {
             RaycastHit2D raycast2D = Physics2D.Raycast(raystartPoints[i].position, GetComponentInChildren<SpriteRenderer>().transform.right, windDistance);
@@ -51,13 +52,10 @@ public class FanItem : SceneItemBase
             {
                 float dis = Vector3.Distance(raycast2D.transform.position, transform.position);
                
-                SetWindZone(dis - 0.5f);
-            }
-            else
-            {
-                SetWindZone(windDistance);
+                size = Mathf.Min(size, dis - 0.5f);
             }
         }
+        SetWindZone(size);
     }
 
     public override void HoldOff()
