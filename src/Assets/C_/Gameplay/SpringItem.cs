@@ -107,16 +107,16 @@ public class SpringItem : SceneItemBase
                 AudioManager.Instance.PlayAudioClip(clip, mScenePos);
                 rigid.velocity = new Vector2(transform.up.normalized.x, transform.up.normalized.y) * Mathf.Sqrt(rigid.gravityScale * 2 * sss * 10.5f);
             }
-                StartCoroutine(HTimer.InTimingPa(sprintT, (t) =>
-                {
-                    defaultScale.y = Mathf.Lerp(offsetScale, defaultScaleY, t * (1 / sprintT));
-                    transform.localScale = defaultScale;
-                    transform.position = Vector3.zero;
-                   transform.position = defaultPos + -transform.up.normalized * (((defaultScaleY - defaultScale.y) / defaultScaleY) * 0.5f);
-                }, () =>
-                {
-                    mCollider.isCast = true;
-                }));
+            StartCoroutine(HTimer.InTimingPa(sprintT, (t) =>
+            {
+                defaultScale.y = Mathf.Lerp(offsetScale, defaultScaleY, t * (1 / sprintT));
+                transform.localScale = defaultScale;
+                transform.position = Vector3.zero;
+               transform.position = defaultPos + -transform.up.normalized * (((defaultScaleY - defaultScale.y) / defaultScaleY) * 0.5f);
+            }, () =>
+            {
+                mCollider.isCast = true;
+            }));
         }));
 
     }
