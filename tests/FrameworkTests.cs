@@ -64,6 +64,16 @@ public class FrameworkTests
         Assert.Equal(4, intervals);
     }
 
+    [Fact]
+    public void TaskTimerEndsAfterItsMillisecondsAndTicksTheSecondsPassed()
+    {
+        var ticks = new List<float>();
+        var ended = new System.Threading.ManualResetEventSlim();
+        HTimerTask.Instance.InTiming(200, 0.05f, t => { lock (ticks) ticks.Add(t); }, ended.Set).Start();
+        Assert.True(ended.Wait(5000));
+        lock (ticks) Assert.Equal(0.05f, ticks[0], 3);
+    }
+
     public class Pooled : IObjectOperateListener
     {
         public int gets, recycles;

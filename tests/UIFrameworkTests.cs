@@ -48,6 +48,7 @@ public class UIFrameworkTests
         Assert.Equal(2, Get("B").GetComponent<Canvas>().sortingOrder);
         Get("A").Shut();
         Assert.Equal(new[] { "Base", "B" }, modes.Where(Shown));
+        HWindowManager.Instance.PopWindow(Get("A"));
         Assert.Same(Get("B"), HWindowManager.Instance.PeekWindow());
 
         Get("Top").Display(); Get("A").Display();
@@ -65,6 +66,12 @@ public class UIFrameworkTests
         Assert.Equal(new[] { "Base" }, modes.Where(Shown));
         Get("Base").Shut();
         Assert.DoesNotContain(modes, Shown);
+
+        PlayerLoop.SceneBuilder = null;
+        PlayerLoop.Start("NoWindows");
+        Assert.False(HWindowManager.Instance.HasWindow("Base"));
+        Assert.Null(Get("Base"));
+        HWindowManager.Instance.ClearAllWindow();
     }
 
     [Fact]
@@ -152,6 +159,26 @@ public class UIFrameworkTests
         Assert.Equal("shut", detail.events.Last());
     }
 
+    [Fact]
+    public void AnEndPlayFadeShowsItsPanelAtOnce()
+    {
+        Recorder faded = null;
+        Load("Fade", () =>
+        {
+            faded = Panel(Window("Canvas_Fade", DisplayMode.Default).transform, "Panel_faded", PanelDisplayType.DefaultDisplay, PanelType.Normal);
+            var anim = faded.gameObject.AddComponent<UIAnimation>();
+            anim.animationMode = UIAnimation.AnimatonMode.Alpha;
+            anim.playMode = UIAnimation.PlayMode.EndPlay;
+            anim.targetRect = faded.GetComponent<RectTransform>();
+        });
+        faded.BasePanel.Shut();
+        PlayerLoop.Step(2);
+        Assert.Equal(PanelStatus.Close, faded.BasePanel.panelStatus);
+        UIPanel opened = Get("Canvas_Fade").OpenPanel("Panel_faded");
+        Assert.Equal(PanelStatus.Show, opened.panelStatus);
+        Assert.True(opened.GetComponent<CanvasGroup>().blocksRaycasts);
+    }
+
     static UIToggleRoot Toggles(string name, ToggleType type, int max)
     {
         var root = new GameObject(name).AddComponent<UIToggleRoot>();
@@ -179,20 +206,30 @@ public class UIFrameworkTests
         Assert.Equal(new[] { 0, 1 }, check.GetSelectIndexs());
         Click("Check/t0");
         Assert.Equal(new[] { 1 }, check.GetSelectIndexs());
+        Click("Check/t2"); Click("Check/t0");
+        Assert.Equal(new[] { 1, 2 }, check.GetSelectIndexs());
+    }
+
+    static UIListView List(string name, UIListView.ArrayDirection direction, Type layout)
+    {
+        var list = new GameObject(name, typeof(ScrollRect)).AddComponent<UIListView>();
+        list.scrollRect = list.GetComponent<ScrollRect>();
+        list.direction = direction;
+        var content = new GameObject("Content", layout);
+        content.transform.SetParent(list.transform, false);
+        list.contentRect = content.GetComponent<RectTransform>();
+        list.listItem = PlayerLoop.BuildAsset(() => new GameObject("Item", typeof(RectTransform)) { layer = LayerMask.NameToLayer("UI") });
+        return list;
     }
 
     [Fact]
     public void ListViewAddsRemovesAndClearsItemsReusingThem()
     {
-        UIListView list = null;
+        UIListView list = null, row = null;
         Load("List", () =>
         {
-            list = new GameObject("LevelList", typeof(ScrollRect)).AddComponent<UIListView>();
-            list.scrollRect = list.GetComponent<ScrollRect>();
-            var content = new GameObject("Content", typeof(VerticalLayoutGroup));
-            content.transform.SetParent(list.transform, false);
-            list.contentRect = content.GetComponent<RectTransform>();
-            list.listItem = PlayerLoop.BuildAsset(() => new GameObject("Item", typeof(RectTransform)) { layer = LayerMask.NameToLayer("UI") });
+            list = List("LevelList", UIListView.ArrayDirection.Vertical, typeof(VerticalLayoutGroup));
+            row = List("Row", UIListView.ArrayDirection.Horizontal, typeof(HorizontalLayoutGroup));
         });
         list.Init();
         GameObject first = list.AddItem();
@@ -213,6 +250,40 @@ public class UIFrameworkTests
         Assert.Same(first, again);
         Assert.True(again.activeSelf);
         Assert.Equal(3, list.contentRect.childCount);
+        new Host().Execute("key K down"); new Host().Execute("key K up");
+        Assert.Single(list.Tolist());
+
+        list.MoveEnd();
+        Assert.Equal(0f, list.scrollRect.verticalNormalizedPosition);
+        list.MoveTop();
+        Assert.Equal(1f, list.scrollRect.verticalNormalizedPosition);
+        list.AddItem(-1, true); list.AddItem(-1, true);
+        list.AlignVertical();
+        Assert.Equal(300f, list.contentRect.sizeDelta.y);
+
+        row.Init();
+        row.AddItem(); row.AddItem(); row.AddItem();
+        row.RemoveItemAt(0);
+        Assert.Equal(200f, row.contentRect.sizeDelta.x);
+    }
+
+    [Fact]
+    public void VerticalPagerReportsThePageItMovedTo()
+    {
+        Load("Pager", null);
+        var pager = new GameObject("Pager", typeof(RectTransform), typeof(ScrollRect)).AddComponent<UIViewPager>();
+        pager.direction = UIViewPager.MoveDirection.Vertical;
+        pager.scrollView = pager.GetComponent<ScrollRect>();
+        pager.contentRect = new GameObject("Content", typeof(RectTransform)).GetComponent<RectTransform>();
+        for (int i = 0; i < 3; i++) new GameObject("page" + i, typeof(RectTransform)).transform.SetParent(pager.contentRect, false);
+        var ends = new List<int>();
+        pager.onPageMoveEnd = ends.Add;
+        PlayerLoop.Step();
+        pager.Move(2);
+        PlayerLoop.RunFor(2f);
+        pager.Move(0);
+        PlayerLoop.RunFor(2f);
+        Assert.Equal(new[] { 2, 0 }, ends);
     }
 
     [Fact]

@@ -68,7 +68,7 @@ public class HTimer
     {
         currentTime =time;
         Thread thread = new Thread(() => {
-            while (currentTime >= 0)
+            while (currentTime > 0)
             {
                  if(isRestart)
                     {
@@ -86,7 +86,7 @@ public class HTimer
     {
       
         Thread thread = new Thread(() => {
-            while (time >= 0)
+            while (time > 0)
             {
                 if (isRestart)
                 {

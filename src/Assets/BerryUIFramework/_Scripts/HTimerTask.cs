@@ -83,7 +83,7 @@ public class TaskTimer : System.IDisposable
     }
     public void TimeTickEvent(object obj, System.Timers.ElapsedEventArgs eventArgs)
     {
-        currentTotalMilliscond -= tickSecond;
+        currentTotalMilliscond -= tickSecond * 1000;
         timerTick((totalMillliscond - currentTotalMilliscond) / 1000);
         if (currentTotalMilliscond <= 0f)
         {

@@ -72,7 +72,7 @@ public class UIDynamicSlider : UIDynamicBase
     {
         float index = Values.IndexOf(float.Parse(value));
 
-        float value1 = index / (count-1);
+        float value1 = count > 1 ? index / (count-1) : 0;
         scrollbar.value = value1;
 
     }

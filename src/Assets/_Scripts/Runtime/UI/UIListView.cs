@@ -92,10 +92,12 @@ public class UIListView : MonoBehaviour, IDragHandler,IEndDragHandler,IBeginDrag
 
     void Update()
     {
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.K))
         {
             this.AddItem(-1, false);
         }
+#endif
     }
     
     void Awake()
@@ -155,7 +157,7 @@ public class UIListView : MonoBehaviour, IDragHandler,IEndDragHandler,IBeginDrag
     {
         if (direction == ArrayDirection.Vertical)
         {
-            scrollRect.verticalNormalizedPosition = 0f;
+            scrollRect.verticalNormalizedPosition = 1f;
         }
         else
         {
@@ -170,7 +172,7 @@ public class UIListView : MonoBehaviour, IDragHandler,IEndDragHandler,IBeginDrag
     {
         if (direction == ArrayDirection.Vertical)
         {
-            scrollRect.verticalNormalizedPosition = 1f;
+            scrollRect.verticalNormalizedPosition = 0f;
         }
         else
         {
@@ -246,13 +248,13 @@ public class UIListView : MonoBehaviour, IDragHandler,IEndDragHandler,IBeginDrag
             goItem = Instantiate(listItem);
             t = goItem.GetComponent<T>();
         }
+        //检查节点是否是UI类型
+        if (goItem.layer != LayerMask.NameToLayer("UI")) { Destroy(goItem); return default(T); }
         if (t is OnScrollChangeListener)
         {
             Debug.Log(goItem.GetHashCode());
             scrollchangelistenergroup.Add(goItem.GetHashCode(), (t as OnScrollChangeListener));
         }
-        //检查节点是否是UI类型
-        if (goItem.layer != LayerMask.NameToLayer("UI")) return default(T);
         //加入元素队列
         items.Add(goItem);
 
@@ -276,7 +278,7 @@ public class UIListView : MonoBehaviour, IDragHandler,IEndDragHandler,IBeginDrag
         }
         else
         {
-            HorizontalArray(sort);
+            if (isAutoAlign) HorizontalArray(sort);
         }
         return t;
     }
@@ -298,7 +300,7 @@ public class UIListView : MonoBehaviour, IDragHandler,IEndDragHandler,IBeginDrag
             item = Instantiate(listItem);
         }
         //检查节点是否是UI类型
-        if (item.layer != LayerMask.NameToLayer("UI")) return null;
+        if (item.layer != LayerMask.NameToLayer("UI")) { Destroy(item); return null; }
         //加入元素队列
         items.Add(item);
 
@@ -322,7 +324,7 @@ public class UIListView : MonoBehaviour, IDragHandler,IEndDragHandler,IBeginDrag
         }
         else
         {
-            HorizontalArray(sort);
+            if (isAutoAlign) HorizontalArray(sort);
         }
         return item;
     }
@@ -392,7 +394,7 @@ public class UIListView : MonoBehaviour, IDragHandler,IEndDragHandler,IBeginDrag
                 contentHeight += height;
                 if (contentRect.sizeDelta.y < contentHeight)
                 {
-                    contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, height);
+                    contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, contentHeight);
                     contentRect.anchoredPosition += sort * new Vector2(0, height + v_item.spacing);
                 }
             }
@@ -472,15 +474,15 @@ public class UIListView : MonoBehaviour, IDragHandler,IEndDragHandler,IBeginDrag
             Vector2 listItemSize = grid_Item.cellSize;
             //每ArrayCount个元素增加一排容量
             int v = 1 + ((items.Count - 1) / this.ArrayCount);
-            if (contentRect.sizeDelta.y < v * (listItemSize.y + grid_Item.spacing.y))
+            if (contentRect.sizeDelta.y > defaultSize.y && contentRect.sizeDelta.y > v * (listItemSize.y + grid_Item.spacing.y))
             {
-                //每次添加需要计算新的容器大小，用行数*项高度 = 容器大小，容器大小小于该值就增加容器
+                //每次移除需要计算新的容器大小，用行数*项高度 = 容器大小，容器大小大于该值就缩小容器
                 contentRect.sizeDelta = new Vector2(contentRect.sizeDelta.x, v * (listItemSize.y + grid_Item.spacing.y));
                 //移动容器Y坐标
-                contentRect.anchoredPosition += new Vector2(0, listItemSize.y);
+                contentRect.anchoredPosition -= new Vector2(0, listItemSize.y);
             }
         }
-        else
+        else if (direction == ArrayDirection.Vertical)
         {
             VerticalLayoutGroup v_item = contentRect.GetComponent<VerticalLayoutGroup>();
             Vector2 listItemSize = listItem.GetComponent<RectTransform>().sizeDelta;
@@ -497,6 +499,19 @@ public class UIListView : MonoBehaviour, IDragHandler,IEndDragHandler,IBeginDrag
                     contentRect.anchoredPosition -= new Vector2(0, listItemSize.y + v_item.spacing);
                 }
             }          
+        }
+        else
+        {
+            HorizontalLayoutGroup h_item = contentRect.GetComponent<HorizontalLayoutGroup>();
+            Vector2 listItemSize = listItem.GetComponent<RectTransform>().sizeDelta;
+            int v = items.Count;
+            if (contentRect.sizeDelta.x > defaultSize.x && contentRect.sizeDelta.x > v * (listItemSize.x + h_item.spacing))
+            {
+                //容器宽度大于剩余项宽度时缩小容器
+                contentRect.sizeDelta = new Vector2(v * (listItemSize.x + h_item.spacing), contentRect.sizeDelta.y);
+                //移动容器X坐标
+                contentRect.anchoredPosition += new Vector2(listItemSize.x + h_item.spacing, 0);
+            }
         }
     }
 

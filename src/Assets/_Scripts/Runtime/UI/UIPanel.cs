@@ -94,12 +94,12 @@ public class UIPanel : HUIWidget
     /// <param name="data"></param>
     public virtual void Display(object data)
     {
+        this.data = data;
         Display();
         if (uipanelListener != null)
         {
             uipanelListener.OnPanelDisplay(data);
         }
-        this.data = data;
     }
 
     private void InitDisplay()

@@ -223,12 +223,12 @@ public class UIToggleRoot : MonoBehaviour
     /// <param name="index"></param>
     public void OnToggleClickEvent(HUIToggle toggle)
     {
-            //如果改变切换页签，则激活事件，否则不激活事件
+            //如果改变切换页签，则激活事件，否则不激活事件（多选时每次点击都改变了选择）
             if (lastSelectIndex != GetSelectIndex())
             {
                 lastSelectIndex = GetSelectIndex();
             }
-            else
+            else if (toggleType == ToggleType.Radio)
             {
                 return;
             }

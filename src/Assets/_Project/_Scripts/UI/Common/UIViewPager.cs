@@ -90,7 +90,7 @@ public class UIViewPager : MonoBehaviour, IEndDragHandler, IDragHandler
             }
             else
             {
-                float pagePoint = points[currentIndex];
+                float pagePoint = points[points.Count - 1 - currentIndex];
               
                 float movePoint = scrollView.verticalNormalizedPosition > pagePoint ? scrollView.verticalNormalizedPosition * (1 - damping) : scrollView.verticalNormalizedPosition * (1 + damping);
                 float focusPoint = HUIUtils.LimitDistence(movePoint, points.ToArray());
@@ -156,8 +156,8 @@ public class UIViewPager : MonoBehaviour, IEndDragHandler, IDragHandler
         {
             scrollView.verticalNormalizedPosition = Mathf.Lerp(current, target, (Time.time - currentTime) * moveSpeed);
             int index = 0;
-            float value = HUIUtils.LimitDistence(scrollView.horizontalNormalizedPosition, points.ToArray());
-            index = points.IndexOf(value);
+            float value = HUIUtils.LimitDistence(scrollView.verticalNormalizedPosition, points.ToArray());
+            index = points.Count - 1 - points.IndexOf(value);
             OnPageMove(index, new Position(scrollView.horizontalNormalizedPosition, scrollView.verticalNormalizedPosition));
             if (Math.Abs(scrollView.verticalNormalizedPosition - target) < 0.003f)
             {
@@ -185,7 +185,7 @@ public class UIViewPager : MonoBehaviour, IEndDragHandler, IDragHandler
         else
         {
             float value = HUIUtils.LimitDistence(scrollView.verticalNormalizedPosition, points.ToArray());
-            index = points.IndexOf(value);
+            index = points.Count - 1 - points.IndexOf(value);
         }
         if (onPageMove != null)
         {

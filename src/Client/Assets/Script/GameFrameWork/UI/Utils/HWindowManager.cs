@@ -29,6 +29,8 @@ public class HWindowManager
     
     public void ClearAllWindow()
     {
+        if (!DataMap.ContainsKey(SceneManager.GetActiveScene().name))
+            return;
         foreach (string key in DataMap[SceneManager.GetActiveScene().name].windowMap.Keys)
         {
             if (DataMap[SceneManager.GetActiveScene().name].windowMap[key] != null)
@@ -140,7 +142,7 @@ public class HWindowManager
     {
         bool success = false;
 
-        if (DataMap[SceneManager.GetActiveScene().name].windowMap.ContainsKey(name))
+        if (DataMap.ContainsKey(SceneManager.GetActiveScene().name) && DataMap[SceneManager.GetActiveScene().name].windowMap.ContainsKey(name))
         {
             DataMap[SceneManager.GetActiveScene().name].windowMap.Remove(name);
             success = true;
@@ -156,7 +158,7 @@ public class HWindowManager
     {
         HWindowBase window = null;
 
-        if (DataMap[SceneManager.GetActiveScene().name].windowMap.ContainsKey(name))
+        if (DataMap.ContainsKey(SceneManager.GetActiveScene().name) && DataMap[SceneManager.GetActiveScene().name].windowMap.ContainsKey(name))
         {
             window = DataMap[SceneManager.GetActiveScene().name].windowMap[name] as HWindowBase;
         }
@@ -179,7 +181,7 @@ public class HWindowManager
     /// </summary>
     public bool HasWindow(string name)
     {
-        return DataMap[SceneManager.GetActiveScene().name].windowMap.ContainsKey(name);
+        return DataMap.ContainsKey(SceneManager.GetActiveScene().name) && DataMap[SceneManager.GetActiveScene().name].windowMap.ContainsKey(name);
     }
 
     public void PushWindow(HWindowBase window)
@@ -263,6 +265,8 @@ public class HWindowManager
     {
         HWindowBase result = null;
 
+        if (!DataMap.ContainsKey(SceneManager.GetActiveScene().name))
+            return result;
         Debug.Log(DataMap[SceneManager.GetActiveScene().name].windowActiveStack.Count);
         if (DataMap[SceneManager.GetActiveScene().name].windowActiveStack.Count > 0)
         {
@@ -276,12 +280,9 @@ public class HWindowManager
         Stack<HWindowBase> stack = new Stack<HWindowBase>();
         Queue<HWindowBase> queue = new Queue<HWindowBase>();
 
-        if (DataMap[SceneManager.GetActiveScene().name].windowActiveStack.Count == 0)
+        if (!DataMap[SceneManager.GetActiveScene().name].windowActiveStack.Contains(window))
         {
-            if (!DataMap[SceneManager.GetActiveScene().name].windowActiveStack.Contains(window))
-            {
-                return;
-            }
+            return;
         }
 
         switch (window.displayType)

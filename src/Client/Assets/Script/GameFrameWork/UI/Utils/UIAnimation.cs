@@ -156,7 +156,7 @@ public class UIAnimation : MonoBehaviour
 				Scale(action, mode, isEditor);
 				break;
 			case AnimatonMode.Alpha:
-				Alpha(action, mode, false);
+				Alpha(action, mode, isEditor);
 				break;
 			default:
 				break;
@@ -232,7 +232,7 @@ public class UIAnimation : MonoBehaviour
 				CanvasGroup canvasGroup = targetRect.GetComponent<CanvasGroup>();
 				if (canvasGroup != null)
 				{
-					canvasGroup.alpha = targetAplha;
+					canvasGroup.alpha = mode == 0 ? targetAplha : 1;
 				}
 				break;
 			default:
@@ -429,6 +429,7 @@ public class UIAnimation : MonoBehaviour
 		{
 			if (playMode == PlayMode.EndPlay)
 			{
+				ExecuteAction(action);
 				return;
 			}
 

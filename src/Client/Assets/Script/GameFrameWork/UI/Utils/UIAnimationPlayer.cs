@@ -57,6 +57,6 @@ public class UIAnimationPlayer
             result = animations[index].time;
         }
 
-        return result;
+        return result + animations[index].delayTime;
     }
 }
