@@ -47,14 +47,20 @@ public static class PeerCommand
     {
         Listener listener = new Listener();
         BerryPeer peer = new BerryPeer(listener, host, port, mode == "udp" ? ConnectType.UDP : ConnectType.TCP);
-        peer.LoginServer();
-        peer.GetClient().SendMessage(Message(new SecureMessage(), "hello, ensured"));
-        listener.Say("sent ensured message");
-        RunFor(peer, 300);
-        peer.GetClient().SendMessage(Message(new MessageData(), "hello, plain"));
-        listener.Say("sent plain message");
-        RunFor(peer, 700);
-        peer.CloseServer();
+        try
+        {
+            peer.LoginServer();
+            peer.GetClient().SendMessage(Message(new SecureMessage(), "hello, ensured"));
+            listener.Say("sent ensured message");
+            RunFor(peer, 300);
+            peer.GetClient().SendMessage(Message(new MessageData(), "hello, plain"));
+            listener.Say("sent plain message");
+            RunFor(peer, 700);
+        }
+        finally
+        {
+            peer.CloseServer();
+        }
         listener.Say("closed");
         lock (listener.Lines) return string.Join("\n", listener.Lines);
     }

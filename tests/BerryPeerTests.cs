@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using BerryServer;
@@ -112,5 +114,24 @@ public class BerryPeerTests : IDisposable
 
         Assert.True(RunUntil(() => listener.Status == ConnectStatus.OffLine, 8000));
         Assert.Equal(ConnectStatus.OffLine, BerryPeer.connectStatus);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ServerClosingTheTcpConnectionTurnsStatusOffLine(bool reset)
+    {
+        TcpListener tcp = new TcpListener(IPAddress.Loopback, 0);
+        tcp.Start();
+        BerryPeer.connectStatus = ConnectStatus.OnLine;
+        peer = new BerryPeer(listener, "127.0.0.1", ((IPEndPoint)tcp.LocalEndpoint).Port, ConnectType.TCP);
+        peer.LoginServer();
+        Socket s = tcp.AcceptSocket();
+        if (reset) s.LingerState = new LingerOption(true, 0);   // closed with a reset, Receive throws; else it reads 0 bytes
+        s.Close();
+        tcp.Stop();
+
+        Assert.True(RunUntil(() => BerryPeer.connectStatus == ConnectStatus.OffLine, 3000));
+        Assert.Equal(ConnectStatus.OffLine, listener.Status);
     }
 }

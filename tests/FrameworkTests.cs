@@ -33,6 +33,34 @@ public class FrameworkTests
         Assert.Throws<System.IndexOutOfRangeException>(() => r.GetInt());
     }
 
+    public class Grid { public string name; public List<List<int>> rows = new List<List<int>>(); public int id; }
+
+    [Fact]
+    public void MessageDataCarriesUnsetStringsAndListsOfLists()
+    {
+        var m = new MessageData();
+        m.AddObject(new Grid { rows = { new List<int> { 1, 2 }, new List<int> { 3 } }, id = 9 });
+
+        var grid = new Grid();
+        MessageData.CreateMessage(m.ToDataBytes()).Pakcet2Object(grid);
+        Assert.Equal(("", "1,2;3", 9), (grid.name, string.Join(";", grid.rows.ConvertAll(r => string.Join(",", r))), grid.id));
+    }
+
+    [Fact]
+    public void TableDecimalsReadTheSameUnderACommaLocale()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(1.5f, TableFileReader.Instance.GetCurrentAnalystd().Convert2Object(typeof(float), "1.5"));
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
+    }
+
     class Runner : MonoBehaviour { }
 
     static Runner NewRunner()

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
@@ -94,6 +95,24 @@ public class StartTests : GameTest
         Assert.Equal("2", File.ReadAllText(Path.Combine(cache, "Config", "version.txt")));
         Assert.False(File.Exists(Path.Combine(cache, "asset.zupk")) || File.Exists(Path.Combine(cache, "asset.upk")));
         Assert.Equal("2", new VersionFileManager().GetCurrentVersionInfo().versionCode);
+    }
+
+    /// <summary>A package that does not decompress, or one with an entry outside the cache: the error shows, nothing is written there.</summary>
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void BadResourcePackageShowsItsError(bool escaping)
+    {
+        server.PublishResource("2", new Dictionary<string, string> { { "../escaped.txt", "x" } });
+        if (!escaping) server.Packages["asset2.zupk"] = new byte[] { 1, 2, 3 };
+        host.Start();
+        Assert.True(Until(() => Find("VersionController/TipPanel") != null));
+        Run("click VersionController/TipPanel/btn");
+
+        string error = escaping ? "资源包中的路径不在解包目录内" : "Unable to read beyond the end of the stream.";
+        Assert.True(Until(() => Text("VersionController/tipstext").StartsWith(error)));
+        Assert.False(File.Exists(Path.Combine(folder, "escaped.txt")));
+        Assert.False(LoginShown());
     }
 
     [Fact]

@@ -65,7 +65,8 @@ namespace BerryServer
                 {
                     if (messageQueue.Count != 0)
                     {
-                        MessageData rsp = messageQueue.Dequeue();
+                        MessageData rsp;
+                        lock (messageQueue) rsp = messageQueue.Dequeue();
                         try
                         {
                             MessageData data = CheckServer.Instance.ReceiveCheck(MessageBundle.CreateBundle(client, rsp));
@@ -97,7 +98,8 @@ namespace BerryServer
                 byte[] datas = new byte[1024];
                 int len;
                 try { len = client.clientSocket.Receive(datas); }
-                catch (Exception) { break; }//套接字已关闭
+                catch (Exception) { isRecive = false; break; }//套接字已关闭
+                if (len == 0) { isRecive = false; break; }//对方已关闭连接
                 byte[] data = BerryUtils.CopyBytes(datas, 0, len);
                 MessageData rsp = new MessageData(data);
                 //UDP心跳包 
@@ -111,7 +113,7 @@ namespace BerryServer
                 }
                 else
                 {
-                    messageQueue.Enqueue(rsp);
+                    lock (messageQueue) messageQueue.Enqueue(rsp);
                 }
             }
             if (!isRecive)

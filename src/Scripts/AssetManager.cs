@@ -34,7 +34,7 @@ public class AssetManager
     /// </summary>
     public Sprite LoadMultiplySprite(string name, string path)
     {
-        return Load<Sprite>(name, path);
+        return System.Array.Find(Resources.LoadAll<Sprite>(path), s => s.name == name);
     }
 
     public GameObject LoadGameObject(string name, string path = "")

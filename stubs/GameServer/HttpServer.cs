@@ -87,10 +87,10 @@ namespace GameServer
         public string Url { get { return "http://127.0.0.1:" + Port + "/"; } }
 
         /// <summary>Publishes resource version "asset"+code: a UPK (int count; per file string path, int length, bytes)
-        /// of a few files, LZMA-compressed (5 property bytes, 8-byte length, data), listed in asset/versions.</summary>
-        public void PublishResource(string code)
+        /// of a few files (or of the files given, by path), LZMA-compressed (5 property bytes, 8-byte length, data), listed in asset/versions.</summary>
+        public void PublishResource(string code, Dictionary<string, string> files = null)
         {
-            Dictionary<string, string> files = new Dictionary<string, string>
+            files = files ?? new Dictionary<string, string>
             {
                 { "notice.txt", "资源版本 " + code },
                 { "Config/version.txt", code },

@@ -198,6 +198,9 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
+        /// <summary>The assets at a path: the stand-in knows no atlases, so the one that Load gives (none where it gives null).</summary>
+        public static T[] LoadAll<T>(string path) where T : Object { T one = Load<T>(path); return one == null ? new T[0] : new[] { one }; }
+
         public static Object Load(string path, Type type)
         {
             string file = type == typeof(TextAsset) || type == typeof(Object) ? FindFile(path) : null;

@@ -59,5 +59,6 @@ public class BerryNetObj : MonoBehaviour
         {
             ok(request.downloadHandler.data);
         }
+        request.Dispose();
     }
 }

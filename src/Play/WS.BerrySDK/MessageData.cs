@@ -169,8 +169,9 @@ using UnityEngine;
         /// <param name="value"></param>
         public void AddString(string value)
         {
-            byte[] strBytes = Encoding.UTF8.GetBytes(value);
+            byte[] strBytes = Encoding.UTF8.GetBytes(value ?? string.Empty);
             short strLen = (short)clamp(strBytes.Length, 0, Int16.MaxValue);
+            Array.Resize(ref strBytes, strLen);
             this.AddShort(strLen);
             this.AddBytes(strBytes);
         }
@@ -234,7 +235,7 @@ using UnityEngine;
         /// <returns></returns>
         public byte[] ToDataBytes()
         {
-            if (index == 2 && size != 0)
+            if (size == data.Length)
             {
                 size = data.Length;
             }
@@ -355,7 +356,7 @@ using UnityEngine;
                     {
                         packetBaseType(ref iObj);
                     }
-                    else if (listElementType == typeof(List<>))
+                    else if (listElementType.IsGenericType && listElementType.GetGenericTypeDefinition() == typeof(List<>))
                     {
                         Pakcet2Object(iObj);
                     }
@@ -388,7 +389,7 @@ using UnityEngine;
 
             if (obj is System.Collections.IList)
             {
-                Type listElementType = objType.GetGenericArguments()[0];
+                Type listElementType = objType.IsArray ? objType.GetElementType() : objType.GetGenericArguments()[0];
                 int count = 0;
                 var collection = obj as System.Collections.IEnumerable;
                 foreach (var item in collection) count++;

@@ -12,9 +12,14 @@ public class UPKExtra
         {
             long fileSize = reader.BaseStream.Length;
             int count = reader.ReadInt32();
+            string root = Path.GetFullPath(outDir + Path.DirectorySeparatorChar);
             for (int i = 0; i < count; i++)
             {
-                string path = Path.Combine(outDir, reader.ReadString());
+                string path = Path.GetFullPath(Path.Combine(outDir, reader.ReadString()));
+                if (!path.StartsWith(root, StringComparison.Ordinal))
+                {
+                    throw new IOException("资源包中的路径不在解包目录内：" + path);
+                }
                 byte[] bytes = reader.ReadBytes(reader.ReadInt32());
                 Directory.CreateDirectory(Path.GetDirectoryName(path));
                 File.WriteAllBytes(path, bytes);

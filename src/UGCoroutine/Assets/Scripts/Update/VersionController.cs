@@ -261,6 +261,7 @@ public class VersionController : MonoBehaviour, IDownLoading
         {
             tips = md5www.error.Contains("server") ? "服务器链接错误" : "连接失败！请检查网络连接是否正常.";
         }
+        md5www.Dispose();
     }
 
     /// <summary>
@@ -303,7 +304,7 @@ public class VersionController : MonoBehaviour, IDownLoading
         {
             File.Delete(AssetPath.assetCachePath + "/" + "asset.upk");
         }
-        isGone = true;
+        isGone = newVersions.Count == 1;//没有后续版本才算更新完毕
         //更新本地数据
         VersionFileManager.Instance.UpdateVersionInfo(newVersions.Dequeue());
 
@@ -330,13 +331,13 @@ public class VersionController : MonoBehaviour, IDownLoading
     }
     public string ValueOf(float value)
     {
-        if (value > 0)
+        if (value >= 1)
         {
             return value.ToString("0.000") + "M";
         }
         else
         {
-            return (value * 1024).ToString("000") + "K";
+            return (value * 1024).ToString("0") + "K";
         }
     }
 
@@ -349,6 +350,7 @@ public class VersionController : MonoBehaviour, IDownLoading
         catch (Exception ex)
         {
             Debug.Log(ex);
+            OnError(ex.Message);
         }
     }
 
@@ -361,6 +363,7 @@ public class VersionController : MonoBehaviour, IDownLoading
         catch (Exception ex)
         {
             Debug.Log(ex);
+            OnError(ex.Message);
         }
     }
 

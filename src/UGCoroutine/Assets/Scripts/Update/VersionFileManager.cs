@@ -118,7 +118,7 @@ public class VersionFileManager
     {
         if (versionInfo != null)
         {
-            FileStream txt = new FileStream(url, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+            FileStream txt = new FileStream(url, FileMode.Create, FileAccess.ReadWrite);
             MessageData msg = new MessageData();
             msg.AddObject(versionInfo);
             byte[] bys = msg.ToDataBytes();
