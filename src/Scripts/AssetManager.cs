@@ -34,7 +34,7 @@ public class AssetManager
     /// </summary>
     public Sprite LoadMultiplySprite(string name, string path)
     {
-        return System.Array.Find(Resources.LoadAll<Sprite>(path), s => s.name == name);
+        return string.IsNullOrEmpty(path) ? Load<Sprite>(name, path) : System.Array.Find(Resources.LoadAll<Sprite>(path), s => s.name == name);
     }
 
     public GameObject LoadGameObject(string name, string path = "")
