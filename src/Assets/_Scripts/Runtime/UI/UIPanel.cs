@@ -66,7 +66,7 @@ public class UIPanel : HUIWidget
     /// <returns></returns>
     public UIAnimationPlayer InitAnimation()
     {
-        animationPlayer.InitAnimations((from v1 in GetComponentsInChildren<UIAnimation>() where !v1.independence select v1).ToList());
+        animationPlayer.InitAnimations((from animation in GetComponentsInChildren<UIAnimation>() where !animation.independence select animation).ToList());
         return animationPlayer;
     }
 

@@ -51,7 +51,7 @@ public class HWindowBase : MonoBehaviour
     {
         canvas = GetComponent<Canvas>();
         HWindowManager.Instance.RegistWindow(name, this);
-        animationPlayer.InitAnimations((from v1 in GetComponentsInChildren<UIAnimation>() where !v1.independence && v1.GetComponentInParent<UIPanel>() == null select v1).ToList());
+        animationPlayer.InitAnimations((from animation in GetComponentsInChildren<UIAnimation>() where !animation.independence && animation.GetComponentInParent<UIPanel>() == null select animation).ToList());
         OnCreate();
         if (displayType == DisplayMode.Base)
         {
