@@ -32,8 +32,8 @@ public class UIDynamicSlider : UIDynamicBase
     //滚动条值改变
     void OnValueChangeEvent(float value)
     {
-        float[] temps = HUIUtils.SplitNumToRange(count);
-        float newValue = HUIUtils.LimitDistence(value, temps);
+        float[] points = HUIUtils.SplitNumToRange(count);
+        float newValue = HUIUtils.LimitDistence(value, points);
         scrollbar.value = newValue;
     }
 
@@ -44,12 +44,12 @@ public class UIDynamicSlider : UIDynamicBase
     public void AddItem(float value)
     {
         count++;
-        Text value1 = Instantiate(Resources.Load("UI/DynamicText") as GameObject).GetComponent<Text>();
-        value1.transform.SetParent(textRoot);
-        RectTransform rectTransform = value1.GetComponent<RectTransform>();
+        Text valueText = Instantiate(Resources.Load("UI/DynamicText") as GameObject).GetComponent<Text>();
+        valueText.transform.SetParent(textRoot);
+        RectTransform rectTransform = valueText.GetComponent<RectTransform>();
         rectTransform.localPosition = Vector3.zero;
         rectTransform.localScale = Vector3.one;
-        value1.text = value + string.Empty;
+        valueText.text = value + string.Empty;
         Values.Add(value);
     }
 
@@ -72,8 +72,7 @@ public class UIDynamicSlider : UIDynamicBase
     {
         float index = Values.IndexOf(float.Parse(value));
 
-        float value1 = count > 1 ? index / (count-1) : 0;
-        scrollbar.value = value1;
+        scrollbar.value = count > 1 ? index / (count-1) : 0;
 
     }
 
