@@ -74,7 +74,6 @@ public class UIToggleRoot : MonoBehaviour
     private void InitToggleGroup()
     {
         group = GetComponent<ToggleGroup>();
-        var _toggles = m_Toggles;
         switch (toggleType)
         {
             case ToggleType.Multiterm:
@@ -87,22 +86,22 @@ public class UIToggleRoot : MonoBehaviour
                     
                  break;
             case ToggleType.Radio:
-                for (int i = 0; i < _toggles.Count; i++)
+                for (int i = 0; i < m_Toggles.Count; i++)
                 {
-                    _toggles[i].group = group;
+                    m_Toggles[i].group = group;
                 }
 
-                if (_toggles.Count > 0 && GetSelectCount() <= 0)
+                if (m_Toggles.Count > 0 && GetSelectCount() <= 0)
                 {
-                    _toggles[0].isOn = true;
+                    m_Toggles[0].isOn = true;
                 }
                 break;
         }
      
-        for (int i = 0; i < _toggles.Count; i++)
+        for (int i = 0; i < m_Toggles.Count; i++)
         {
-            _toggles[i].SetClickEvent(OnToggleClickEvent);
-            _toggles[i].SetSelectEvent(OnToggleSelectEvent);
+            m_Toggles[i].SetClickEvent(OnToggleClickEvent);
+            m_Toggles[i].SetSelectEvent(OnToggleSelectEvent);
         }
     }
 
