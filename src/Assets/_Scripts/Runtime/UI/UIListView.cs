@@ -435,14 +435,14 @@ public class UIListView : MonoBehaviour, IDragHandler,IEndDragHandler,IBeginDrag
         }
         else
         {
-            HorizontalLayoutGroup v_item = contentRect.GetComponent<HorizontalLayoutGroup>();
+            HorizontalLayoutGroup h_item = contentRect.GetComponent<HorizontalLayoutGroup>();
             Vector2 listItemSize = listItem.GetComponent<RectTransform>().sizeDelta;
             //每ArrayCount个元素增加一排容量
             int v = 1 + ((items.Count - 1) / this.ArrayCount);
-            if (contentRect.sizeDelta.x < v * (listItemSize.x + v_item.spacing))
+            if (contentRect.sizeDelta.x < v * (listItemSize.x + h_item.spacing))
             {
                 //每次添加需要计算新的容器大小，用行数*项高度 = 容器大小，容器大小小于该值就增加容器
-                contentRect.sizeDelta = new Vector2(v * (listItemSize.x + v_item.spacing), contentRect.sizeDelta.y);
+                contentRect.sizeDelta = new Vector2(v * (listItemSize.x + h_item.spacing), contentRect.sizeDelta.y);
                 //移动容器X坐标
                 contentRect.anchoredPosition += sort * new Vector2(listItemSize.x, 0);
             }
