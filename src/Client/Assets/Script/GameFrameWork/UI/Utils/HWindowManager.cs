@@ -160,7 +160,7 @@ public class HWindowManager
 
         if (DataMap.ContainsKey(SceneManager.GetActiveScene().name) && DataMap[SceneManager.GetActiveScene().name].windowMap.ContainsKey(name))
         {
-            window = DataMap[SceneManager.GetActiveScene().name].windowMap[name] as HWindowBase;
+            window = DataMap[SceneManager.GetActiveScene().name].windowMap[name];
         }
         else
         {
