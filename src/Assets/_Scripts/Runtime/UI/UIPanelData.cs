@@ -11,12 +11,11 @@ public class UIPanelData : ISerializationCallbackReceiver
     {
         get
         {
-            UIPanelData tempData = new UIPanelData()
+            return new UIPanelData()
             {
                 mPanelStatus = PanelStatus.Show,
                
             };
-            return tempData;
         }
     }
     public PanelStatus MPanelStatus
