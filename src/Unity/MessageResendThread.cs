@@ -62,7 +62,7 @@ namespace BerryServer
         }
         public SecureMessage(int id)
         {
-            data[1] = 3;
+            data[1] = BerryOperation.SecureMessage;
             AddInt(id);
         }
         public SecureMessage(byte[] data) : base(data)
@@ -70,7 +70,7 @@ namespace BerryServer
         }
         private void InitMsg()
         {
-            data[1] = 3;
+            data[1] = BerryOperation.SecureMessage;
             AddInt(BUID.createBUID());
         }
     }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using BerryServer;
     public class MessageData
     {
         int size = 0;
@@ -14,7 +15,7 @@ using UnityEngine;
         /// </summary>
         private void Init()
         {
-            this.data[1] = 0;
+            this.data[1] = BerryOperation.None;
         }
         public MessageData()
         {
@@ -59,7 +60,7 @@ using UnityEngine;
         /// <returns></returns>
         public bool IsCheckMessage()
         {
-            if (data[1] == 2)
+            if (data[1] == BerryOperation.CheckMessage)
                 return true;
             return false;
         }
@@ -69,7 +70,7 @@ using UnityEngine;
         /// <returns></returns>
         public bool IsEnsureMessage()
         {
-            return data[1] == 3;
+            return data[1] == BerryOperation.SecureMessage;
         }
         void AddByte(byte b)
         {
