@@ -186,8 +186,7 @@ using BerryServer;
             int strLen = GetShort();
             Console.WriteLine("字符串的长度：" + strLen);
             byte[] strBytes = GetBytes(strLen);
-            string str = String.Empty;
-            str = Encoding.UTF8.GetString(strBytes);
+            string str = Encoding.UTF8.GetString(strBytes);
             return str;
         }
 
@@ -257,7 +256,6 @@ using BerryServer;
             FieldInfo[] FieldInfos = bean.GetType().GetFields();
             foreach (FieldInfo field in FieldInfos)
             {
-                object value = field.GetValue(bean);
                 Type ft = field.FieldType;
                 if (ft == typeof(int))
                 {
@@ -267,8 +265,7 @@ using BerryServer;
 
                 if (ft == typeof(string))
                 {
-                    string tFTem = GetString();
-                    field.SetValue(bean, tFTem);
+                    field.SetValue(bean, GetString());
                     continue;
                 }
 
@@ -284,8 +281,7 @@ using BerryServer;
                 }
                 if (ft == typeof(byte))
                 {
-                    byte temBy = GetByte();
-                    field.SetValue(bean, temBy);
+                    field.SetValue(bean, GetByte());
                     continue;
                 }
                 object fieldObj = Activator.CreateInstance(ft);
