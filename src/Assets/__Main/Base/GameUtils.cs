@@ -19,12 +19,12 @@ class GameUtils
         string[] stringArr = textStr.Split(new char[1] { '\n' });
         foreach (string s in stringArr)
         {
-            string s1 = ConvertStr(s.Trim());
-            if (!string.IsNullOrEmpty(s1))
+            string word = ConvertStr(s.Trim());
+            if (!string.IsNullOrEmpty(word))
             {
-                if ((str.Contains(s1) || str == s1))
+                if ((str.Contains(word) || str == word))
                 {
-                    Debug.Log(s1 + "  " + str);
+                    Debug.Log(word + "  " + str);
                     b = false;
                     break;
                 }
@@ -73,8 +73,7 @@ class GameUtils
 
         string timeStr = string.Empty;
         int second = time % 60;
-        int temp = time / 60;
-        int minute = temp;
+        int minute = time / 60;
 
 
         timeStr = (minute < 10 ? "0" + minute : (minute + string.Empty)) + ":" + (second < 10 ? ("0" + second) : (second + string.Empty));
@@ -92,13 +91,13 @@ class GameUtils
 
         string timeStr = string.Empty;
         int second = time % 60;
-        int temp = time / 60;
-        int minute = temp % 60;
-        int temp1 = temp / 60;
-        int hour = temp1 % 60;
-        int day = temp1 / 24;
+        int totalMinutes = time / 60;
+        int minute = totalMinutes % 60;
+        int totalHours = totalMinutes / 60;
+        int hour = totalHours % 60;
+        int day = totalHours / 24;
 
-        timeStr = (temp1 < 10 ? "0" + temp1 : (temp1 + string.Empty)) + ":" + (minute < 10 ? ("0" + minute) : (minute + string.Empty)) + ":" + (second < 10 ? ("0" + second) : (second + string.Empty));
+        timeStr = (totalHours < 10 ? "0" + totalHours : (totalHours + string.Empty)) + ":" + (minute < 10 ? ("0" + minute) : (minute + string.Empty)) + ":" + (second < 10 ? ("0" + second) : (second + string.Empty));
 
         return timeStr;
     }
@@ -127,11 +126,11 @@ class GameUtils
 
         string timeStr = string.Empty;
         int second = time % 60;
-        int temp = time / 60;
-        int minute = temp % 60;
-        int temp1 = temp / 60;
-        int hour = temp1 % 24;
-        int day = temp1 / 24;
+        int totalMinutes = time / 60;
+        int minute = totalMinutes % 60;
+        int totalHours = totalMinutes / 60;
+        int hour = totalHours % 24;
+        int day = totalHours / 24;
         timeStr = (second < 10 ? "0" + second : (second + string.Empty)) + ":" + (minute < 10 ? ("0" + minute) : (minute + string.Empty));
 
 
@@ -140,7 +139,7 @@ class GameUtils
         {
             timeStr = day + "天" + hour + "时";
         }
-        else if (temp1 != 0)
+        else if (totalHours != 0)
         {
             timeStr = hour + "时" + minute + "分";
         }
