@@ -61,17 +61,17 @@ public class ChartManager
 
     public TextInfo GetTextInfoByID(string id)
     {
-        return texts.Find(v1 => v1.id == id);
+        return texts.Find(text => text.id == id);
     }
 
     public ItemInfo GetItemInfoByID(string id)
     {
-        return items.Find(v1 => v1.id == id);
+        return items.Find(item => item.id == id);
     }
 
     public AudioInfo FindAudioInfoByID(int id)
     {
-        return audios.Find(v1 => v1.id == id);
+        return audios.Find(audio => audio.id == id);
     }
 
     public List<SceneItemChart> GetSceneItemChart()
@@ -81,7 +81,7 @@ public class ChartManager
 
     public SceneItemChart FindSceneItemChart(string id)
     {
-        return sceneItems.Find(v1 => v1.id == id);
+        return sceneItems.Find(chart => chart.id == id);
     }
 
     public List<LevelData> GetLevelData()
@@ -96,7 +96,7 @@ public class ChartManager
 
     public AchievementInfo GetAchievementById(string id)
     {
-        return achievements.Find(v1 => v1.achID == id);
+        return achievements.Find(achievement => achievement.achID == id);
     }
 
     public List<RoleInfo> GetRoleInfoList()
@@ -165,7 +165,7 @@ public class ChartManager
         File.WriteAllBytes(Path.Combine(MapPath, uuid + ".map"), msg.ToDataBytes());
 
         List<SceneMapList> mapList = ReadMapList();
-        SceneMapList map = mapList.Find(v1 => v1.mapID == uuid);
+        SceneMapList map = mapList.Find(entry => entry.mapID == uuid);
         if (map == null)
         {
             map = new SceneMapList();
@@ -206,7 +206,7 @@ public class ChartManager
     public void ChangeMapListUpLoad(string uuid)
     {
         List<SceneMapList> mapList = ReadMapList();
-        mapList.RemoveAll(v1 => v1.mapID == uuid);
+        mapList.RemoveAll(entry => entry.mapID == uuid);
         SaveMapList(mapList);
     }
 

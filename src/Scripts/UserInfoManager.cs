@@ -62,7 +62,7 @@ public static class UserInfoManager
         {
             return;
         }
-        data.challengeLevels.FindAll(v1 => v1.levelId == levelId).ForEach(v1 => v1.isfirstpass = 1);
+        data.challengeLevels.FindAll(level => level.levelId == levelId).ForEach(level => level.isfirstpass = 1);
         SaveChallengeData(data);
     }
 }
