@@ -127,7 +127,6 @@ public class VersionController : MonoBehaviour, IDownLoading
         },()=> 
         {
             int id = 0;
-            id = 0;
             MessageData msg = new MessageData();
             msg.AddInt(id);
             msg.AddString(Application.version);//游戏版本
@@ -231,7 +230,7 @@ public class VersionController : MonoBehaviour, IDownLoading
             if (currentVersion == null || currentVersion.versionUUID != newVersionInfo[newVersionInfo.Count - 1].versionUUID)//新下载内容            
             {
                 //找到当前版本的下标
-                int startIndex = currentVersion == null ? -1 : newVersionInfo.FindIndex((v1) => { return v1.versionUUID == currentVersion.versionUUID; });
+                int startIndex = currentVersion == null ? -1 : newVersionInfo.FindIndex((version) => { return version.versionUUID == currentVersion.versionUUID; });
                 for (int i = startIndex + 1; i < newVersionInfo.Count; i++)
                 {
                     newVersions.Enqueue(newVersionInfo[i]);
