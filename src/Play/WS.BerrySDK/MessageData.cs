@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using BerryServer;
     public class MessageData
     {
         int size = 0;
@@ -14,7 +15,7 @@ using UnityEngine;
         /// </summary>
         private void Init()
         {
-            this.data[1] = 0;
+            this.data[1] = BerryOperation.None;
         }
         public MessageData()
         {
@@ -59,7 +60,7 @@ using UnityEngine;
         /// <returns></returns>
         public bool IsCheckMessage()
         {
-            if (data[1] == 2)
+            if (data[1] == BerryOperation.CheckMessage)
                 return true;
             return false;
         }
@@ -69,7 +70,7 @@ using UnityEngine;
         /// <returns></returns>
         public bool IsEnsureMessage()
         {
-            return data[1] == 3;
+            return data[1] == BerryOperation.SecureMessage;
         }
         void AddByte(byte b)
         {
@@ -185,8 +186,7 @@ using UnityEngine;
             int strLen = GetShort();
             Console.WriteLine("字符串的长度：" + strLen);
             byte[] strBytes = GetBytes(strLen);
-            string str = String.Empty;
-            str = Encoding.UTF8.GetString(strBytes);
+            string str = Encoding.UTF8.GetString(strBytes);
             return str;
         }
 
@@ -256,7 +256,6 @@ using UnityEngine;
             FieldInfo[] FieldInfos = bean.GetType().GetFields();
             foreach (FieldInfo field in FieldInfos)
             {
-                object value = field.GetValue(bean);
                 Type ft = field.FieldType;
                 if (ft == typeof(int))
                 {
@@ -266,8 +265,7 @@ using UnityEngine;
 
                 if (ft == typeof(string))
                 {
-                    string tFTem = GetString();
-                    field.SetValue(bean, tFTem);
+                    field.SetValue(bean, GetString());
                     continue;
                 }
 
@@ -283,8 +281,7 @@ using UnityEngine;
                 }
                 if (ft == typeof(byte))
                 {
-                    byte temBy = GetByte();
-                    field.SetValue(bean, temBy);
+                    field.SetValue(bean, GetByte());
                     continue;
                 }
                 object fieldObj = Activator.CreateInstance(ft);
