@@ -2,8 +2,6 @@ using Assets.Script.Common;
 using Assets.Script.Configs;
 using Assets.Script.Game2.Manager;
 using BerryNet;
-using Garnenex;
-using GarsaRix;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using Assets.Script.Common;
 using Assets.Script.Configs;
-using GarsaRix;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,5 @@
 using Assets.Script.Game2.Manager;
 using BerryNet;
-using Garnenex;
-using GarsaRix;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,5 @@
 using Assets.Script.Common;
 using Assets.Script.Configs;
-using Garnenex;
-using GarsaRix;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
