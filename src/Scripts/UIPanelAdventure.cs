@@ -148,7 +148,7 @@ public class UIPanelAdventure : UIPanelExtension {
         mapback.SetActive(false);
 
         listView.ClearItems();
-        var currentMapData = ChartManager.Instance.GetLevelData().FindAll(v1 => v1.LevelSections == chapter);
+        var currentMapData = ChartManager.Instance.GetLevelData().FindAll(level => level.LevelSections == chapter);
         for (int i = 0; i < currentMapData.Count; i++) {
             var item = listView.AddItem<UIAdventureItem>();
             item.SetLevelName(currentMapData[i].LevelName);

@@ -74,7 +74,7 @@ public class UIPanelChallenge : UIPanelExtension {
 
         //判断挑战关数
 
-        if (challengeData.challengeLevels.FindAll(v1 => v1.isfirstpass == 1).Count >= 6) {
+        if (challengeData.challengeLevels.FindAll(level => level.isfirstpass == 1).Count >= 6) {
             Debug.Log("2");
             RefershChallengeLevels(0);
             return;

@@ -34,9 +34,9 @@ public class UIMainAchevementWindow : HWindowBase
 
     public void ChangeStatus(int schID)
     {
-        NetAchevement na = nList.Find(v1 =>
+        NetAchevement na = nList.Find(achievement =>
         {
-            return v1.achId == schID;
+            return achievement.achId == schID;
         });
         if(na != null)
         {

@@ -27,8 +27,8 @@ public class UIPanelLevelIntro : MonoBehaviour
     public void SetIntro(string levelName,string author)
     {
         gameObject.SetActive(true);
-        string conditon1 = GameCenter.Instance.mEditSceneInfo.setInfo.Find(v1 => v1.tag == "set_Condition1").value;
-        string conditon2 = GameCenter.Instance.mEditSceneInfo.setInfo.Find(v1 => v1.tag == "set_Condition2").value;
+        string conditon1 = GameCenter.Instance.mEditSceneInfo.setInfo.Find(meta => meta.tag == "set_Condition1").value;
+        string conditon2 = GameCenter.Instance.mEditSceneInfo.setInfo.Find(meta => meta.tag == "set_Condition2").value;
         txt_levelName.text = levelName;
         txt_levelauthor.text = author;
         txt_PassCondition.text = "  1."+ ChartManager.Condition1[conditon1] + "\n  2." + ChartManager.Condition2[conditon2];

@@ -50,7 +50,7 @@ public class UIEditBar : UIPanel
         }
         list.ClearItems();
         Display();
-        List<SceneItemChart> charts2 = charts.FindAll(v1 => v1.type == intType);
+        List<SceneItemChart> charts2 = charts.FindAll(chart => chart.type == intType);
         for (int i = 0; i < charts2.Count; i++)
         {
             AddItem(charts2[i]);

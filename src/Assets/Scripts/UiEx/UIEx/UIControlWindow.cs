@@ -202,7 +202,7 @@ public class UIControlWindow : HWindowBase
     }
     public void ClearToggleItems()
     {
-        toggles_Content.m_Toggles.ForEach(v1 => Destroy(v1.gameObject));
+        toggles_Content.m_Toggles.ForEach(toggle => Destroy(toggle.gameObject));
         toggles_Content.m_Toggles.Clear();
     }
 

@@ -83,18 +83,18 @@ public class UIPanelLevelFinish : UIPanelExtension
                        if (GameCenter.Instance.userLevelVo.isfirstpass == 0)
                        {//首通奖励
                            text_rewardgold.text = 
-                               ChartManager.Instance.GetLevelData().Find(v1 => v1.LevelID == GameCenter.Instance.userLevelVo.levelId).FirstRewardCoinNum + string.Empty;
+                               ChartManager.Instance.GetLevelData().Find(level => level.LevelID == GameCenter.Instance.userLevelVo.levelId).FirstRewardCoinNum + string.Empty;
                        }
                        else
                        {//后续奖励
                            text_rewardgold.text =
-                               ChartManager.Instance.GetLevelData().Find(v1 => v1.LevelID == GameCenter.Instance.userLevelVo.levelId).NormalRewardCoinNum + string.Empty;
+                               ChartManager.Instance.GetLevelData().Find(level => level.LevelID == GameCenter.Instance.userLevelVo.levelId).NormalRewardCoinNum + string.Empty;
                        }
                    }
                    else
                    {
                        int rewardGold = message.GetInt();
-                       GameUserVo target = ranking.Find(v1 => v1.id == UserInfoManager.userinfo.id);
+                       GameUserVo target = ranking.Find(user => user.id == UserInfoManager.userinfo.id);
                        if (target == null)
                        {
                            text_rewardgold.text = rewardGold + "(15%)";

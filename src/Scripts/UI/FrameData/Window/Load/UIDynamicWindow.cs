@@ -49,7 +49,7 @@ public class UIDynamicWindow : HWindowBase
         //显示窗口之前先清理掉以前的面板
         ClearWindow();
         string item_id = item.ID;
-        List<SceneItemMeta> items = itemMetas.FindAll(v1 => v1.item_id == item_id);
+        List<SceneItemMeta> items = itemMetas.FindAll(meta => meta.item_id == item_id);
         for (int i = 0; i < items.Count; i++)
         {
             DynamicCreate(items[i]);
@@ -71,7 +71,7 @@ public class UIDynamicWindow : HWindowBase
         List<MetaValue> mvalues = currentItem.sceneItemInfos.metas;
         for (int i = 0; mvalues != null && i < mvalues.Count; i++)
         {
-            UIDynamicBase ibase = uidynamicBases.Find(v1 => v1.GetTag() == mvalues[i].tag);
+            UIDynamicBase ibase = uidynamicBases.Find(dynamicBase => dynamicBase.GetTag() == mvalues[i].tag);
             if (ibase != null)
                 ibase.SetValue(mvalues[i].value);
         }
