@@ -133,10 +133,10 @@ public class UIPanelChallenge : UIPanelExtension {
             MessageData.CreateMessage(b).Pakcet2Object(editSceneInfo);
             listEditSceneInfo.Add(editSceneInfo);
 
-            byte[] c = Convert.FromBase64String(editSceneInfo.GetMetaValue("capture"));
+            byte[] bytes = Convert.FromBase64String(editSceneInfo.GetMetaValue("capture"));
 
             Texture2D texture = new Texture2D(300, 200, TextureFormat.ARGB32, false);
-            texture.LoadImage(c);
+            texture.LoadImage(bytes);
 
             listChallengeItems[index].SetTexture(texture);
 

@@ -53,12 +53,12 @@ public class UIMainAchevementWindow : HWindowBase
     void Sort(List<NetAchevement> netList)
     {
         listView.ClearItems();
-        foreach (NetAchevement na1 in netList)
+        foreach (NetAchevement na in netList)
         {
-            AchievementInfo ai1 = ChartManager.Instance.GetAchievementById(na1.achId + "");
-            if (na1.plan >= ai1.condition && na1.state == 0)
+            AchievementInfo ai = ChartManager.Instance.GetAchievementById(na.achId + "");
+            if (na.plan >= ai.condition && na.state == 0)
             {
-                Add(ai1, na1);
+                Add(ai, na);
             }
         }
 

@@ -57,10 +57,10 @@ public class UIMainAllLevelWindow : HWindowBase
                 currentPage -= 1;
                 return;
             }
-            foreach (UserLevelVo u1 in uLevelList)
+            foreach (UserLevelVo levelVo in uLevelList)
             {
                 UIMineUploadItem uiItem = uilist.AddItem<UIMineUploadItem>();
-                uiItem.SetLevelInfo(u1);
+                uiItem.SetLevelInfo(levelVo);
             }
         }, (error)=> {
             UITipsWindow.Instance.ShowDialog(error, true);

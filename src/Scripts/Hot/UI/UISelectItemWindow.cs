@@ -104,11 +104,11 @@ public class UISelectItemWindow : HWindowBase
                     int j = 1;
                     for (; ;)
                     {
-                        SceneItemBase item2 = UIEditController.Instance.editMesh.GetSceneItemOne(string.Empty + (mainItem.mScenePos.x - j) + "-" + mainItem.mScenePos.y);
+                        SceneItemBase leftItem = UIEditController.Instance.editMesh.GetSceneItemOne(string.Empty + (mainItem.mScenePos.x - j) + "-" + mainItem.mScenePos.y);
 
-                        if (item2 != null && currentItems[0].ID == item2.ID)
+                        if (leftItem != null && currentItems[0].ID == leftItem.ID)
                         {
-                            currentItems.Add(item2);
+                            currentItems.Add(leftItem);
                         }
                         else
                         {                           
@@ -143,11 +143,11 @@ public class UISelectItemWindow : HWindowBase
                     int j = 1;
                     for (; ;)
                     {
-                        SceneItemBase item2 = UIEditController.Instance.editMesh.GetSceneItemOne(string.Empty + mainItem.mScenePos.x + "-" + (mainItem.mScenePos.y - j));
+                        SceneItemBase lowerItem = UIEditController.Instance.editMesh.GetSceneItemOne(string.Empty + mainItem.mScenePos.x + "-" + (mainItem.mScenePos.y - j));
 
-                        if (item2 != null && currentItems[0].ID == item2.ID)
+                        if (lowerItem != null && currentItems[0].ID == lowerItem.ID)
                         {
-                            currentItems.Add(item2);
+                            currentItems.Add(lowerItem);
                         }
                         else
                         {

@@ -50,10 +50,10 @@ public class UIEditBar : UIPanel
         }
         list.ClearItems();
         Display();
-        List<SceneItemChart> charts2 = charts.FindAll(chart => chart.type == intType);
-        for (int i = 0; i < charts2.Count; i++)
+        List<SceneItemChart> typeCharts = charts.FindAll(chart => chart.type == intType);
+        for (int i = 0; i < typeCharts.Count; i++)
         {
-            AddItem(charts2[i]);
+            AddItem(typeCharts[i]);
         }
         
     }

@@ -25,21 +25,21 @@ public class UIControlWindow : HWindowBase
     /// <summary>
     /// 比较上个模式的ui
     /// </summary>
-    /// <param name="a1"></param>
-    /// <param name="a2"></param>
+    /// <param name="first"></param>
+    /// <param name="second"></param>
     /// <returns></returns>
-    public bool arrayEquals(int[] a1,int[] a2)
+    public bool arrayEquals(int[] first,int[] second)
     {
         bool isTrue = true;
-        if (a1.Length != a2.Length)
+        if (first.Length != second.Length)
         {
             isTrue = false;
         }
         else
         {
-            for (int i = 0; i < a1.Length; i++)
+            for (int i = 0; i < first.Length; i++)
             {
-                if (a1[i] != a2[i])
+                if (first[i] != second[i])
                 {
                     isTrue = false;
                     break;

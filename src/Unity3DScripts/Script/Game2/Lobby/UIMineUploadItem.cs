@@ -41,9 +41,9 @@ public class UIMineUploadItem : MonoBehaviour
         {
             UITipsWindow.Instance.ShowDialog(string.Empty, delegate ()
              {
-                 string str3 = UITipsWindow.Instance.input.text;
+                 string inputText = UITipsWindow.Instance.input.text;
                  int value = 0;
-                 if (int.TryParse(str3, out value))
+                 if (int.TryParse(inputText, out value))
                  {
                      BerryNetObj.Instance.HttpPostBytes(HttpUrls.GetURL("update_level_jackpot"), delegate (byte[] b)
                      {
@@ -114,11 +114,11 @@ public class UIMineUploadItem : MonoBehaviour
                 }, string.Empty);
             }, delegate ()
             {
-                MessageData messageData2 = new MessageData();
-                messageData2.AddInt(UserInfoManager.userinfo.id);
-                messageData2.AddInt(levelItem.levelId);
-                messageData2.AddInt(UIMainAllLevelWindow.selectIndex);
-                return messageData2;
+                MessageData messageData = new MessageData();
+                messageData.AddInt(UserInfoManager.userinfo.id);
+                messageData.AddInt(levelItem.levelId);
+                messageData.AddInt(UIMainAllLevelWindow.selectIndex);
+                return messageData;
             });
         }, delegate ()
         {

@@ -380,7 +380,7 @@ namespace Game2
             btn.onClick.AddListener(delegate ()
             {
                 UITipsWindow.Instance.ShowDialogLoading(ChartManager.Instance.GetTextInfoByID("100508").content);
-                BerryNetObj.Instance.HttpGetBytes(level.url, delegate (byte[] b2)
+                BerryNetObj.Instance.HttpGetBytes(level.url, delegate (byte[] b)
                 {
                     UITipsWindow.Instance.CloseDialogLoading();
                     GameCenter.Instance.GameStatus = GameStatus.Test;
@@ -388,7 +388,7 @@ namespace Game2
                     ul.levelName = level.gameName;
                     ul.levelUser = up.userNikename;
                     GameCenter.Instance.testGameRank = level;
-                    HttpUtils.PacketBytes2Object(b2, GameCenter.Instance.mEditSceneInfo);
+                    HttpUtils.PacketBytes2Object(b, GameCenter.Instance.mEditSceneInfo);
                     GameCenter.Instance.LoadSceneAsync("EditScene");
                 }, delegate (string e)
                 {
