@@ -58,7 +58,7 @@ public class UIEmailContentPanel : MonoBehaviour
 
         rewards.Clear();
 
-        GameObject obj = AssetManager.Instance.LoadGameObject("rewardItem", "UI/rewardItem");
+        GameObject rewardObj = AssetManager.Instance.LoadGameObject("rewardItem", "UI/rewardItem");
 
         if (emailRewards.Count > 0) {
             reward_panel.SetActive(true);
@@ -67,7 +67,7 @@ public class UIEmailContentPanel : MonoBehaviour
         }
 
         for (int i = 0; i < emailRewards.Count; i++) {
-            GameObject reward = GameObject.Instantiate(obj);
+            GameObject reward = GameObject.Instantiate(rewardObj);
             reward.transform.SetParent(rewardRoot);
             reward.transform.localPosition = Vector3.zero;
             reward.transform.localScale = Vector3.one;

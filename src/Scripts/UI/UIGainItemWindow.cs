@@ -41,15 +41,15 @@ public class UIGainItemWindow : MonoBehaviour
         if (rewards.Count > 0)
         {
             hasdisplay = false;
-            EmailReward tmp = rewards.Dequeue();
+            EmailReward reward = rewards.Dequeue();
             infopanel.SetActive(false);
             StartCoroutine(HTimer.Timing(0.1f, () =>
             {
                 infopanel.SetActive(true);
             }));
             backpanel.SetActive(true);
-            img_item.sprite = AssetManager.Instance.LoadSprite(ChartManager.Instance.GetItemInfoByID(tmp.iconId + "").texture, "");
-            txt_itemnum.text = tmp.num > 1 ? ("" + tmp.num) :  "";
+            img_item.sprite = AssetManager.Instance.LoadSprite(ChartManager.Instance.GetItemInfoByID(reward.iconId + "").texture, "");
+            txt_itemnum.text = reward.num > 1 ? ("" + reward.num) :  "";
             StartCoroutine(HTimer.Timing(0.5f, () =>
             {
                 hasdisplay = true;

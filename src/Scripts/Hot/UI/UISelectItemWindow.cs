@@ -29,9 +29,9 @@ public class UISelectItemWindow : HWindowBase
 
         if (info.rule > 0)
         {
-            GameObject obj = GameObject.Instantiate(Resources.Load("UI/Button/Button_Rotate") as GameObject);
-            obj.GetComponent<Button>().onClick.AddListener(RotateItems);
-            AddButton(obj);
+            GameObject rotateObj = GameObject.Instantiate(Resources.Load("UI/Button/Button_Rotate") as GameObject);
+            rotateObj.GetComponent<Button>().onClick.AddListener(RotateItems);
+            AddButton(rotateObj);
         }
 
         if (info.batch == 1)

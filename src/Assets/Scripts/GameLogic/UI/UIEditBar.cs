@@ -77,13 +77,13 @@ public class UIEditBar : UIPanel
             editButtonListener.OnUISceneItemClick(sceneItem);
             sceneItem.GetComponent<Image>().color = selectColor;
             List<GameObject> tolist = list.Tolist();
-            foreach (var temp in tolist)
+            foreach (var itemObj in tolist)
             {
-                UISceneItem temp2 = temp.GetComponent<UISceneItem>();
-                if(sceneItem != temp2)
+                UISceneItem uiItem = itemObj.GetComponent<UISceneItem>();
+                if(sceneItem != uiItem)
                 {
-                    temp2.GetComponent<Image>().color = disableColor;
-                    temp2.isClick = false;
+                    uiItem.GetComponent<Image>().color = disableColor;
+                    uiItem.isClick = false;
                 }
             }
         }
@@ -92,12 +92,12 @@ public class UIEditBar : UIPanel
     {
         
         List<GameObject> tolist = list.Tolist();
-        foreach (var temp in tolist)
+        foreach (var itemObj in tolist)
         {
-            UISceneItem temp2 = temp.GetComponent<UISceneItem>();
+            UISceneItem uiItem = itemObj.GetComponent<UISceneItem>();
 
-            temp2.GetComponent<Image>().color = disableColor;
-            temp2.isClick = false;
+            uiItem.GetComponent<Image>().color = disableColor;
+            uiItem.isClick = false;
            
         }
     }

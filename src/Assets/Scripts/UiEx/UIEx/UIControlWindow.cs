@@ -20,7 +20,7 @@ public class UIControlWindow : HWindowBase
 
     float cleartime = 3;
     bool isjumptrue = true;
-    bool isTrue = true;
+    bool canRestart = true;
     int[] selfui;
     /// <summary>
     /// 比较上个模式的ui
@@ -229,9 +229,9 @@ public class UIControlWindow : HWindowBase
     }
     public void RestartGame()
     {
-        if (isTrue)
+        if (canRestart)
         {
-            isTrue = false;
+            canRestart = false;
             CharacterManager.Instance.DestroyPlayers();
             EditMesh.Instance.ShutDownPhysics();
             InitGame.Instance.GameOver();
@@ -240,7 +240,7 @@ public class UIControlWindow : HWindowBase
             StartCoroutine(HTimer.Timing(0.2f, () =>
             {
                 InitGame.Instance.StartGame();
-                isTrue = true;
+                canRestart = true;
             }));
         }
 

@@ -22,17 +22,17 @@ public class UIDynamicToggle : UIDynamicBase
     }
     public void AddToggle(String tag,Single value)
     {
-        Toggle go = (GameObject.Instantiate(Resources.Load("UI/DynamicToggle") as GameObject) as GameObject).GetComponent<Toggle>();
-        go.group = root.GetComponent<ToggleGroup>();
-        go.GetComponentInChildren<Text>().text = tag;
-        RectTransform rect = go.GetComponent<RectTransform>();
+        Toggle toggle = (GameObject.Instantiate(Resources.Load("UI/DynamicToggle") as GameObject) as GameObject).GetComponent<Toggle>();
+        toggle.group = root.GetComponent<ToggleGroup>();
+        toggle.GetComponentInChildren<Text>().text = tag;
+        RectTransform rect = toggle.GetComponent<RectTransform>();
         rect.SetParent(root);
         rect.localPosition = Vector3.zero;
         rect.localScale = Vector3.one;
         values.Add(value);
         if(root.childCount==1)
         {
-            go.isOn = true;
+            toggle.isOn = true;
         }
         m_Toggles = root.GetComponentsInChildren<Toggle>();
     }

@@ -114,32 +114,32 @@ public class UIDynamicWindow : HWindowBase
         }
         else if (meta.meta_key.Contains("slider"))
         {
-            UIDynamicSlider toggle = GameObject.Instantiate(Resources.Load("UI/DynamicSlider") as GameObject).GetComponent<UIDynamicSlider>();
-            toggle.transform.SetParent(root);
-            RectTransform rect = toggle.GetComponent<RectTransform>();
+            UIDynamicSlider slider = GameObject.Instantiate(Resources.Load("UI/DynamicSlider") as GameObject).GetComponent<UIDynamicSlider>();
+            slider.transform.SetParent(root);
+            RectTransform rect = slider.GetComponent<RectTransform>();
             rect.localPosition = Vector3.zero;
             rect.localScale = Vector3.one;
             ITableAnalystd analytsd = TableFileReader.Instance.GetCurrentAnalystd();
             List<Single> values = analytsd.Convert2List(typeof(List<Single>), meta.meta_value) as List<Single>;
             for (int i = 0; i < values.Count; i++)
             {
-                toggle.AddItem(values[i]);
+                slider.AddItem(values[i]);
             }
-            toggle.SetTag(meta.meta_value2);
-            toggle.itemTag = meta.meta_key;
-            uidynamicBases.Add(toggle);
+            slider.SetTag(meta.meta_value2);
+            slider.itemTag = meta.meta_key;
+            uidynamicBases.Add(slider);
 
         }
         else if (meta.meta_key.Contains("input"))
         {
-            UIDynamicInput toggle = GameObject.Instantiate(Resources.Load("UI/DynamicInput") as GameObject).GetComponent<UIDynamicInput>();
-            toggle.transform.SetParent(root);
-            RectTransform rect = toggle.GetComponent<RectTransform>();
+            UIDynamicInput input = GameObject.Instantiate(Resources.Load("UI/DynamicInput") as GameObject).GetComponent<UIDynamicInput>();
+            input.transform.SetParent(root);
+            RectTransform rect = input.GetComponent<RectTransform>();
             rect.localPosition = Vector3.zero;
             rect.localScale = Vector3.one;
-            toggle.text_title.text = meta.meta_value2;
-            toggle.itemTag = meta.meta_key;
-             uidynamicBases.Add(toggle);
+            input.text_title.text = meta.meta_value2;
+            input.itemTag = meta.meta_key;
+             uidynamicBases.Add(input);
         }
     }
     private void OnButtonClick()

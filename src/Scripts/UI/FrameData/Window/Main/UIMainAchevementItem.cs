@@ -27,13 +27,13 @@ public class UIMainAchevementItem : MonoBehaviour
         description.text = info.description;
         for (int i = 0; i < info.reward.Count; i++)
         {
-            GameObject tmp = GameObject.Instantiate(rewardObj);
-            tmp.transform.SetParent(content);
-            tmp.transform.localPosition = Vector3.zero;
-            tmp.transform.localScale = Vector3.one;
-            tmp.GetComponent<Image>().sprite = AssetManager.Instance.LoadSprite(ChartManager.Instance.GetItemInfoByID(info.reward[i].itemID).texture, string.Empty);
-            tmp.GetComponentInChildren<Text>().text = info.reward[i].num + string.Empty;
-            tmp.GetComponent<TextButton>().rect = descPanel.GetComponent<RectTransform>();
+            GameObject rewardItem = GameObject.Instantiate(rewardObj);
+            rewardItem.transform.SetParent(content);
+            rewardItem.transform.localPosition = Vector3.zero;
+            rewardItem.transform.localScale = Vector3.one;
+            rewardItem.GetComponent<Image>().sprite = AssetManager.Instance.LoadSprite(ChartManager.Instance.GetItemInfoByID(info.reward[i].itemID).texture, string.Empty);
+            rewardItem.GetComponentInChildren<Text>().text = info.reward[i].num + string.Empty;
+            rewardItem.GetComponent<TextButton>().rect = descPanel.GetComponent<RectTransform>();
         }
     }
     /// <summary>
