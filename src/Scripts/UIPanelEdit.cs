@@ -75,10 +75,10 @@ public class UIPanelEdit : UIPanelExtension
 
         unLoadList.Init();
 
-        toggleGroup.SetToggleSelect(new System.Action<int>((int index) => {
+        toggleGroup.SetToggleSelect((int index) => {
             selectIndex = index;
             InitLevelList(selectIndex);
-        }));
+        });
 
     }
 

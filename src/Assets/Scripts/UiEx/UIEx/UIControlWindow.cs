@@ -193,7 +193,6 @@ public class UIControlWindow : HWindowBase
     {
 
         GameObject go = GameObject.Instantiate(toggleItem);
-        UISelectPlayerItem item = go.GetComponent<UISelectPlayerItem>();
         go.GetComponent<UISelectPlayerItem>().SetImage(info);
         toggles_Content.AddToggleItem(go.GetComponent<HUIToggle>());
 

@@ -103,8 +103,7 @@ public class UIPanelLevelFinish : UIPanelExtension
                        {
                            int index = ranking.IndexOf(target);
                            float per = index == 0 ? 0.3f : index == 1 ? 0.25F : 0.2F;
-                           int finalRewardGold = rewardGold;
-                           text_rewardgold.text = finalRewardGold + "(" + (int)(per * 100) + "%)";
+                           text_rewardgold.text = rewardGold + "(" + (int)(per * 100) + "%)";
                        }
                    }
                    text_time.text = GameUtils.IntToTiemrStr((int)InitGame.Instance.gameTime);

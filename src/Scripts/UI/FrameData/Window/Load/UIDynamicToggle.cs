@@ -22,7 +22,7 @@ public class UIDynamicToggle : UIDynamicBase
     }
     public void AddToggle(String tag,Single value)
     {
-        Toggle toggle = (GameObject.Instantiate(Resources.Load("UI/DynamicToggle") as GameObject) as GameObject).GetComponent<Toggle>();
+        Toggle toggle = GameObject.Instantiate(Resources.Load("UI/DynamicToggle") as GameObject).GetComponent<Toggle>();
         toggle.group = root.GetComponent<ToggleGroup>();
         toggle.GetComponentInChildren<Text>().text = tag;
         RectTransform rect = toggle.GetComponent<RectTransform>();

@@ -35,11 +35,11 @@ public class UIDynamicWindow : HWindowBase
         if (removeBtn != null)
         {
             //先销毁删除这个对象
-            GameObject.Destroy((root.GetComponentInChildren<Button>().transform.parent).gameObject);
+            GameObject.Destroy(root.GetComponentInChildren<Button>().transform.parent.gameObject);
         }
         for (int i = 0; i < uidynamicBases.Count; i++)
         {
-            GameObject.Destroy((uidynamicBases[i]).gameObject);
+            GameObject.Destroy(uidynamicBases[i].gameObject);
         }
         uidynamicBases.Clear();
     }
@@ -146,7 +146,7 @@ public class UIDynamicWindow : HWindowBase
     {
         foreach (var i in uidynamicBases)
         {
-            if (i is UIDynamicInput && !GameUtils.StrCheck(((i as UIDynamicInput).input.text)))
+            if (i is UIDynamicInput && !GameUtils.StrCheck((i as UIDynamicInput).input.text))
             {
                 UITipsWindow.Instance.ShowDialog("输入内容不合法",true);
                 return;
