@@ -20,11 +20,11 @@ public class UIPanelEdit : UIPanelExtension
 
         unLoadList.DestroyAllItems();
 
-        unLoadList.listItem = (this.selectIndex == 0 ? 
+        unLoadList.listItem = (this.selectIndex == TYPE_BASE ? 
             AssetManager.Instance.LoadGameObject("UIEditItem", "UI/Item/UIEditItem") : 
             AssetManager.Instance.LoadGameObject("UIUpLoadItem", "UI/Item/UIUpLoadItem"));
 
-        if(this.selectIndex == 0) {
+        if(this.selectIndex == TYPE_BASE) {
             List<SceneMapList> sceneMapLists = ChartManager.Instance.ReadMapList();
 
             if (sceneMapLists != null) {
