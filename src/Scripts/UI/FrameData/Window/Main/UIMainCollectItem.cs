@@ -29,35 +29,35 @@ public class UIMainCollectItem : MonoBehaviour
             itemimg.transform.localScale = Vector2.one * 2;
         }
     }
-    public void SetInfo(StoreGoods stone)
+    public void SetInfo(StoreGoods goods)
     {
         img_border.gameObject.SetActive(false);
         text_goodprice1.gameObject.SetActive(false);
         zengsongobj.gameObject.SetActive(false);
         text_border.color = Color.white;
-        if (stone.classId != 1)
+        if (goods.classId != 1)
         {
             return;
         }
-        if (stone.overtime != "0")
+        if (goods.overtime != "0")
         {
             img_border.gameObject.SetActive(true);
             img_border.sprite = AssetManager.Instance.LoadSprite("ui_store_border_rationing", string.Empty);
             text_border.color = new Color(1, 0.3372549f, 0.3372549f, 1);
-            text_border.text = GameUtils.DateTimeToString(stone.overtime);
+            text_border.text = GameUtils.DateTimeToString(goods.overtime);
         }
-        if (stone.zhekou != 0)
+        if (goods.zhekou != 0)
         {
             if (!img_border.gameObject.activeSelf)
             {
                 img_border.gameObject.SetActive(true);
                 img_border.sprite= AssetManager.Instance.LoadSprite("ui_store_border_sale", string.Empty);
-                text_border.text = "-" + (100 - stone.zhekou) + "%";
+                text_border.text = "-" + (100 - goods.zhekou) + "%";
             }
             text_goodprice1.gameObject.SetActive(true);
-            text_goodprice.text = stone.listprice[0].value * (stone.zhekou * 1f / 100) + string.Empty;
+            text_goodprice.text = goods.listprice[0].value * (goods.zhekou * 1f / 100) + string.Empty;
         }
-        if (stone.song.Count > 0)
+        if (goods.song.Count > 0)
         {
             if (!img_border.gameObject.activeSelf)
             {
@@ -66,10 +66,10 @@ public class UIMainCollectItem : MonoBehaviour
                 text_border.text = ChartManager.Instance.GetTextInfoByID("1100002").content;
             }
             zengsongobj.SetActive(true);
-            zengsongobj.transform.Find("Image").GetComponent<Image>().sprite = AssetManager.Instance.LoadSprite(ChartManager.Instance.GetItemInfoByID(stone.song[0].key + string.Empty).texture, string.Empty);
-            zengsongobj.transform.Find("Text_num").GetComponent<Text>().text = stone.song[0].value + string.Empty;
+            zengsongobj.transform.Find("Image").GetComponent<Image>().sprite = AssetManager.Instance.LoadSprite(ChartManager.Instance.GetItemInfoByID(goods.song[0].key + string.Empty).texture, string.Empty);
+            zengsongobj.transform.Find("Text_num").GetComponent<Text>().text = goods.song[0].value + string.Empty;
         }
-        if (stone.rexiao != 0)
+        if (goods.rexiao != 0)
         {
             if (!img_border.gameObject.activeSelf)
             {
@@ -79,19 +79,19 @@ public class UIMainCollectItem : MonoBehaviour
                 text_border.text = ChartManager.Instance.GetTextInfoByID("1100001").content;
             }
         }
-        itemimg.sprite = AssetManager.Instance.LoadSprite(ChartManager.Instance.GetItemInfoByID(stone.listgoods[0].key + string.Empty).texture, string.Empty);
+        itemimg.sprite = AssetManager.Instance.LoadSprite(ChartManager.Instance.GetItemInfoByID(goods.listgoods[0].key + string.Empty).texture, string.Empty);
         itemimg.SetNativeSize();
-        glodimg.sprite = AssetManager.Instance.LoadSprite(ChartManager.Instance.GetItemInfoByID(stone.listprice[0].key + string.Empty).texture, string.Empty);
+        glodimg.sprite = AssetManager.Instance.LoadSprite(ChartManager.Instance.GetItemInfoByID(goods.listprice[0].key + string.Empty).texture, string.Empty);
         if (text_goodprice1.IsActive())
         {
-            text_goodprice1.text = stone.listprice[0].value + string.Empty;
+            text_goodprice1.text = goods.listprice[0].value + string.Empty;
         }
         else
         {
-            text_goodprice.text = stone.listprice[0].value + string.Empty;
+            text_goodprice.text = goods.listprice[0].value + string.Empty;
         }
         //判断是否已经兑换过
-        if (UserInfoManager.userHasItem.IndexOf(stone.listgoods[0].key) != -1)
+        if (UserInfoManager.userHasItem.IndexOf(goods.listgoods[0].key) != -1)
         {
             SetEnable();
         }
