@@ -74,7 +74,7 @@ public class UIPanelChallenge : UIPanelExtension {
 
         //判断挑战关数
 
-        if (challengeData.challengeLevels.FindAll(v1 => v1.isfirstpass == 1).Count >= 6) {
+        if (challengeData.challengeLevels.FindAll(level => level.isfirstpass == 1).Count >= 6) {
             Debug.Log("2");
             RefershChallengeLevels(0);
             return;
@@ -133,10 +133,10 @@ public class UIPanelChallenge : UIPanelExtension {
             MessageData.CreateMessage(b).Pakcet2Object(editSceneInfo);
             listEditSceneInfo.Add(editSceneInfo);
 
-            byte[] c = Convert.FromBase64String(editSceneInfo.GetMetaValue("capture"));
+            byte[] bytes = Convert.FromBase64String(editSceneInfo.GetMetaValue("capture"));
 
             Texture2D texture = new Texture2D(300, 200, TextureFormat.ARGB32, false);
-            texture.LoadImage(c);
+            texture.LoadImage(bytes);
 
             listChallengeItems[index].SetTexture(texture);
 

@@ -20,26 +20,26 @@ public class UIControlWindow : HWindowBase
 
     float cleartime = 3;
     bool isjumptrue = true;
-    bool isTrue = true;
+    bool canRestart = true;
     int[] selfui;
     /// <summary>
     /// 比较上个模式的ui
     /// </summary>
-    /// <param name="a1"></param>
-    /// <param name="a2"></param>
+    /// <param name="first"></param>
+    /// <param name="second"></param>
     /// <returns></returns>
-    public bool arrayEquals(int[] a1,int[] a2)
+    public bool arrayEquals(int[] first,int[] second)
     {
         bool isTrue = true;
-        if (a1.Length != a2.Length)
+        if (first.Length != second.Length)
         {
             isTrue = false;
         }
         else
         {
-            for (int i = 0; i < a1.Length; i++)
+            for (int i = 0; i < first.Length; i++)
             {
-                if (a1[i] != a2[i])
+                if (first[i] != second[i])
                 {
                     isTrue = false;
                     break;
@@ -193,7 +193,6 @@ public class UIControlWindow : HWindowBase
     {
 
         GameObject go = GameObject.Instantiate(toggleItem);
-        UISelectPlayerItem item = go.GetComponent<UISelectPlayerItem>();
         go.GetComponent<UISelectPlayerItem>().SetImage(info);
         toggles_Content.AddToggleItem(go.GetComponent<HUIToggle>());
 
@@ -202,7 +201,7 @@ public class UIControlWindow : HWindowBase
     }
     public void ClearToggleItems()
     {
-        toggles_Content.m_Toggles.ForEach(v1 => Destroy(v1.gameObject));
+        toggles_Content.m_Toggles.ForEach(toggle => Destroy(toggle.gameObject));
         toggles_Content.m_Toggles.Clear();
     }
 
@@ -229,9 +228,9 @@ public class UIControlWindow : HWindowBase
     }
     public void RestartGame()
     {
-        if (isTrue)
+        if (canRestart)
         {
-            isTrue = false;
+            canRestart = false;
             CharacterManager.Instance.DestroyPlayers();
             EditMesh.Instance.ShutDownPhysics();
             InitGame.Instance.GameOver();
@@ -240,7 +239,7 @@ public class UIControlWindow : HWindowBase
             StartCoroutine(HTimer.Timing(0.2f, () =>
             {
                 InitGame.Instance.StartGame();
-                isTrue = true;
+                canRestart = true;
             }));
         }
 

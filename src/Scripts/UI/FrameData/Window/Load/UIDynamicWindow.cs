@@ -35,11 +35,11 @@ public class UIDynamicWindow : HWindowBase
         if (removeBtn != null)
         {
             //先销毁删除这个对象
-            GameObject.Destroy((root.GetComponentInChildren<Button>().transform.parent).gameObject);
+            GameObject.Destroy(root.GetComponentInChildren<Button>().transform.parent.gameObject);
         }
         for (int i = 0; i < uidynamicBases.Count; i++)
         {
-            GameObject.Destroy((uidynamicBases[i]).gameObject);
+            GameObject.Destroy(uidynamicBases[i].gameObject);
         }
         uidynamicBases.Clear();
     }
@@ -49,7 +49,7 @@ public class UIDynamicWindow : HWindowBase
         //显示窗口之前先清理掉以前的面板
         ClearWindow();
         string item_id = item.ID;
-        List<SceneItemMeta> items = itemMetas.FindAll(v1 => v1.item_id == item_id);
+        List<SceneItemMeta> items = itemMetas.FindAll(meta => meta.item_id == item_id);
         for (int i = 0; i < items.Count; i++)
         {
             DynamicCreate(items[i]);
@@ -71,7 +71,7 @@ public class UIDynamicWindow : HWindowBase
         List<MetaValue> mvalues = currentItem.sceneItemInfos.metas;
         for (int i = 0; mvalues != null && i < mvalues.Count; i++)
         {
-            UIDynamicBase ibase = uidynamicBases.Find(v1 => v1.GetTag() == mvalues[i].tag);
+            UIDynamicBase ibase = uidynamicBases.Find(dynamicBase => dynamicBase.GetTag() == mvalues[i].tag);
             if (ibase != null)
                 ibase.SetValue(mvalues[i].value);
         }
@@ -114,39 +114,39 @@ public class UIDynamicWindow : HWindowBase
         }
         else if (meta.meta_key.Contains("slider"))
         {
-            UIDynamicSlider toggle = GameObject.Instantiate(Resources.Load("UI/DynamicSlider") as GameObject).GetComponent<UIDynamicSlider>();
-            toggle.transform.SetParent(root);
-            RectTransform rect = toggle.GetComponent<RectTransform>();
+            UIDynamicSlider slider = GameObject.Instantiate(Resources.Load("UI/DynamicSlider") as GameObject).GetComponent<UIDynamicSlider>();
+            slider.transform.SetParent(root);
+            RectTransform rect = slider.GetComponent<RectTransform>();
             rect.localPosition = Vector3.zero;
             rect.localScale = Vector3.one;
             ITableAnalystd analytsd = TableFileReader.Instance.GetCurrentAnalystd();
             List<Single> values = analytsd.Convert2List(typeof(List<Single>), meta.meta_value) as List<Single>;
             for (int i = 0; i < values.Count; i++)
             {
-                toggle.AddItem(values[i]);
+                slider.AddItem(values[i]);
             }
-            toggle.SetTag(meta.meta_value2);
-            toggle.itemTag = meta.meta_key;
-            uidynamicBases.Add(toggle);
+            slider.SetTag(meta.meta_value2);
+            slider.itemTag = meta.meta_key;
+            uidynamicBases.Add(slider);
 
         }
         else if (meta.meta_key.Contains("input"))
         {
-            UIDynamicInput toggle = GameObject.Instantiate(Resources.Load("UI/DynamicInput") as GameObject).GetComponent<UIDynamicInput>();
-            toggle.transform.SetParent(root);
-            RectTransform rect = toggle.GetComponent<RectTransform>();
+            UIDynamicInput input = GameObject.Instantiate(Resources.Load("UI/DynamicInput") as GameObject).GetComponent<UIDynamicInput>();
+            input.transform.SetParent(root);
+            RectTransform rect = input.GetComponent<RectTransform>();
             rect.localPosition = Vector3.zero;
             rect.localScale = Vector3.one;
-            toggle.text_title.text = meta.meta_value2;
-            toggle.itemTag = meta.meta_key;
-             uidynamicBases.Add(toggle);
+            input.text_title.text = meta.meta_value2;
+            input.itemTag = meta.meta_key;
+             uidynamicBases.Add(input);
         }
     }
     private void OnButtonClick()
     {
         foreach (var i in uidynamicBases)
         {
-            if (i is UIDynamicInput && !GameUtils.StrCheck(((i as UIDynamicInput).input.text)))
+            if (i is UIDynamicInput && !GameUtils.StrCheck((i as UIDynamicInput).input.text))
             {
                 UITipsWindow.Instance.ShowDialog("输入内容不合法",true);
                 return;
