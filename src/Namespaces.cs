@@ -3,8 +3,6 @@ namespace HeavenLibrary.Audio { }
 namespace HeavenLibrary.EventSystems { }
 namespace HeavenLibrary.Object { }
 namespace HeavenLibrary.AssetManager { }
-namespace Garnenex { }
-namespace GarsaRix { }
 namespace Assets.Script.Common { }
 namespace Assets.Script.Configs { }
 namespace Assets.Script.Game2.Manager { }
