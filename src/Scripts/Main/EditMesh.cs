@@ -231,7 +231,7 @@ public class EditMesh : MonoBehaviour
     public bool HasItemByID(string id)
     {
         var isHas = true;
-        var item = this.currentSceneInfo.Values.ToList().Find(v1 => v1.ID == id as string);
+        var item = this.currentSceneInfo.Values.ToList().Find(v1 => v1.ID == id);
         if (item == null)
         {
             isHas = false;
@@ -253,7 +253,7 @@ public class EditMesh : MonoBehaviour
     public bool HasItemMuitlByID(string id,int maxCount)
     {
         var isHas = false;
-        var items = this.currentSceneInfo.Values.ToList().FindAll(v1 => v1.ID == id as string);
+        var items = this.currentSceneInfo.Values.ToList().FindAll(v1 => v1.ID == id);
         if (maxCount != 0 && items != null && items.Count >= maxCount)
         {
             isHas = true;
@@ -700,7 +700,7 @@ public class EditMesh : MonoBehaviour
             else
             {
                 var go = AssetManager.Instance.LoadGameObject(id);
-                go = Instantiate(go) as GameObject;
+                go = Instantiate(go);
                 SceneItemBase sib = go.GetComponent<SceneItemBase>();
                 sib.HoldOn();
                 sib.InitSceneItemInfo(map.SceneInfo[i]);
@@ -834,7 +834,7 @@ public class EditMesh : MonoBehaviour
         GameObject goRotate = Resources.Load("wall") as GameObject;
         for (int i = -1; i < x + 1; i++)
         {
-            GameObject go = GameObject.Instantiate(goRotate) as GameObject;
+            GameObject go = GameObject.Instantiate(goRotate);
             var sib = go.GetComponent<SceneItemBase>();
             sib.SetPos(new Vector2(point.x + i, point.y + y), false);
             sib.GetComponent<SpriteRenderer>().sprite = sceneWall_temp_3;
@@ -844,7 +844,7 @@ public class EditMesh : MonoBehaviour
 
         for (int i = -1; i < y + 1; i++)
         {
-            GameObject go = GameObject.Instantiate(goRotate) as GameObject;
+            GameObject go = GameObject.Instantiate(goRotate);
             var sib = go.GetComponent<SceneItemBase>();
             sib.SetRotate(270);
             sib.SetPos(new Vector2(point.x - 1, point.y + i), false);
@@ -854,7 +854,7 @@ public class EditMesh : MonoBehaviour
 
         for (int i = -1; i < y + 1; i++)
         {
-            GameObject go = GameObject.Instantiate(goRotate) as GameObject;
+            GameObject go = GameObject.Instantiate(goRotate);
             var sib = go.GetComponent<SceneItemBase>();
             sib.SetPos(new Vector2(point.x + x, point.y + i), false);
             sib.SetRotate(90);
@@ -867,7 +867,7 @@ public class EditMesh : MonoBehaviour
         {
             for (int j = 1; j < 4; j++)
             {
-                GameObject go = GameObject.Instantiate(goRotate) as GameObject;
+                GameObject go = GameObject.Instantiate(goRotate);
                 var sib = go.GetComponent<SceneItemBase>();
                 sib.SetPos(new Vector2(point.x + i, point.y - j), false);
                 sib.GetComponent<SpriteRenderer>().sprite = sceneWall_temp;
@@ -955,7 +955,7 @@ public class EditMesh : MonoBehaviour
         List<List<MeshItem>> MeshItemList = new List<List<MeshItem>>();
 
         var meshGoTemplate = new GameObject();
-        var meshGo = Instantiate(meshGoTemplate) as GameObject;
+        var meshGo = Instantiate(meshGoTemplate);
         Destroy(meshGoTemplate);
 
         var meshGoTrans = meshGo.transform;
@@ -999,7 +999,7 @@ public class EditMesh : MonoBehaviour
             {
                 var nextPos = startPos + (new Position2(-1, 0) * new Position2(x, y));
                 GameObject goRotate = Resources.Load("EnlargeButton") as GameObject;
-                var go = GameObject.Instantiate(goRotate) as GameObject;
+                var go = GameObject.Instantiate(goRotate);
                 var button = go.GetComponent<SpriteButton>();
                 button.SetNextPos(nextPos);
                 go.transform.position = new Vector3(startPos.x - 1, startPos.y + (y / 2), -1);
@@ -1013,7 +1013,7 @@ public class EditMesh : MonoBehaviour
                 {
                     var nextPos = startPos + (new Position2(-1, 0) * new Position2(x, y));
                     GameObject goRotate = Resources.Load("EnlargeButton") as GameObject;
-                    var go = GameObject.Instantiate(goRotate) as GameObject;
+                    var go = GameObject.Instantiate(goRotate);
                     var button = go.GetComponent<SpriteButton>();
                     button.SetNextPos(nextPos);
                     go.transform.position = new Vector3(startPos.x - 1, startPos.y + (y / 2), -1);
@@ -1031,7 +1031,7 @@ public class EditMesh : MonoBehaviour
             {
                 var nextPos = startPos + (new Position2(1, 0) * new Position2(x, y));
                 GameObject goRotate = Resources.Load("EnlargeButton") as GameObject;
-                var go = GameObject.Instantiate(goRotate) as GameObject;
+                var go = GameObject.Instantiate(goRotate);
                 var button = go.GetComponent<SpriteButton>();
                 button.SetNextPos(nextPos);
                 go.transform.position = new Vector3(startPos.x + x, startPos.y + (y / 2), -1);
@@ -1044,7 +1044,7 @@ public class EditMesh : MonoBehaviour
                 {
                     var nextPos = startPos + (new Position2(1, 0) * new Position2(x, y));
                     GameObject goRotate = Resources.Load("EnlargeButton") as GameObject;
-                    var go = GameObject.Instantiate(goRotate) as GameObject;
+                    var go = GameObject.Instantiate(goRotate);
                     var button = go.GetComponent<SpriteButton>();
                     button.SetNextPos(nextPos);
                     go.transform.position = new Vector3(startPos.x + x, startPos.y + (y / 2), -1);
@@ -1061,7 +1061,7 @@ public class EditMesh : MonoBehaviour
             {
                 var nextPos = startPos + (new Position2(0, 1) * new Position2(x, y));
                 GameObject goRotate = Resources.Load("EnlargeButton") as GameObject;
-                var go = GameObject.Instantiate(goRotate) as GameObject;
+                var go = GameObject.Instantiate(goRotate);
                 var button = go.GetComponent<SpriteButton>();
                 button.SetNextPos(nextPos);
                 go.transform.position = new Vector3(startPos.x + (x / 2), startPos.y + y, -1);
@@ -1075,7 +1075,7 @@ public class EditMesh : MonoBehaviour
                 {
                     var nextPos = startPos + (new Position2(0, 1) * new Position2(x, y));
                     GameObject goRotate = Resources.Load("EnlargeButton") as GameObject;
-                    var go = GameObject.Instantiate(goRotate) as GameObject;
+                    var go = GameObject.Instantiate(goRotate);
                     var button = go.GetComponent<SpriteButton>();
                     button.SetNextPos(nextPos);
                     go.transform.position = new Vector3(startPos.x + (x / 2), startPos.y + y, -1);
@@ -1095,7 +1095,7 @@ public class EditMesh : MonoBehaviour
             {
                 var nextPos = startPos + (new Position2(0, -1) * new Position2(x, y));
                 GameObject goRotate = Resources.Load("EnlargeButton") as GameObject;
-                var go = GameObject.Instantiate(goRotate) as GameObject;
+                var go = GameObject.Instantiate(goRotate);
                 var button = go.GetComponent<SpriteButton>();
                 button.SetNextPos(nextPos);
                 go.transform.position = new Vector3(startPos.x + (x / 2), startPos.y - 1, -1);
@@ -1110,7 +1110,7 @@ public class EditMesh : MonoBehaviour
 
                     var nextPos = startPos + (new Position2(0, -1) * new Position2(x, y));
                     GameObject goRotate = Resources.Load("EnlargeButton") as GameObject;
-                    var go = GameObject.Instantiate(goRotate) as GameObject;
+                    var go = GameObject.Instantiate(goRotate);
                     var button = go.GetComponent<SpriteButton>();
                     button.SetNextPos(nextPos);
                     go.transform.position = new Vector3(startPos.x + (x / 2), startPos.y - 1, -1);

@@ -398,11 +398,11 @@ Debug.Log(currentSceneItem + "current");
                     TwinItem twinItem = list[i] as TwinItem;
                     if (twinItem.ID == "1015")
                     {
-                        twinItem.number = (int)i / 2+1;
+                        twinItem.number = i / 2+1;
                     }
                     else
                     {
-                        twinItem.number = (int)i+1;
+                        twinItem.number = i+1;
                     }
 
                 }

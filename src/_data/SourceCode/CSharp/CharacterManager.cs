@@ -181,7 +181,7 @@ public class CharacterManager : MonoBehaviour
         {
             for (int i = 0; i < characters.Count; i++)
             {
-                characters[i].transform.position = new Vector2(center.x - 1f + (float)i, center.y);
+                characters[i].transform.position = new Vector2(center.x - 1f + i, center.y);
             }
         }
     }

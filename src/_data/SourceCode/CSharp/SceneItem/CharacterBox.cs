@@ -66,11 +66,11 @@ public class CharacterBox : CharacterBase
                 {
                     SceneItemBase component = collider2D.transform.GetComponent<SceneItemBase>();
                     CharacterBase component2 = collider2D.transform.GetComponent<CharacterBase>();
-                    if ((bool)component && component.ID == "1013")
+                    if (component && component.ID == "1013")
                     {
                         result = true;
                     }
-                    else if ((bool)component2 && component2.UID != UID && component2.mHContoller.Velocity == Vector2.zero)
+                    else if (component2 && component2.UID != UID && component2.mHContoller.Velocity == Vector2.zero)
                     {
                         result = true;
                     }
@@ -113,16 +113,16 @@ public class CharacterBox : CharacterBase
         {
             SceneItemBase component = collider2D.transform.GetComponent<SceneItemBase>();
             CharacterBase component2 = collider2D.transform.GetComponent<CharacterBase>();
-            if ((bool)component && component.ID == "1013")
+            if (component && component.ID == "1013")
             {
                 child = collider2D.transform.GetComponent<Rigidbody2D>();
             }
-            else if ((bool)component2 && component2.UID != UID && component2.mHContoller.Velocity == Vector2.zero)
+            else if (component2 && component2.UID != UID && component2.mHContoller.Velocity == Vector2.zero)
             {
                 child = collider2D.transform.GetComponent<Rigidbody2D>();
             }
         }
-        if ((bool)child)
+        if (child)
         {
             mHContoller.isCrtl = false;
             TriggerChildCollider(child.GetComponents<Collider2D>());
@@ -139,7 +139,7 @@ public class CharacterBox : CharacterBase
                 mHContoller.SetNullState(isMove: false);
             }));
             CharacterBase component3 = child.GetComponent<CharacterBase>();
-            if ((bool)component3)
+            if (component3)
             {
                 int num2 = CharacterManager.Instance.GetPlayerIndex(component3);
                 HUIToggle hUIToggle = (HWindowManager.Instance.GetWindow("Canvas_GameController") as UIControlWindow).toggles_Content.m_Toggles[num2];
@@ -195,7 +195,7 @@ public class CharacterBox : CharacterBase
                 child.bodyType = RigidbodyType2D.Dynamic;
                 RecoverChildCollider(child.GetComponents<Collider2D>());
                 CharacterBase component = child.GetComponent<CharacterBase>();
-                if ((bool)component)
+                if (component)
                 {
                     int num2 = CharacterManager.Instance.GetPlayerIndex(component);
                     HUIToggle hUIToggle = (HWindowManager.Instance.GetWindow("Canvas_GameController") as UIControlWindow).toggles_Content.m_Toggles[num2];
@@ -242,7 +242,7 @@ public class CharacterBox : CharacterBase
             return;
         }
         CharacterBase component = child.GetComponent<CharacterBase>();
-        if ((bool)component)
+        if (component)
         {
             CharacterManager.Instance.PlayerDead(component, isGray: false);
             item.Check();

@@ -41,7 +41,7 @@ public class CharacterGirl : CharacterBase
             UserGuide.instance.ShowTips("当前位置无法释放技能");
             return false;
         }
-        if ((bool)mHContoller.isGround)
+        if (mHContoller.isGround)
         {
             mHContoller.ChangeAnimatorClip("dead");
             mHContoller.ControllOFF();
