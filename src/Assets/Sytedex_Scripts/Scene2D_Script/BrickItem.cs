@@ -239,7 +239,7 @@ public class BrickItem : SceneItemBase
         MetaValue metaValue = values.Find(v1 => v1.tag == "toggle_bricktype");
         if (metaValue != null)
         {
-            BrickItemType = (BrickItemType)(metaValue.value == "1" ? 0 : metaValue.value == "2" ? 1 : 2);
+            BrickItemType = metaValue.value == "1" ? BrickItemType.Basis : metaValue.value == "2" ? BrickItemType.Hide : BrickItemType.Hide2;
         }
     }
 

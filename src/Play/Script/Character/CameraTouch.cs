@@ -52,7 +52,7 @@ public class CameraTouch : MonoBehaviour
 
         if (Input.touchCount > 0&& InputController.Instance.clickCount==0 )
         {
-            if (Input.touchCount == 1 && SceneEditController.status == 0)
+            if (Input.touchCount == 1 && SceneEditController.status == EditStatus.Default)
             {
 
                 isDouble = true;
