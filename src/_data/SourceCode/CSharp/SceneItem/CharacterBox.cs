@@ -57,20 +57,19 @@ public class CharacterBox : CharacterBase
         bool result = false;
         if (child == null && mHContoller.Velocity == Vector2.zero)
         {
-            float num = (Quaternion.Angle(base.transform.rotation, Quaternion.identity) + 0.35f) % 90f;
-            if (num <= 0.65f)
+            float tilt = (Quaternion.Angle(base.transform.rotation, Quaternion.identity) + 0.35f) % 90f;
+            if (tilt <= 0.65f)
             {
-                Collider2D[] array = Physics2D.OverlapBoxAll(new Vector2(base.transform.position.x, base.transform.position.y) + mHContoller.direction * 1.1f, new Vector2(0.2f, 0.6f), 0f);
-                Collider2D[] array2 = array;
-                foreach (Collider2D collider2D in array2)
+                Collider2D[] colliders = Physics2D.OverlapBoxAll(new Vector2(base.transform.position.x, base.transform.position.y) + mHContoller.direction * 1.1f, new Vector2(0.2f, 0.6f), 0f);
+                foreach (Collider2D collider2D in colliders)
                 {
-                    SceneItemBase component = collider2D.transform.GetComponent<SceneItemBase>();
-                    CharacterBase component2 = collider2D.transform.GetComponent<CharacterBase>();
-                    if (component && component.ID == "1013")
+                    SceneItemBase sceneItem = collider2D.transform.GetComponent<SceneItemBase>();
+                    CharacterBase character = collider2D.transform.GetComponent<CharacterBase>();
+                    if (sceneItem && sceneItem.ID == "1013")
                     {
                         result = true;
                     }
-                    else if (component2 && component2.UID != UID && component2.mHContoller.Velocity == Vector2.zero)
+                    else if (character && character.UID != UID && character.mHContoller.Velocity == Vector2.zero)
                     {
                         result = true;
                     }
@@ -85,12 +84,12 @@ public class CharacterBox : CharacterBase
         bool result = false;
         if (child != null && mHContoller.Velocity == Vector2.zero)
         {
-            float num = (Quaternion.Angle(base.transform.rotation, Quaternion.identity) + 0.35f) % 90f;
-            if (num <= 0.65f)
+            float tilt = (Quaternion.Angle(base.transform.rotation, Quaternion.identity) + 0.35f) % 90f;
+            if (tilt <= 0.65f)
             {
-                Collider2D[] array = Physics2D.OverlapBoxAll(new Vector2(base.transform.position.x, base.transform.position.y) + mHContoller.direction * 1.1f, new Vector2(0.2f, 0.6f), 0f);
-                Collider2D[] array2 = Physics2D.OverlapBoxAll(new Vector2(base.transform.position.x, base.transform.position.y) - mHContoller.direction * 1.1f, new Vector2(0.2f, 0.6f), 0f);
-                if (array2.Length < 1 || array.Length < 1)
+                Collider2D[] frontColliders = Physics2D.OverlapBoxAll(new Vector2(base.transform.position.x, base.transform.position.y) + mHContoller.direction * 1.1f, new Vector2(0.2f, 0.6f), 0f);
+                Collider2D[] backColliders = Physics2D.OverlapBoxAll(new Vector2(base.transform.position.x, base.transform.position.y) - mHContoller.direction * 1.1f, new Vector2(0.2f, 0.6f), 0f);
+                if (backColliders.Length < 1 || frontColliders.Length < 1)
                 {
                     result = true;
                 }
@@ -102,22 +101,21 @@ public class CharacterBox : CharacterBase
     protected override bool ExecuteSkill()
     {
         base.ExecuteSkill();
-        float num = (Quaternion.Angle(base.transform.rotation, Quaternion.identity) + 0.35f) % 90f;
-        if (child != null && mHContoller.Velocity != Vector2.zero && num > 0.65f)
+        float tilt = (Quaternion.Angle(base.transform.rotation, Quaternion.identity) + 0.35f) % 90f;
+        if (child != null && mHContoller.Velocity != Vector2.zero && tilt > 0.65f)
         {
             return false;
         }
-        Collider2D[] array = Physics2D.OverlapBoxAll(new Vector2(base.transform.position.x, base.transform.position.y) + mHContoller.direction * 1.1f, new Vector2(0.2f, 0.6f), 0f);
-        Collider2D[] array2 = array;
-        foreach (Collider2D collider2D in array2)
+        Collider2D[] colliders = Physics2D.OverlapBoxAll(new Vector2(base.transform.position.x, base.transform.position.y) + mHContoller.direction * 1.1f, new Vector2(0.2f, 0.6f), 0f);
+        foreach (Collider2D collider2D in colliders)
         {
-            SceneItemBase component = collider2D.transform.GetComponent<SceneItemBase>();
-            CharacterBase component2 = collider2D.transform.GetComponent<CharacterBase>();
-            if (component && component.ID == "1013")
+            SceneItemBase sceneItem = collider2D.transform.GetComponent<SceneItemBase>();
+            CharacterBase character = collider2D.transform.GetComponent<CharacterBase>();
+            if (sceneItem && sceneItem.ID == "1013")
             {
                 child = collider2D.transform.GetComponent<Rigidbody2D>();
             }
-            else if (component2 && component2.UID != UID && component2.mHContoller.Velocity == Vector2.zero)
+            else if (character && character.UID != UID && character.mHContoller.Velocity == Vector2.zero)
             {
                 child = collider2D.transform.GetComponent<Rigidbody2D>();
             }
@@ -138,12 +136,12 @@ public class CharacterBox : CharacterBase
                 mHContoller.isCrtl = true;
                 mHContoller.SetNullState(isMove: false);
             }));
-            CharacterBase component3 = child.GetComponent<CharacterBase>();
-            if (component3)
+            CharacterBase character = child.GetComponent<CharacterBase>();
+            if (character)
             {
-                int num2 = CharacterManager.Instance.GetPlayerIndex(component3);
-                HUIToggle hUIToggle = (HWindowManager.Instance.GetWindow("Canvas_GameController") as UIControlWindow).toggles_Content.m_Toggles[num2];
-                hUIToggle.GetComponent<UISelectPlayerItem>().LockColor();
+                int playerIndex = CharacterManager.Instance.GetPlayerIndex(character);
+                HUIToggle toggle = (HWindowManager.Instance.GetWindow("Canvas_GameController") as UIControlWindow).toggles_Content.m_Toggles[playerIndex];
+                toggle.GetComponent<UISelectPlayerItem>().LockColor();
             }
             AudioManager.Instance.PlayAudioClip(AssetManager.Instance.LoadAudioClip(ChartManager.Instance.FindAudioInfoByID(25).Audiopath, string.Empty));
             return true;
@@ -172,14 +170,14 @@ public class CharacterBox : CharacterBase
     {
         Debug.Log("接触技能" + skillStatus);
         base.ExecuteSkillEnd();
-        float num = (Quaternion.Angle(base.transform.rotation, Quaternion.identity) + 0.35f) % 90f;
-        if (child == null || mHContoller.Velocity != Vector2.zero || num > 0.65f)
+        float tilt = (Quaternion.Angle(base.transform.rotation, Quaternion.identity) + 0.35f) % 90f;
+        if (child == null || mHContoller.Velocity != Vector2.zero || tilt > 0.65f)
         {
             return false;
         }
-        Collider2D[] array = Physics2D.OverlapBoxAll(new Vector2(base.transform.position.x, base.transform.position.y) + mHContoller.direction * 1.1f, new Vector2(0.2f, 0.6f), 0f);
-        Collider2D[] array2 = Physics2D.OverlapBoxAll(new Vector2(base.transform.position.x, base.transform.position.y) - mHContoller.direction * 1.1f, new Vector2(0.2f, 0.6f), 0f);
-        if (array.Length < 1)
+        Collider2D[] frontColliders = Physics2D.OverlapBoxAll(new Vector2(base.transform.position.x, base.transform.position.y) + mHContoller.direction * 1.1f, new Vector2(0.2f, 0.6f), 0f);
+        Collider2D[] backColliders = Physics2D.OverlapBoxAll(new Vector2(base.transform.position.x, base.transform.position.y) - mHContoller.direction * 1.1f, new Vector2(0.2f, 0.6f), 0f);
+        if (frontColliders.Length < 1)
         {
             mHContoller.isCrtl = false;
             mHContoller.SetNullState(isMove: true);
@@ -194,12 +192,12 @@ public class CharacterBox : CharacterBase
                 mHContoller.isCrtl = true;
                 child.bodyType = RigidbodyType2D.Dynamic;
                 RecoverChildCollider(child.GetComponents<Collider2D>());
-                CharacterBase component = child.GetComponent<CharacterBase>();
-                if (component)
+                CharacterBase character = child.GetComponent<CharacterBase>();
+                if (character)
                 {
-                    int num2 = CharacterManager.Instance.GetPlayerIndex(component);
-                    HUIToggle hUIToggle = (HWindowManager.Instance.GetWindow("Canvas_GameController") as UIControlWindow).toggles_Content.m_Toggles[num2];
-                    hUIToggle.GetComponent<UISelectPlayerItem>().UnLockColor();
+                    int playerIndex = CharacterManager.Instance.GetPlayerIndex(character);
+                    HUIToggle toggle = (HWindowManager.Instance.GetWindow("Canvas_GameController") as UIControlWindow).toggles_Content.m_Toggles[playerIndex];
+                    toggle.GetComponent<UISelectPlayerItem>().UnLockColor();
                 }
                 child = null;
                 mHContoller.SetNullState(isMove: false);
@@ -215,7 +213,7 @@ public class CharacterBox : CharacterBase
     {
         base.OnCharacterDead();
         m_arraw.gameObject.SetActive(value: false);
-        if (!(child == null))
+        if (child != null)
         {
             mHContoller.isCrtl = true;
             child.bodyType = RigidbodyType2D.Dynamic;
@@ -237,14 +235,14 @@ public class CharacterBox : CharacterBase
 
     public override void OnPlayerWin(EndPointItem item)
     {
-        if (!(child != null))
+        if (child == null)
         {
             return;
         }
-        CharacterBase component = child.GetComponent<CharacterBase>();
-        if (component)
+        CharacterBase character = child.GetComponent<CharacterBase>();
+        if (character)
         {
-            CharacterManager.Instance.PlayerDead(component, isGray: false);
+            CharacterManager.Instance.PlayerDead(character, isGray: false);
             item.Check();
         }
     }

@@ -52,8 +52,8 @@ public class CharacterGirl : CharacterBase
                 mHContoller.ChangeAnimatorClip("idle");
                 mHContoller.PlayAnimation("Idel", 0, 0u);
             }));
-            GameObject gameObject = AssetManager.Instance.LoadGameObject("Bomb", string.Empty);
-            goBomb = Object.Instantiate(gameObject);
+            GameObject bombPrefab = AssetManager.Instance.LoadGameObject("Bomb", string.Empty);
+            goBomb = Object.Instantiate(bombPrefab);
             goBomb.transform.position = base.transform.position + new Vector3(mHContoller.direction.x, mHContoller.direction.y) + Vector3.up * 0.5f;
             goBomb.GetComponent<Rigidbody2D>().AddForce((mHContoller.direction + Vector2.up) * 100f);
             return true;
@@ -71,20 +71,20 @@ public class CharacterGirl : CharacterBase
         {
             Object.Destroy(goEffect);
         }));
-        RaycastHit2D[] array = Physics2D.CircleCastAll(goBomb.transform.position, 1.5f, Vector2.zero);
-        for (int i = 0; i < array.Length; i++)
+        RaycastHit2D[] hits = Physics2D.CircleCastAll(goBomb.transform.position, 1.5f, Vector2.zero);
+        for (int i = 0; i < hits.Length; i++)
         {
-            if (array[i].collider.CompareTag("brokenblock"))
+            if (hits[i].collider.CompareTag("brokenblock"))
             {
-                array[i].collider.GetComponent<SceneItemBase>().Switch(true);
+                hits[i].collider.GetComponent<SceneItemBase>().Switch(true);
             }
-            if (!(array[i].collider.GetComponent<Rigidbody2D>() == null) && !array[i].collider.CompareTag("Player"))
+            if (hits[i].collider.GetComponent<Rigidbody2D>() != null && !hits[i].collider.CompareTag("Player"))
             {
-                Vector2 vector = array[i].transform.position - goBomb.transform.position;
-                array[i].collider.GetComponent<Rigidbody2D>().AddForce(vector.normalized * 1000f);
-                if (!(array[i].collider.GetComponent<SceneItemBase>() == null) && array[i].collider.GetComponent<SceneItemBase>().ID == "1204" && array[i].collider.GetComponent<SceneItemBase>().isTrigger)
+                Vector2 direction = hits[i].transform.position - goBomb.transform.position;
+                hits[i].collider.GetComponent<Rigidbody2D>().AddForce(direction.normalized * 1000f);
+                if (hits[i].collider.GetComponent<SceneItemBase>() != null && hits[i].collider.GetComponent<SceneItemBase>().ID == "1204" && hits[i].collider.GetComponent<SceneItemBase>().isTrigger)
                 {
-                    array[i].collider.GetComponent<Rigidbody2D>().AddForce(vector.normalized * 2000f);
+                    hits[i].collider.GetComponent<Rigidbody2D>().AddForce(direction.normalized * 2000f);
                 }
             }
         }
@@ -95,11 +95,11 @@ public class CharacterGirl : CharacterBase
     private bool HasFrontBackTarget()
     {
         bool result = false;
-        float num = (Quaternion.Angle(base.transform.rotation, Quaternion.identity) + 0.35f) % 90f;
-        if (num <= 0.65f)
+        float tilt = (Quaternion.Angle(base.transform.rotation, Quaternion.identity) + 0.35f) % 90f;
+        if (tilt <= 0.65f)
         {
-            Collider2D[] array = Physics2D.OverlapBoxAll(new Vector2(base.transform.position.x, base.transform.position.y + 1f) + mHContoller.direction * 1.1f, new Vector2(0.2f, 0.2f), 0f);
-            if (array.Length < 1)
+            Collider2D[] colliders = Physics2D.OverlapBoxAll(new Vector2(base.transform.position.x, base.transform.position.y + 1f) + mHContoller.direction * 1.1f, new Vector2(0.2f, 0.2f), 0f);
+            if (colliders.Length < 1)
             {
                 result = true;
             }
@@ -119,10 +119,10 @@ public class CharacterGirl : CharacterBase
     public override void OnJump()
     {
         base.OnJump();
-        GameObject gameObject = Resources.Load<GameObject>("Effect/effect_dust");
-        gameObject = Object.Instantiate(gameObject);
-        gameObject.transform.position = base.transform.position + Vector3.down * 0.24f;
-        Object.Destroy(gameObject, 0.35f);
+        GameObject dust = Resources.Load<GameObject>("Effect/effect_dust");
+        dust = Object.Instantiate(dust);
+        dust.transform.position = base.transform.position + Vector3.down * 0.24f;
+        Object.Destroy(dust, 0.35f);
     }
 
     public override void OnMove(Vector2 direction)
@@ -141,10 +141,10 @@ public class CharacterGirl : CharacterBase
 
     public void PlayRunDust(Vector2 direction)
     {
-        GameObject gameObject = Resources.Load<GameObject>("Effect/effect_rundust");
-        gameObject = Object.Instantiate(gameObject);
-        gameObject.transform.position = base.transform.position + Vector3.down * 0.4f + -new Vector3(direction.x, direction.y) * 0.2f;
-        gameObject.GetComponent<SpriteRenderer>().flipX = ((direction.x > 0f) ? true : false);
-        Object.Destroy(gameObject, 0.4f);
+        GameObject dust = Resources.Load<GameObject>("Effect/effect_rundust");
+        dust = Object.Instantiate(dust);
+        dust.transform.position = base.transform.position + Vector3.down * 0.4f + -new Vector3(direction.x, direction.y) * 0.2f;
+        dust.GetComponent<SpriteRenderer>().flipX = direction.x > 0f;
+        Object.Destroy(dust, 0.4f);
     }
 }

@@ -62,14 +62,14 @@ public class CharacterTriangle : CharacterBase
 
     private void OnBoardTrigger(GameObject obj)
     {
-        Rigidbody2D component = obj.GetComponent<Rigidbody2D>();
-        if (component != null)
+        Rigidbody2D body = obj.GetComponent<Rigidbody2D>();
+        if (body != null)
         {
             if (obj.CompareTag("Player"))
             {
                 obj.GetComponent<CharacterBase>().mHContoller.jumpCount = 1;
             }
-            component.velocity = Vector2.up * elastic;
+            body.velocity = Vector2.up * elastic;
             AudioManager.Instance.PlayAudioClip(ChartManager.Instance.FindAudioInfoByID(27).Audiopath);
             mHContoller.PlayAnimation("beicai", 1, 0u);
             StartCoroutine(HTimer.Timing(0.35f, delegate
