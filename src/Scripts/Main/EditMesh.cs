@@ -494,9 +494,7 @@ public class EditMesh : MonoBehaviour
 
     public MeshItem GetMeshItemInPos(Vector2 pos)
     {
-        MeshItem item = null;
-        item = FindMeshItem(pos);
-        return item;
+        return FindMeshItem(pos);
     }
 
 
@@ -735,9 +733,7 @@ public class EditMesh : MonoBehaviour
             if (!addedList.Contains(sibs[i]))
             {
                 sibs[i].number = ++index;
-                var s_i = sibs[i];
-                s_i.number = sibs[i].number;
-                addedList.Add(s_i);
+                addedList.Add(sibs[i]);
             }
         }
     }

@@ -117,10 +117,10 @@ public class SceneItemBase : MonoBehaviour
         {
             sceneItemInfos.metas = new List<MetaValue>();
         }
-        var temp = sceneItemInfos.metas.Find(v1 => { return v1.tag == meta; });
-        if (temp != null)
+        var metaValue = sceneItemInfos.metas.Find(v1 => { return v1.tag == meta; });
+        if (metaValue != null)
         {
-            temp.value = value;
+            metaValue.value = value;
         }
         else
         {

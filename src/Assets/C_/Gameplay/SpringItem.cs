@@ -96,7 +96,6 @@ public class SpringItem : SceneItemBase
         }, () =>
         {
             //挤压完成后弹起物体
-            var sss = speed;
             if (rigid!=null)
             {
                 if (obj.CompareTag("Player"))
@@ -105,7 +104,7 @@ public class SpringItem : SceneItemBase
                     obj.GetComponent<HCharacterController>().animator.SetTrigger("jump");
                 }
                 AudioManager.Instance.PlayAudioClip(clip, mScenePos);
-                rigid.velocity = new Vector2(transform.up.normalized.x, transform.up.normalized.y) * Mathf.Sqrt(rigid.gravityScale * 2 * sss * 10.5f);
+                rigid.velocity = new Vector2(transform.up.normalized.x, transform.up.normalized.y) * Mathf.Sqrt(rigid.gravityScale * 2 * speed * 10.5f);
             }
             StartCoroutine(HTimer.InTimingPa(sprintT, (t) =>
             {

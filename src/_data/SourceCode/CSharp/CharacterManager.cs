@@ -105,8 +105,7 @@ public class CharacterManager : MonoBehaviour
 
     public int GetPlayerIndex(CharacterBase character)
     {
-        int result = characters.IndexOf(character);
-        return result;
+        return characters.IndexOf(character);
     }
 
     public void ClearPlayer()
