@@ -96,27 +96,27 @@ public class SceneItemIronDoorSwitch  : GroupSceneItem
                 && mtem1_2.status == MeshItemStatus.Free && mtem2_2.status == MeshItemStatus.Free)
             {
                 //铁门1
-                GameObject gobar = Resources.Load("1207") as GameObject;
-                TwinItem tItem = GameObject.Instantiate(gobar).GetComponent<TwinItem>();
-                tItem.otherTwinItem = this;
-                tItem.number = number;
-                tItem.tipColor = tipColor;
-                tItem.SetPos(tpos1);
-                tItem.SceneItemInfo = ChartManager.Instance.FindSceneItemChart(tItem.ID);
-                UIEditController.Instance.editMesh.PutSceneItem(tItem);
-                groupOtherTwinItems.Add(tItem);
-                this.PutItemMeta(tItem.metaKey, string.Empty + tpos1.x + "-" + tpos1.y);
+                GameObject ironDoorPrefab = Resources.Load("1207") as GameObject;
+                TwinItem ironDoor = GameObject.Instantiate(ironDoorPrefab).GetComponent<TwinItem>();
+                ironDoor.otherTwinItem = this;
+                ironDoor.number = number;
+                ironDoor.tipColor = tipColor;
+                ironDoor.SetPos(tpos1);
+                ironDoor.SceneItemInfo = ChartManager.Instance.FindSceneItemChart(ironDoor.ID);
+                UIEditController.Instance.editMesh.PutSceneItem(ironDoor);
+                groupOtherTwinItems.Add(ironDoor);
+                this.PutItemMeta(ironDoor.metaKey, string.Empty + tpos1.x + "-" + tpos1.y);
                 //铁门2
-                GameObject gobar2 = Resources.Load("1208") as GameObject;
-                TwinItem tItem2 = GameObject.Instantiate(gobar2).GetComponent<TwinItem>();
-                tItem2.otherTwinItem = this;
-                tItem2.number = number;
-                tItem2.tipColor = tipColor;
-                tItem2.SetPos(tpos2);
-                tItem2.SceneItemInfo = ChartManager.Instance.FindSceneItemChart(tItem2.ID);
-                UIEditController.Instance.editMesh.PutSceneItem(tItem2);
-                this.groupOtherTwinItems.Add(tItem2);
-                this.PutItemMeta(tItem2.metaKey, string.Empty + tpos2.x + "-" + tpos2.y);
+                GameObject subIronDoorPrefab = Resources.Load("1208") as GameObject;
+                TwinItem subIronDoor = GameObject.Instantiate(subIronDoorPrefab).GetComponent<TwinItem>();
+                subIronDoor.otherTwinItem = this;
+                subIronDoor.number = number;
+                subIronDoor.tipColor = tipColor;
+                subIronDoor.SetPos(tpos2);
+                subIronDoor.SceneItemInfo = ChartManager.Instance.FindSceneItemChart(subIronDoor.ID);
+                UIEditController.Instance.editMesh.PutSceneItem(subIronDoor);
+                this.groupOtherTwinItems.Add(subIronDoor);
+                this.PutItemMeta(subIronDoor.metaKey, string.Empty + tpos2.x + "-" + tpos2.y);
             }
             else
             {

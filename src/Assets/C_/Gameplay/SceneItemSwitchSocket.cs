@@ -74,40 +74,40 @@ public class SceneItemSwitchSocket : GroupSceneItem
             if (mtem1.status == MeshItemStatus.Free && mtem2_2.status == MeshItemStatus.Free && mtem2_3.status == MeshItemStatus.Free && mtem3.status == MeshItemStatus.Free && mtem3_3.status == MeshItemStatus.Free )
             {
                 //按钮1
-                GameObject gobar = Resources.Load("1204") as GameObject;
-                TwinItem tItem = GameObject.Instantiate(gobar).GetComponent<TwinItem>();
-                tItem.otherTwinItem = this;
-                tItem.number = number;
-                tItem.tipColor = tipColor;
-                tItem.SetPos(tpos1);
-                tItem.SceneItemInfo = ChartManager.Instance.FindSceneItemChart(tItem.ID);
-                UIEditController.Instance.editMesh.PutSceneItem(tItem);
-                groupOtherTwinItems.Add(tItem);
-                this.PutItemMeta(tItem.metaKey, string.Empty + tpos1.x + "-" + tpos1.y);
+                GameObject ballPrefab = Resources.Load("1204") as GameObject;
+                TwinItem ball = GameObject.Instantiate(ballPrefab).GetComponent<TwinItem>();
+                ball.otherTwinItem = this;
+                ball.number = number;
+                ball.tipColor = tipColor;
+                ball.SetPos(tpos1);
+                ball.SceneItemInfo = ChartManager.Instance.FindSceneItemChart(ball.ID);
+                UIEditController.Instance.editMesh.PutSceneItem(ball);
+                groupOtherTwinItems.Add(ball);
+                this.PutItemMeta(ball.metaKey, string.Empty + tpos1.x + "-" + tpos1.y);
 
                 //按钮2
-                GameObject gobar2 = Resources.Load("1205") as GameObject;
-                TwinItem tItem2 = GameObject.Instantiate(gobar2).GetComponent<TwinItem>();
-                tItem2.otherTwinItem = this;
-                tItem2.number = number;
-                tItem2.tipColor = tipColor;
-                tItem2. SetPos(tpos2_2);
-                tItem2.SceneItemInfo = ChartManager.Instance.FindSceneItemChart(tItem2.ID);
-                this.groupOtherTwinItems.Add(tItem2);
-                UIEditController.Instance.editMesh.PutSceneItem(tItem2);
-                this.PutItemMeta(tItem2.metaKey, string.Empty + tpos2_2.x + "-" + tpos2_2.y);
+                GameObject redStonePrefab = Resources.Load("1205") as GameObject;
+                TwinItem redStone = GameObject.Instantiate(redStonePrefab).GetComponent<TwinItem>();
+                redStone.otherTwinItem = this;
+                redStone.number = number;
+                redStone.tipColor = tipColor;
+                redStone. SetPos(tpos2_2);
+                redStone.SceneItemInfo = ChartManager.Instance.FindSceneItemChart(redStone.ID);
+                this.groupOtherTwinItems.Add(redStone);
+                UIEditController.Instance.editMesh.PutSceneItem(redStone);
+                this.PutItemMeta(redStone.metaKey, string.Empty + tpos2_2.x + "-" + tpos2_2.y);
 
                 //按钮3
-                GameObject gobar3 = Resources.Load("1206") as GameObject;
-                TwinItem tItem3 = GameObject.Instantiate(gobar3).GetComponent<TwinItem>();
-                tItem3.otherTwinItem = this;
-                tItem3.number = number;
-                tItem3.tipColor = tipColor;
-                tItem3. SetPos(tpos3_3);
-                tItem3.SceneItemInfo = ChartManager.Instance.FindSceneItemChart(tItem3.ID);
-                UIEditController.Instance.editMesh.PutSceneItem(tItem3);
-                this.groupOtherTwinItems.Add(tItem3);
-                this.PutItemMeta(tItem3.metaKey, string.Empty + tpos3_3.x + "-" + tpos3_3.y);
+                GameObject blueStonePrefab = Resources.Load("1206") as GameObject;
+                TwinItem blueStone = GameObject.Instantiate(blueStonePrefab).GetComponent<TwinItem>();
+                blueStone.otherTwinItem = this;
+                blueStone.number = number;
+                blueStone.tipColor = tipColor;
+                blueStone. SetPos(tpos3_3);
+                blueStone.SceneItemInfo = ChartManager.Instance.FindSceneItemChart(blueStone.ID);
+                UIEditController.Instance.editMesh.PutSceneItem(blueStone);
+                this.groupOtherTwinItems.Add(blueStone);
+                this.PutItemMeta(blueStone.metaKey, string.Empty + tpos3_3.x + "-" + tpos3_3.y);
 
             }
             else

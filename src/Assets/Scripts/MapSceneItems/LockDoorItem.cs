@@ -47,14 +47,14 @@ public class LockDoorItem : TwinItem {
 		if (meshItem != null) {
 			if(meshItem.status == MeshItemStatus.Free){
 				GameObject obj = GameObject.Instantiate(Resources.Load("1017") as GameObject);
-				TwinItem obj_toggle = obj.GetComponent<TwinItem>();
-				obj_toggle.number = this.number;
-				otherTwinItem = obj_toggle;
-				obj_toggle.otherTwinItem = this;
-				obj_toggle.SetPos(vec2_o);
-				obj_toggle.SceneItemInfo = ChartManager.Instance.FindSceneItemChart(obj_toggle.ID);
-				obj_toggle.tipColor = tipColor;
-				UIEditController.Instance.editMesh.PutSceneItem(obj_toggle);
+				TwinItem key = obj.GetComponent<TwinItem>();
+				key.number = this.number;
+				otherTwinItem = key;
+				key.otherTwinItem = this;
+				key.SetPos(vec2_o);
+				key.SceneItemInfo = ChartManager.Instance.FindSceneItemChart(key.ID);
+				key.tipColor = tipColor;
+				UIEditController.Instance.editMesh.PutSceneItem(key);
 				PutItemMeta(metaKey, "" + vec2_o.x + "-" + vec2_o.y);
 			}
 			else{

@@ -117,11 +117,11 @@ public class PortalItem : TwinItem {
 				int numb = list == null || list.Count == 0 ? 1 : (list.Count / 2 + 1);
 				GameObject obj = GameObject.Instantiate(Resources.Load(ID) as GameObject);
 				SceneItemBase sceneItemBase = obj.GetComponent<SceneItemBase>();
-				TwinItem obj_toggle = sceneItemBase as TwinItem;
-				obj_toggle.number = numb;
+				TwinItem otherPortal = sceneItemBase as TwinItem;
+				otherPortal.number = numb;
 				number = numb;
-				otherTwinItem = obj_toggle;
-				obj_toggle.otherTwinItem = this;
+				otherTwinItem = otherPortal;
+				otherPortal.otherTwinItem = this;
 				
 				sceneItemBase.SetPos(vec2_o);
 				UIEditController.Instance.editMesh.PutSceneItem(sceneItemBase);

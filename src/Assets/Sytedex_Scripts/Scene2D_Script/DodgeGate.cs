@@ -89,17 +89,17 @@ public class DodgeGate : TwinItem
         MeshItem meshItem = UIEditController.Instance.editMesh.FindMeshItem(offsetPos);
         if (meshItem!=null&&meshItem.status==MeshItemStatus.Free)
         {
-            TwinItem twinItem1003 = Instantiate(AssetManager.Instance.LoadGameObject("1002")).GetComponent<TwinItem>();
-            twinItem1003.number = number;
-            otherTwinItem = twinItem1003;
+            TwinItem twinItem1002 = Instantiate(AssetManager.Instance.LoadGameObject("1002")).GetComponent<TwinItem>();
+            twinItem1002.number = number;
+            otherTwinItem = twinItem1002;
 
-            twinItem1003.otherTwinItem = this;
+            twinItem1002.otherTwinItem = this;
 
-            twinItem1003.SetPos(offsetPos);
-            twinItem1003.tipColor = tipColor;
+            twinItem1002.SetPos(offsetPos);
+            twinItem1002.tipColor = tipColor;
 
-            twinItem1003.SceneItemInfo = ChartManager.Instance.FindSceneItemChart(twinItem1003.ID);
-            UIEditController.Instance.editMesh.PutSceneItem(twinItem1003);
+            twinItem1002.SceneItemInfo = ChartManager.Instance.FindSceneItemChart(twinItem1002.ID);
+            UIEditController.Instance.editMesh.PutSceneItem(twinItem1002);
       
             PutItemMeta(metaKey, string.Empty + offsetPos.x + "-" + offsetPos.y);
  
