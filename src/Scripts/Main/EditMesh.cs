@@ -146,10 +146,10 @@ public class EditMesh : MonoBehaviour
                         int verticalScale = verticalRange.y - verticalRange.x;
                         if (verticalScale >= screenSclae - 1)
                         {
-                            var riceMeshYL = meshTags.FindAll(v1 => v1.y == pos.y + y * (screenSclae - 1));
-                            for (int i = 0; i < riceMeshYL.Count; i++)
+                            var upEdgeMeshes = meshTags.FindAll(v1 => v1.y == pos.y + y * (screenSclae - 1));
+                            for (int i = 0; i < upEdgeMeshes.Count; i++)
                             {
-                                var pool = buttonDirections[riceMeshYL[i].x + string.Empty + riceMeshYL[i].y];
+                                var pool = buttonDirections[upEdgeMeshes[i].x + string.Empty + upEdgeMeshes[i].y];
                                 if (pool.ContainsKey(direction))
                                 {
                                     pool[direction].Hide();
@@ -162,10 +162,10 @@ public class EditMesh : MonoBehaviour
                         int verticalScaleDown = verticalRangeDown.y - verticalRangeDown.x;
                         if (verticalScaleDown >= screenSclae - 1)
                         {
-                            var riceMeshYL_D = meshTags.FindAll(v1 => v1.y == pos.y - y * (screenSclae - 1));
-                            for (int i = 0; i < riceMeshYL_D.Count; i++)
+                            var downEdgeMeshes = meshTags.FindAll(v1 => v1.y == pos.y - y * (screenSclae - 1));
+                            for (int i = 0; i < downEdgeMeshes.Count; i++)
                             {
-                                var pool = buttonDirections[riceMeshYL_D[i].x + string.Empty + riceMeshYL_D[i].y];
+                                var pool = buttonDirections[downEdgeMeshes[i].x + string.Empty + downEdgeMeshes[i].y];
                                 if (pool.ContainsKey(direction))
                                 {
                                     pool[direction].Hide();
@@ -178,10 +178,10 @@ public class EditMesh : MonoBehaviour
                         int levelScale = levelRange.y - levelRange.x;
                         if (levelScale >= screenSclae - 1)
                         {
-                            var riceMeshXL = meshTags.FindAll(v1 => v1.x == pos.x - x * (screenSclae - 1));
-                            for (int i = 0; i < riceMeshXL.Count; i++)
+                            var leftEdgeMeshes = meshTags.FindAll(v1 => v1.x == pos.x - x * (screenSclae - 1));
+                            for (int i = 0; i < leftEdgeMeshes.Count; i++)
                             {
-                                var pool = buttonDirections[riceMeshXL[i].x + string.Empty + riceMeshXL[i].y];
+                                var pool = buttonDirections[leftEdgeMeshes[i].x + string.Empty + leftEdgeMeshes[i].y];
                                 if (pool.ContainsKey(direction))
                                 {
                                     pool[direction].Hide();
@@ -194,10 +194,10 @@ public class EditMesh : MonoBehaviour
                         int levelScaleRight = levelRangeRight.y - levelRangeRight.x;
                         if (levelScaleRight >= screenSclae - 1)
                         {
-                            var riceMeshXL_R = meshTags.FindAll(v1 => v1.x == pos.x + x * (screenSclae - 1));
-                            for (int i = 0; i < riceMeshXL_R.Count; i++)
+                            var rightEdgeMeshes = meshTags.FindAll(v1 => v1.x == pos.x + x * (screenSclae - 1));
+                            for (int i = 0; i < rightEdgeMeshes.Count; i++)
                             {
-                                var pool = buttonDirections[riceMeshXL_R[i].x + string.Empty + riceMeshXL_R[i].y];
+                                var pool = buttonDirections[rightEdgeMeshes[i].x + string.Empty + rightEdgeMeshes[i].y];
                                 if (pool.ContainsKey(direction))
                                 {
                                     pool[direction].Hide();
@@ -827,10 +827,10 @@ public class EditMesh : MonoBehaviour
         var sceneWall_temp_2 = Resources.Load<Sprite>("Texture/block4_default");
         var sceneWall_temp_3 = Resources.Load<Sprite>("Texture/block4_default");
 
-        GameObject goRotate = Resources.Load("wall") as GameObject;
+        GameObject wallPrefab = Resources.Load("wall") as GameObject;
         for (int i = -1; i < x + 1; i++)
         {
-            GameObject go = GameObject.Instantiate(goRotate);
+            GameObject go = GameObject.Instantiate(wallPrefab);
             var sib = go.GetComponent<SceneItemBase>();
             sib.SetPos(new Vector2(point.x + i, point.y + y), false);
             sib.GetComponent<SpriteRenderer>().sprite = sceneWall_temp_3;
@@ -840,7 +840,7 @@ public class EditMesh : MonoBehaviour
 
         for (int i = -1; i < y + 1; i++)
         {
-            GameObject go = GameObject.Instantiate(goRotate);
+            GameObject go = GameObject.Instantiate(wallPrefab);
             var sib = go.GetComponent<SceneItemBase>();
             sib.SetRotate(270);
             sib.SetPos(new Vector2(point.x - 1, point.y + i), false);
@@ -850,7 +850,7 @@ public class EditMesh : MonoBehaviour
 
         for (int i = -1; i < y + 1; i++)
         {
-            GameObject go = GameObject.Instantiate(goRotate);
+            GameObject go = GameObject.Instantiate(wallPrefab);
             var sib = go.GetComponent<SceneItemBase>();
             sib.SetPos(new Vector2(point.x + x, point.y + i), false);
             sib.SetRotate(90);
@@ -863,7 +863,7 @@ public class EditMesh : MonoBehaviour
         {
             for (int j = 1; j < 4; j++)
             {
-                GameObject go = GameObject.Instantiate(goRotate);
+                GameObject go = GameObject.Instantiate(wallPrefab);
                 var sib = go.GetComponent<SceneItemBase>();
                 sib.SetPos(new Vector2(point.x + i, point.y - j), false);
                 sib.GetComponent<SpriteRenderer>().sprite = sceneWall_temp;
@@ -994,8 +994,8 @@ public class EditMesh : MonoBehaviour
             if (horiozonRange.y - horiozonRange.x < (screenSclae - 1) || enlargeType == EditEnlargeType.Free)
             {
                 var nextPos = startPos + (new Position2(-1, 0) * new Position2(x, y));
-                GameObject goRotate = Resources.Load("EnlargeButton") as GameObject;
-                var go = GameObject.Instantiate(goRotate);
+                GameObject buttonPrefab = Resources.Load("EnlargeButton") as GameObject;
+                var go = GameObject.Instantiate(buttonPrefab);
                 var button = go.GetComponent<SpriteButton>();
                 button.SetNextPos(nextPos);
                 go.transform.position = new Vector3(startPos.x - 1, startPos.y + (y / 2), -1);
@@ -1008,8 +1008,8 @@ public class EditMesh : MonoBehaviour
                 if (scale.x > horiozonRange.x)
                 {
                     var nextPos = startPos + (new Position2(-1, 0) * new Position2(x, y));
-                    GameObject goRotate = Resources.Load("EnlargeButton") as GameObject;
-                    var go = GameObject.Instantiate(goRotate);
+                    GameObject buttonPrefab = Resources.Load("EnlargeButton") as GameObject;
+                    var go = GameObject.Instantiate(buttonPrefab);
                     var button = go.GetComponent<SpriteButton>();
                     button.SetNextPos(nextPos);
                     go.transform.position = new Vector3(startPos.x - 1, startPos.y + (y / 2), -1);
@@ -1026,8 +1026,8 @@ public class EditMesh : MonoBehaviour
             if (horiozonRange.y - horiozonRange.x < (screenSclae - 1) || enlargeType == EditEnlargeType.Free)
             {
                 var nextPos = startPos + (new Position2(1, 0) * new Position2(x, y));
-                GameObject goRotate = Resources.Load("EnlargeButton") as GameObject;
-                var go = GameObject.Instantiate(goRotate);
+                GameObject buttonPrefab = Resources.Load("EnlargeButton") as GameObject;
+                var go = GameObject.Instantiate(buttonPrefab);
                 var button = go.GetComponent<SpriteButton>();
                 button.SetNextPos(nextPos);
                 go.transform.position = new Vector3(startPos.x + x, startPos.y + (y / 2), -1);
@@ -1039,8 +1039,8 @@ public class EditMesh : MonoBehaviour
                 if (scale.x < horiozonRange.y)
                 {
                     var nextPos = startPos + (new Position2(1, 0) * new Position2(x, y));
-                    GameObject goRotate = Resources.Load("EnlargeButton") as GameObject;
-                    var go = GameObject.Instantiate(goRotate);
+                    GameObject buttonPrefab = Resources.Load("EnlargeButton") as GameObject;
+                    var go = GameObject.Instantiate(buttonPrefab);
                     var button = go.GetComponent<SpriteButton>();
                     button.SetNextPos(nextPos);
                     go.transform.position = new Vector3(startPos.x + x, startPos.y + (y / 2), -1);
@@ -1056,8 +1056,8 @@ public class EditMesh : MonoBehaviour
             if (verticalRange.y - verticalRange.x < (screenSclae - 1) || enlargeType == EditEnlargeType.Free)
             {
                 var nextPos = startPos + (new Position2(0, 1) * new Position2(x, y));
-                GameObject goRotate = Resources.Load("EnlargeButton") as GameObject;
-                var go = GameObject.Instantiate(goRotate);
+                GameObject buttonPrefab = Resources.Load("EnlargeButton") as GameObject;
+                var go = GameObject.Instantiate(buttonPrefab);
                 var button = go.GetComponent<SpriteButton>();
                 button.SetNextPos(nextPos);
                 go.transform.position = new Vector3(startPos.x + (x / 2), startPos.y + y, -1);
@@ -1070,8 +1070,8 @@ public class EditMesh : MonoBehaviour
                 if (scale.y < verticalRange.y)
                 {
                     var nextPos = startPos + (new Position2(0, 1) * new Position2(x, y));
-                    GameObject goRotate = Resources.Load("EnlargeButton") as GameObject;
-                    var go = GameObject.Instantiate(goRotate);
+                    GameObject buttonPrefab = Resources.Load("EnlargeButton") as GameObject;
+                    var go = GameObject.Instantiate(buttonPrefab);
                     var button = go.GetComponent<SpriteButton>();
                     button.SetNextPos(nextPos);
                     go.transform.position = new Vector3(startPos.x + (x / 2), startPos.y + y, -1);
@@ -1090,8 +1090,8 @@ public class EditMesh : MonoBehaviour
             if (verticalRange.y - verticalRange.x < (screenSclae - 1) || enlargeType == EditEnlargeType.Free)
             {
                 var nextPos = startPos + (new Position2(0, -1) * new Position2(x, y));
-                GameObject goRotate = Resources.Load("EnlargeButton") as GameObject;
-                var go = GameObject.Instantiate(goRotate);
+                GameObject buttonPrefab = Resources.Load("EnlargeButton") as GameObject;
+                var go = GameObject.Instantiate(buttonPrefab);
                 var button = go.GetComponent<SpriteButton>();
                 button.SetNextPos(nextPos);
                 go.transform.position = new Vector3(startPos.x + (x / 2), startPos.y - 1, -1);
@@ -1105,8 +1105,8 @@ public class EditMesh : MonoBehaviour
                 {
 
                     var nextPos = startPos + (new Position2(0, -1) * new Position2(x, y));
-                    GameObject goRotate = Resources.Load("EnlargeButton") as GameObject;
-                    var go = GameObject.Instantiate(goRotate);
+                    GameObject buttonPrefab = Resources.Load("EnlargeButton") as GameObject;
+                    var go = GameObject.Instantiate(buttonPrefab);
                     var button = go.GetComponent<SpriteButton>();
                     button.SetNextPos(nextPos);
                     go.transform.position = new Vector3(startPos.x + (x / 2), startPos.y - 1, -1);
