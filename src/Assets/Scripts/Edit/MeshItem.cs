@@ -99,8 +99,8 @@ public class MeshItem : MonoBehaviour
         if (Input.GetMouseButtonDown(0) || (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began))
         {
             int touchId = Input.GetTouch(0).fingerId;
-            bool flag = EventSystem.current.IsPointerOverGameObject(touchId);
-            if (flag)
+            bool isOverUI = EventSystem.current.IsPointerOverGameObject(touchId);
+            if (isOverUI)
             {
                 return false;
             }

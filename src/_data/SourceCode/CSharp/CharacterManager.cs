@@ -126,12 +126,12 @@ public class CharacterManager : MonoBehaviour
 
     public bool CheckPlayerRebrith(CharacterBase role)
     {
-        bool flag = true;
+        bool isDead = true;
         if (playerLifeCycleListner != null)
         {
-            flag = !playerLifeCycleListner.OnCheckPlayerRebirth(role);
+            isDead = !playerLifeCycleListner.OnCheckPlayerRebirth(role);
         }
-        return !flag;
+        return !isDead;
     }
 
     public void PlayerDead(CharacterBase role, bool isGray = true)

@@ -27,8 +27,8 @@ public class CharacterGirl : CharacterBase
         mHContoller.PlayAnimation("Die", 1, 0u);
         if (!effect)
         {
-            GameObject original = AssetManager.Instance.LoadGameObject("Effect_Soul", "Effect/Effect_Soul");
-            effect = Object.Instantiate(original);
+            GameObject soulPrefab = AssetManager.Instance.LoadGameObject("Effect_Soul", "Effect/Effect_Soul");
+            effect = Object.Instantiate(soulPrefab);
             effect.transform.position = base.transform.position;
             Object.Destroy(effect, 2f);
         }
@@ -63,8 +63,8 @@ public class CharacterGirl : CharacterBase
 
     protected override bool ExecuteSkillEnd()
     {
-        GameObject original = AssetManager.Instance.LoadGameObject("BombExplosion", "Effect/BombExplosion");
-        GameObject goEffect = Object.Instantiate(original);
+        GameObject explosionPrefab = AssetManager.Instance.LoadGameObject("BombExplosion", "Effect/BombExplosion");
+        GameObject goEffect = Object.Instantiate(explosionPrefab);
         goEffect.transform.position = goBomb.transform.position + Vector3.down * 0.5f;
         AudioManager.Instance.PlayAudioClip(audioClip);
         StartCoroutine(HTimer.Timing(3f, delegate
