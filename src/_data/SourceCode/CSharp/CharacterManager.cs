@@ -105,8 +105,7 @@ public class CharacterManager : MonoBehaviour
 
     public int GetPlayerIndex(CharacterBase character)
     {
-        int result = characters.IndexOf(character);
-        return result;
+        return characters.IndexOf(character);
     }
 
     public void ClearPlayer()
@@ -127,12 +126,12 @@ public class CharacterManager : MonoBehaviour
 
     public bool CheckPlayerRebrith(CharacterBase role)
     {
-        bool flag = true;
+        bool isDead = true;
         if (playerLifeCycleListner != null)
         {
-            flag = !playerLifeCycleListner.OnCheckPlayerRebirth(role);
+            isDead = !playerLifeCycleListner.OnCheckPlayerRebirth(role);
         }
-        return !flag;
+        return !isDead;
     }
 
     public void PlayerDead(CharacterBase role, bool isGray = true)
@@ -181,7 +180,7 @@ public class CharacterManager : MonoBehaviour
         {
             for (int i = 0; i < characters.Count; i++)
             {
-                characters[i].transform.position = new Vector2(center.x - 1f + (float)i, center.y);
+                characters[i].transform.position = new Vector2(center.x - 1f + i, center.y);
             }
         }
     }
