@@ -146,7 +146,7 @@ public class EditMesh : MonoBehaviour
                         int verticalScale = verticalRange.y - verticalRange.x;
                         if (verticalScale >= screenSclae - 1)
                         {
-                            var upEdgeMeshes = meshTags.FindAll(v1 => v1.y == pos.y + y * (screenSclae - 1));
+                            var upEdgeMeshes = meshTags.FindAll(position => position.y == pos.y + y * (screenSclae - 1));
                             for (int i = 0; i < upEdgeMeshes.Count; i++)
                             {
                                 var pool = buttonDirections[upEdgeMeshes[i].x + string.Empty + upEdgeMeshes[i].y];
@@ -162,7 +162,7 @@ public class EditMesh : MonoBehaviour
                         int verticalScaleDown = verticalRangeDown.y - verticalRangeDown.x;
                         if (verticalScaleDown >= screenSclae - 1)
                         {
-                            var downEdgeMeshes = meshTags.FindAll(v1 => v1.y == pos.y - y * (screenSclae - 1));
+                            var downEdgeMeshes = meshTags.FindAll(position => position.y == pos.y - y * (screenSclae - 1));
                             for (int i = 0; i < downEdgeMeshes.Count; i++)
                             {
                                 var pool = buttonDirections[downEdgeMeshes[i].x + string.Empty + downEdgeMeshes[i].y];
@@ -178,7 +178,7 @@ public class EditMesh : MonoBehaviour
                         int levelScale = levelRange.y - levelRange.x;
                         if (levelScale >= screenSclae - 1)
                         {
-                            var leftEdgeMeshes = meshTags.FindAll(v1 => v1.x == pos.x - x * (screenSclae - 1));
+                            var leftEdgeMeshes = meshTags.FindAll(position => position.x == pos.x - x * (screenSclae - 1));
                             for (int i = 0; i < leftEdgeMeshes.Count; i++)
                             {
                                 var pool = buttonDirections[leftEdgeMeshes[i].x + string.Empty + leftEdgeMeshes[i].y];
@@ -194,7 +194,7 @@ public class EditMesh : MonoBehaviour
                         int levelScaleRight = levelRangeRight.y - levelRangeRight.x;
                         if (levelScaleRight >= screenSclae - 1)
                         {
-                            var rightEdgeMeshes = meshTags.FindAll(v1 => v1.x == pos.x + x * (screenSclae - 1));
+                            var rightEdgeMeshes = meshTags.FindAll(position => position.x == pos.x + x * (screenSclae - 1));
                             for (int i = 0; i < rightEdgeMeshes.Count; i++)
                             {
                                 var pool = buttonDirections[rightEdgeMeshes[i].x + string.Empty + rightEdgeMeshes[i].y];
@@ -231,7 +231,7 @@ public class EditMesh : MonoBehaviour
     public bool HasItemByID(string id)
     {
         var isHas = true;
-        var item = this.currentSceneInfo.Values.ToList().Find(v1 => v1.ID == id);
+        var item = this.currentSceneInfo.Values.ToList().Find(sceneItem => sceneItem.ID == id);
         if (item == null)
         {
             isHas = false;
@@ -242,7 +242,7 @@ public class EditMesh : MonoBehaviour
 	public bool HasItemByType(SceneItemType type)
 	{
 		var isHas = true;
-		var item = this.currentSceneInfo.Values.ToList().Find(v1 => v1.itemtype == type);
+		var item = this.currentSceneInfo.Values.ToList().Find(sceneItem => sceneItem.itemtype == type);
 		if (item == null)
 		{
 			isHas = false;
@@ -253,7 +253,7 @@ public class EditMesh : MonoBehaviour
     public bool HasItemMuitlByID(string id,int maxCount)
     {
         var isHas = false;
-        var items = this.currentSceneInfo.Values.ToList().FindAll(v1 => v1.ID == id);
+        var items = this.currentSceneInfo.Values.ToList().FindAll(sceneItem => sceneItem.ID == id);
         if (maxCount != 0 && items != null && items.Count >= maxCount)
         {
             isHas = true;
@@ -305,7 +305,7 @@ public class EditMesh : MonoBehaviour
         {
             Destroy(currentMeshs[key][0][0].transform.parent.gameObject);
             currentMeshs.Remove(key);
-            meshTags.RemoveAll(v1 => v1.x + string.Empty + v1.y == key);
+            meshTags.RemoveAll(position => position.x + string.Empty + position.y == key);
             buttonDirections.Remove(key);
         }
     }
@@ -642,7 +642,7 @@ public class EditMesh : MonoBehaviour
     {
         if (m_setInfo != null)
         {
-            m_setInfo.Find(v1 => v1.tag == "set_LevelName").value = levelName;
+            m_setInfo.Find(meta => meta.tag == "set_LevelName").value = levelName;
         }
     }
 
@@ -669,8 +669,8 @@ public class EditMesh : MonoBehaviour
 
         //初始化场景基础数据
 
-        MetaValue zhutiInte = m_setInfo.Find(v1 => v1.tag == "set_zhuti");
-        var zt = zhutiInte == null ? 0 : int.Parse(m_setInfo.Find(v1 => v1.tag == "set_zhuti").value);
+        MetaValue zhutiInte = m_setInfo.Find(meta => meta.tag == "set_zhuti");
+        var zt = zhutiInte == null ? 0 : int.Parse(m_setInfo.Find(meta => meta.tag == "set_zhuti").value);
 
         //设置关卡主题，关卡背景和场景上的地图贴片是绑定的
         BackGroundEffect.instance.ChangeBackground(zt);
@@ -725,7 +725,7 @@ public class EditMesh : MonoBehaviour
 
     void InitRelationItem()
     {
-        var sibs = currentSceneInfo.Values.ToList().FindAll(v1 => v1.ID == "1015");
+        var sibs = currentSceneInfo.Values.ToList().FindAll(sceneItem => sceneItem.ID == "1015");
         List<SceneItemBase> addedList = new List<SceneItemBase>();
         int index = 0;
         for (int i = 0; sibs != null && i < sibs.Count; i++)
@@ -1252,7 +1252,7 @@ public class EditMesh : MonoBehaviour
     {
         int count = 0;
         var items = this.currentSceneInfo.Values.ToList();
-        var list = items.FindAll(v1 => v1.ID == id);
+        var list = items.FindAll(sceneItem => sceneItem.ID == id);
         if (list != null )
         {
             count = list.Count;
@@ -1262,7 +1262,7 @@ public class EditMesh : MonoBehaviour
 
     public List<SceneItemBase> FindAsSameItem2ID(string id)
     {
-        return this.currentSceneInfo.Values.ToList().FindAll(v1 => v1.ID == id);
+        return this.currentSceneInfo.Values.ToList().FindAll(sceneItem => sceneItem.ID == id);
     }
 
 

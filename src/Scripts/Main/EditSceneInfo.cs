@@ -12,7 +12,7 @@ public class EditSceneInfo
 
     public void PutMetaValue(string tag, string value)
     {
-        MetaValue meta = setInfo.Find(v1 => v1.tag == tag);
+        MetaValue meta = setInfo.Find(entry => entry.tag == tag);
         if (meta != null)
         {
             meta.value = value;
@@ -25,7 +25,7 @@ public class EditSceneInfo
 
     public string GetMetaValue(string tag)
     {
-        MetaValue meta = setInfo.Find(v1 => v1.tag == tag);
+        MetaValue meta = setInfo.Find(entry => entry.tag == tag);
         return meta == null ? string.Empty : meta.value;
     }
 }

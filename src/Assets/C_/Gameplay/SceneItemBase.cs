@@ -117,7 +117,7 @@ public class SceneItemBase : MonoBehaviour
         {
             sceneItemInfos.metas = new List<MetaValue>();
         }
-        var metaValue = sceneItemInfos.metas.Find(v1 => { return v1.tag == meta; });
+        var metaValue = sceneItemInfos.metas.Find(entry => { return entry.tag == meta; });
         if (metaValue != null)
         {
             metaValue.value = value;

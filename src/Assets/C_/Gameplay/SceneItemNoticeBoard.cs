@@ -36,7 +36,7 @@ public class SceneItemNoticeBoard : SceneItemBase
     protected override void UpdateParameter(List<MetaValue> values)
     {
         base.UpdateParameter(values);
-        var t = values.Find(v1 => { return v1.tag == "input_noticeboard"; });
+        var t = values.Find(meta => { return meta.tag == "input_noticeboard"; });
         if (t != null)
         {
             content = t.value;

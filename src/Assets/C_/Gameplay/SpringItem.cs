@@ -51,7 +51,7 @@ public class SpringItem : SceneItemBase
     {
         base.UpdateParameter(values);
         Debug.Log("你好");
-        var t = values.Find(v1 => { return v1.tag == "slider_height"; });
+        var t = values.Find(meta => { return meta.tag == "slider_height"; });
         if (t != null)
         {
             speed = float.Parse(t.value);

@@ -89,21 +89,21 @@ public class LaserItem : SceneItemBase {
 
 	protected override void UpdateParameter (List<MetaValue> values) {
 		base.UpdateParameter(values);
-		MetaValue delayedValue = values.Find(v1 => v1.tag == ("slider_delayed"));
+		MetaValue delayedValue = values.Find(meta => meta.tag == ("slider_delayed"));
 		if (delayedValue != null) {
 			startTime = float.Parse(delayedValue.value);
 		}
-		MetaValue intervalValue = values.Find(v1 => v1.tag == ("slider_interval"));
+		MetaValue intervalValue = values.Find(meta => meta.tag == ("slider_interval"));
 		if (intervalValue != null) {
 			intervalTime = float.Parse(intervalValue.value);
 		}
 
-		MetaValue dv = values.Find(v1 => v1.tag == ("slider_distance"));
+		MetaValue dv = values.Find(meta => meta.tag == ("slider_distance"));
 		if (dv != null) {
 			rayLenght = float.Parse(dv.value);
 		}
 
-		MetaValue trigger = values.Find(v1 => v1.tag == ("slider_trigger"));
+		MetaValue trigger = values.Find(meta => meta.tag == ("slider_trigger"));
 		if (trigger != null) {
 			triggerTime = float.Parse(trigger.value);
 		}

@@ -85,17 +85,17 @@ public class PlatformItem : SceneItemBase {
 
 	protected override void UpdateParameter (List<MetaValue> values) {
 		base.UpdateParameter(values);
-		MetaValue toggleDirection = values.Find(v1 => v1.tag == ("toggle_direction"));
+		MetaValue toggleDirection = values.Find(meta => meta.tag == ("toggle_direction"));
 		if (toggleDirection != null) {
 			direction = GetDirection(float.Parse(toggleDirection.value));
 			defaultDirection = direction;
 		}
 
-		MetaValue toggleSpeed = values.Find(v1 => v1.tag == ("toggle_speed"));
+		MetaValue toggleSpeed = values.Find(meta => meta.tag == ("toggle_speed"));
 		if (toggleSpeed != null) {
 			speed = float.Parse(toggleSpeed.value);
 		}
-		MetaValue slider_move = values.Find(v1 => v1.tag == ("slider_move"));
+		MetaValue slider_move = values.Find(meta => meta.tag == ("slider_move"));
 		if (slider_move != null) {
 			moveRange = float.Parse(slider_move.value);
 			endPos = defaultDirection * moveRange + mScenePos;

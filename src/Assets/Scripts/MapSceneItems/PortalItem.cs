@@ -113,7 +113,7 @@ public class PortalItem : TwinItem {
 		if (meshItem != null) {
 			if (meshItem.status == MeshItemStatus.Free) {
 				List<SceneItemBase> items = UIEditController.Instance.editMesh.GetAllSceneItem();
-				List<SceneItemBase> list = items.FindAll(v1 => v1.ID == ID);
+				List<SceneItemBase> list = items.FindAll(sceneItem => sceneItem.ID == ID);
 				int numb = list == null || list.Count == 0 ? 1 : (list.Count / 2 + 1);
 				GameObject obj = GameObject.Instantiate(Resources.Load(ID) as GameObject);
 				SceneItemBase sceneItemBase = obj.GetComponent<SceneItemBase>();

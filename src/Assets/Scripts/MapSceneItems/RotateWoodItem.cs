@@ -41,12 +41,12 @@ public class RotateWoodItem : SceneItemBase {
 
 	protected override void UpdateParameter (List<MetaValue> values) {
 		base.UpdateParameter(values);
-		MetaValue paramValueToggle = values.Find(v1 => v1.tag == ("toggle_direction"));
+		MetaValue paramValueToggle = values.Find(meta => meta.tag == ("toggle_direction"));
 		if (paramValueToggle != null) {
 			rotateDirection = int.Parse(paramValueToggle.value);
 		}
 
-		MetaValue paramValueNumber = values.Find(v1 => v1.tag == ("toggle_speed"));
+		MetaValue paramValueNumber = values.Find(meta => meta.tag == ("toggle_speed"));
 		if (paramValueNumber != null) {
 			speed = int.Parse(paramValueNumber.value);
 		}

@@ -236,7 +236,7 @@ public class BrickItem : SceneItemBase
     protected  override void UpdateParameter(List<MetaValue> values)
     {
         base.UpdateParameter(values);
-        MetaValue metaValue = values.Find(v1 => v1.tag == "toggle_bricktype");
+        MetaValue metaValue = values.Find(meta => meta.tag == "toggle_bricktype");
         if (metaValue != null)
         {
             BrickItemType = metaValue.value == "1" ? BrickItemType.Basis : metaValue.value == "2" ? BrickItemType.Hide : BrickItemType.Hide2;

@@ -18,7 +18,7 @@ public class BrishBallItem : SceneItemBase
     protected override void UpdateParameter(List<MetaValue> values)
     {
         base.UpdateParameter(values);
-        MetaValue metaValue = values.Find(v1 => v1.tag == "toggle_scalespeed");
+        MetaValue metaValue = values.Find(meta => meta.tag == "toggle_scalespeed");
         if (metaValue != null)
         {
             scalespeed = float.Parse(metaValue.value);
@@ -32,7 +32,7 @@ public class BrishBallItem : SceneItemBase
         {
             m_character = CharacterManager.Instance.CreatePlayer(characterId);
             CharacterManager.Instance.AddPlayer(m_character);
-            (HWindowManager.Instance.GetWindow("Canvas_GameController") as UIControlWindow).AddToggleItem(ChartManager.Instance.GetRoleInfoList().Find(v1 => v1.roleID == characterId));
+            (HWindowManager.Instance.GetWindow("Canvas_GameController") as UIControlWindow).AddToggleItem(ChartManager.Instance.GetRoleInfoList().Find(role => role.roleID == characterId));
         }
         m_character.gameObject.SetActive(true);
         m_character.transform.position = transform.position;

@@ -70,13 +70,13 @@ public class DisappearPlatformItem : SceneItemBase
     protected override void UpdateParameter(List<MetaValue> values)
     {
         base.UpdateParameter(values);
-        MetaValue metaValue = values.Find(v1 => v1.tag == "slider_spacetime");
+        MetaValue metaValue = values.Find(meta => meta.tag == "slider_spacetime");
         if (metaValue != null)
         {
             disapearTime = float.Parse(metaValue.value);
         }
 
-        MetaValue metaValue2 = values.Find(v1 => v1.tag == "toggle_spacetime");
+        MetaValue metaValue2 = values.Find(meta => meta.tag == "toggle_spacetime");
         if (metaValue2 != null)
         {
             spacetime = float.Parse(metaValue2.value);

@@ -81,14 +81,14 @@ public class FanItem : SceneItemBase
     protected override void UpdateParameter(List<MetaValue> values)
     {
         base.UpdateParameter(values);
-        MetaValue metaValue = values.Find(v1 => v1.tag == "slider_distance");
+        MetaValue metaValue = values.Find(meta => meta.tag == "slider_distance");
         if (metaValue != null)
         {
             windDistance = float.Parse(metaValue.value);
             SetWindZone(windDistance);
         }
 
-        MetaValue metaValue2 = values.Find(v1 => v1.tag == "toggle_windsize");
+        MetaValue metaValue2 = values.Find(meta => meta.tag == "toggle_windsize");
         if (metaValue2 != null)
         {
             windSize = float.Parse(metaValue2.value);

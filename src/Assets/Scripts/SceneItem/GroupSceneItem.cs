@@ -6,7 +6,7 @@ public class GroupSceneItem : TwinItem
     {
         for (int i = 0; i < groupMetaKeys.Length; i++)
         {
-            MetaValue metaValue = sceneItemInfos.metas.Find(v1=>v1.tag== groupMetaKeys[i]);
+            MetaValue metaValue = sceneItemInfos.metas.Find(meta=>meta.tag== groupMetaKeys[i]);
             if (metaValue!=null)
             {
                 SceneItemBase other = UIEditController.Instance.editMesh.GetSceneItemOne(metaValue.value+string.Empty);           

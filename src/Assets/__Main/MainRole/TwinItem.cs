@@ -70,7 +70,7 @@ public class TwinItem : SceneItemBase
     public override void OnCreateEndAll()
     {
         base.OnCreateEndAll();
-        MetaValue metaValue = sceneItemInfos.metas.Find((v1) => { return v1.tag == metaKey; });
+        MetaValue metaValue = sceneItemInfos.metas.Find((meta) => { return meta.tag == metaKey; });
         if (metaValue != null)
         {
             Debug.Log(metaValue.value);

@@ -38,14 +38,14 @@ public class WhellItem : SceneItemBase
     {
         Debug.Log("你好");
         base.UpdateParameter(values);
-        MetaValue directionValue = values.Find((v1) => { return v1.tag == "toggle_direction"; });
+        MetaValue directionValue = values.Find((meta) => { return meta.tag == "toggle_direction"; });
         if (directionValue != null)
         {
             rotateItems[0].axis.z = -float.Parse(directionValue.value);
             rotateItems[1].axis.z = -rotateItems[0].axis.z;
         }
 
-        MetaValue speedValue = values.Find((v1) => { return v1.tag == "toggle_speed"; });
+        MetaValue speedValue = values.Find((meta) => { return meta.tag == "toggle_speed"; });
 
         if (speedValue != null)
         {

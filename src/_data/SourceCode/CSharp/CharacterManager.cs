@@ -87,7 +87,7 @@ public class CharacterManager : MonoBehaviour
 
     public CharacterBase CreatePlayer(string id)
     {
-        CharacterBase characterBase = palyerPres.Find((CharacterBase v1) => v1.UID == id);
+        CharacterBase characterBase = palyerPres.Find((CharacterBase character) => character.UID == id);
         return Object.Instantiate(characterBase.gameObject).GetComponent<CharacterBase>();
     }
 
